@@ -1,0 +1,41 @@
+using System;
+using MELDADEX.APP.BO;
+using MELDADEX.APP.DB;
+using MELDADEX.AR.AddIn;
+using MELDADEX.AR.BO;
+using MELDADEX.AR.DB;
+namespace MELDADEX.RMS.AR.BO
+{
+	public class aoAccountCreate : aoBase, IActionPost
+	{
+		public aoAccountCreate( ISessionContext ctx ): base( ctx ) {}
+
+		doaAccount CreateInternal( SqlDatabaseScope scope, recAccountLink record )
+		{
+			if ( record == null || record.Account == null ) throw new ArgumentNullException( "record" );
+			aoAccount accounts = new aoAccount( Context );
+			doaAccount creAccount = accounts.CreateInternal( scope, record.Account );
+			if ( record.Type == AccountLinkType.Customer && record.LinkID is Guid )
+				doRmsCustomer.InsertIfNotExistCustomer( scope, record.LinkID, record.StoreID, record.Account.REC );
+			DoLink( scope, record.LinkID, record.Type, creAccount.REC.ID, creAccount.REC.Number );
+			return creAccount;
+		}
+
+		public void DoLink( SqlDatabaseScope scope, dynamic linkID, AccountLinkType linkType,  
+			int id, string number )
+		{
+			// A zero int or empty Guid ID means there is no record to link, so no link row is
+			// inserted and no customer field is written.
+			if ( linkID is int && ( linkID == 0 ) ) return;
+			if ( linkID is Guid && linkID == Guid.Empty ) return;
+			DataAccess<doAccountLink>().Insert( scope, linkID, linkType, id );
+			var ch = new ContextHelper( Context );
+			int custF = ch.Settings.Account.CustomField;
+			// The account number is written to a customer only when a custom field is configured
+			// (non-zero) and the link type is Customer.
+			if ( custF == 0 ) return;
+			if ( linkType != AccountLinkType.Customer ) return;
+			doRmsCustomer.LinkAccount( scope, linkID, number, custF );
+		}
+	}
+}

@@ -1,0 +1,109 @@
+namespace MELDADEX.RMS.AR.BO
+{
+    using System;
+    using MELDADEX.APP.BO;
+    using MELDADEX.APP.DB;
+    using MELDADEX.APP.Core;
+    using MELDADEX.APP.Common;
+    using MELDADEX.APP.Resources;
+    using MELDADEX.AR.AddIn;
+    using MELDADEX.AR.Common;
+    using MELDADEX.AR.DB;
+
+    public class aoDepartment : aoBase, IActionSelect, IActionGet, IActionPost
+    {
+        // constructor
+        public aoDepartment(ISessionContext ctx) : base(ctx) { }
+
+        public object Select(object query, object rec, string key, string param) => doDepartmentList.Get(base.DefaultScope, (rrTableQuery)query, ParamEncoder.DecodeKey(key), param);
+        public object Get(string key, string param)
+        {
+            int tmpID, ID;
+            string ky = null;
+
+            dorDepartment rec;
+            doaDepartment doa;
+
+            // Every lookup and the final read share one scope, which is disposed before the result
+            // is returned.
+            using (SqlDatabaseScope scope = base.DefaultScope)
+            {
+                // EvaluateKey splits the key into ky and a mode. Null means ky holds an encoded
+                // ID. Zero means a key lookup. Positive means an exact Name match, and negative
+                // means a loose Name match.
+                int? decid = ParamEncoder.EvaluateKey(key, ref ky);
+                if (decid == null) ID = ParamEncoder.DecodeKey(ky);
+                else if (decid == 0)
+                {
+                    tmpID = base.DataAccess<doDepartment>().GetID(scope, ky);
+                    // With mode 0 the negated type is also 0. The fallback searches account links
+                    // only when no department matched.
+                    if (tmpID == 0) tmpID = base.DataAccess<doAccountLink>().GetID(scope, ky, (AccountLinkType)(-decid.Value));
+                    ID = tmpID;
+                }
+                else if (decid > 0)
+                {
+                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(scope, "Department", "ID", ky, "Name");
+                    // The fallback decodes ky as an ID and passes the mode negated as the link
+                    // type.
+                    if (tmpID == 0) tmpID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
+                    ID = tmpID;
+                }
+                else
+                {
+                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(scope, "Department", "ID", ky, "Name");
+                    if (tmpID == 0) tmpID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
+                    ID = tmpID;
+                }
+
+                // An ID of 0 means nothing matched, and the method returns null instead of
+                // reading.
+                if (ID == 0) return null;
+                rec = base.DataAccess<doDepartment>().Get(scope, ID);
+                if (rec == null) return null;
+                doa = new doaDepartment(rec);
+            }
+            return doa;
+        }
+        /// <summary>
+        /// An empty key inserts, and any other key deletes. Both run in one transaction that
+        /// commits only if no exception is thrown. Delete always returns null.
+        /// </summary>
+        public object Post(object rec, string key, string param)
+        {
+            doaDepartment doa = null;
+            if (rec == null) throw new ArgumentNullException("record");
+            using (SqlDatabaseScope scope = base.BeginTran())
+            {
+                if (string.IsNullOrEmpty(key))
+                    doa = Insert(scope, (doaDepartment)rec);
+                else
+                    Delete(scope, (dorDepartmentBase)rec);
+                scope.Commit();
+            }
+            return doa;
+        }
+
+        // internal methods
+        internal doaDepartment Insert(SqlDatabaseScope scope, doaDepartment doa)
+        {
+            if (doa == null || doa.REC == null) throw new ArgumentNullException("record");
+            boDepartment bo = new boDepartment(base.Context);
+
+            dorDepartment rec = doa.REC;
+
+            // A blank Name is rejected only for new records.
+            if (rec.RecState == DataRecState.New && string.IsNullOrEmpty(rec.Name))
+                throw new ValidationException(ResAppText.ValueNotBlank(rhDepartment.Field.Name));
+            // The uniqueness test runs only when parameter 1 is set. The record's own ID is passed
+            // with the Name.
+            if (rec.GetParam(1))
+                MELDADEX.APP.DB.Helper.TestUniqueCode(scope, "Department", "Name", rhDepartment.Field.Name, rec.Name, rec.ID);
+
+            base.DataAccess<doDepartment>().Update(scope, doa);
+
+            return doa;
+        }
+        private void Delete(SqlDatabaseScope scope, dorDepartmentBase rec) => base.DataAccess<doDepartment>().Delete(scope, rec);
+    }
+}
