@@ -113,7 +113,7 @@ namespace MELDADEX.RMS.AR.BO
 			string actualKey = null;
 			// A null condition means a plain encoded ID. Zero means an exact match and a positive
 			// value a loose match. A negative value leaves id at 0, and nothing is fetched.
-			int? keyCond = ParamEncoder.EvaluateKey(key, ref actualKey);
+			int? keyCond = ParamEncoder.EvaluateKey(key, out actualKey);
 			if (keyCond == null) id = ParamEncoder.DecodeKey(actualKey);
 			else if (keyCond.Value == 0)
 			{

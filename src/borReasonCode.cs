@@ -9,38 +9,6 @@ using MELDADEX.AR.DB;
 namespace MELDADEX.RMS.AR.BO
 {
 	/// <summary>
-	/// Enumerates inclusion in initial enquiry views.
-	/// </summary>
-	public enum borReasonCodeViewMode
-	{
-		/// <summary>
-		/// Include the minimum fields.
-		/// </summary>
-		Minimum,
-
-		/// <summary>
-		/// Include all fields.
-		/// </summary>
-		Full
-	}
-
-	/// <summary>
-	/// Enumerates inclusion in edit views.
-	/// </summary>
-	public enum borReasonCodeEditMode
-	{
-		/// <summary>
-		/// Include the minimum fields.
-		/// </summary>
-		Minimum,
-
-		/// <summary>
-		/// Include all fields.
-		/// </summary>
-		Full
-	}
-
-	/// <summary>
 	/// Represents a ReasonCode business object.
 	/// </summary>
 	/// <remarks>

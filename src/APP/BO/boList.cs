@@ -1,0 +1,186 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using MELDADEX.APP.Common;
+using MELDADEX.APP.DB;
+
+namespace MELDADEX.APP.BO
+{
+	/// <summary>
+	/// A list of business records selected through the ao class; its View holds the query.
+	/// </summary>
+	public abstract class boListBase<TBor, TDor, TAo> : IEnumerable<TBor>
+		where TDor : dorBase
+		where TAo : aoBase
+	{
+		private rrTableView m_View;
+		protected BindingList<TBor> _list = new BindingList<TBor>();
+
+		protected boListBase(IBusinessContext ctx)
+		{
+			if (ctx == null) throw new ArgumentNullException("ctx");
+			this.Context = ctx;
+		}
+
+		public IBusinessContext Context { get; private set; }
+
+		public virtual bool AccessOK(AccessTokenType access)
+		{
+			return true;
+		}
+
+		protected abstract rrTable GetTable();
+
+		public abstract void Load(int page);
+
+		public rrTableView View
+		{
+			get
+			{
+				if (this.m_View == null) this.m_View = new rrTableView(this.GetTable());
+				return this.m_View;
+			}
+		}
+
+		public int Count { get { return this._list.Count; } }
+		public TBor this[int index] { get { return this._list[index]; } }
+		public int Pages { get; private set; }
+		public int CurrentPage { get; private set; }
+
+		/// <summary>
+		/// Selects through the ao class; an int key goes encoded.
+		/// </summary>
+		protected dolRecord<TDor> GetList(object query, object rec, object key, string param = null)
+		{
+			string k = key is int ? ParamEncoder.EncodeKey((int)key) : (string)key;
+			return (dolRecord<TDor>)this.Context.Proxy.Select(this.Context, typeof(TAo), query, rec, k, param);
+		}
+
+		protected void UpdateState(int pages, int currentPage)
+		{
+			this.Pages = pages;
+			this.CurrentPage = currentPage;
+		}
+
+		public IEnumerator<TBor> GetEnumerator() { return this._list.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return this.GetEnumerator(); }
+	}
+
+	/// <summary>
+	/// A list of read-only rows. Load asks for List access, Delete for Delete access.
+	/// </summary>
+	public abstract class boListView<TBor, TDor, TAo> : boListBase<TBor, TDor, TAo>
+		where TBor : borBaseRO<TDor>
+		where TDor : dorBase
+		where TAo : aoBase
+	{
+		protected boListView(IBusinessContext ctx) : base(ctx)
+		{
+		}
+
+		protected abstract TBor CreateRec(TDor dor);
+
+		/// <summary>
+		/// The rows of one record (id), or of the whole view (id 0, keyed by the view's BaseFilter).
+		/// </summary>
+		protected virtual dolRecord<TDor> SelectRec(int id, string param)
+		{
+			return this.GetList(this.View.Query, null, id == 0 ? (object)this.View.BaseFilter : id, param);
+		}
+
+		public override void Load(int page)
+		{
+			Rights.Demand(this.Context, this.AccessOK(AccessTokenType.List), AccessTokenType.List);
+			this.View.Query.BaseFilter = this.View.BaseFilter;
+			this.View.Query.Page = page;
+			dolRecord<TDor> dol = this.SelectRec(0, null);
+			this._list.RaiseListChangedEvents = false;
+			this._list.Clear();
+			if (dol != null && dol.List != null)
+				foreach (TDor dor in dol.List) this._list.Add(this.CreateRec(dor));
+			this._list.RaiseListChangedEvents = true;
+			this._list.ResetBindings();
+			this.UpdateState(dol == null ? 0 : dol.Pages, dol == null ? page : dol.CurrentPage);
+		}
+
+		/// <summary>
+		/// Posts the record as a save and returns what the ao class gave back, or null.
+		/// </summary>
+		protected TDor PostRecord(TDor rec)
+		{
+			Rights.Demand(this.Context, this.AccessOK(AccessTokenType.Update), AccessTokenType.Update);
+			return this.Context.Proxy.Post(this.Context, typeof(TAo), rec, String.Empty, null) as TDor;
+		}
+
+		public void Delete(TBor bor)
+		{
+			Rights.Demand(this.Context, this.AccessOK(AccessTokenType.Delete), AccessTokenType.Delete);
+			this.Context.Proxy.Post(this.Context, typeof(TAo), bor.Record, ParamEncoder.EncodeKey(bor.ID), null);
+			this._list.Remove(bor);
+			this.OnListChanged();
+		}
+
+		/// <summary>
+		/// Reads the row again; false when it is gone.
+		/// </summary>
+		public bool Resync(TBor bor)
+		{
+			dolRecord<TDor> dol = this.SelectRec(bor.ID, null);
+			if (dol == null || dol.List == null || dol.List.Length == 0) return false;
+			bor.Reload(dol.List[0]);
+			return true;
+		}
+
+		private protected virtual void OnListChanged()
+		{
+		}
+	}
+
+	/// <summary>
+	/// A list whose rows are edited and saved one by one. Update asks for Update access.
+	/// </summary>
+	public abstract class boListEdit<TBor, TDor, TAo> : boListView<TBor, TDor, TAo>
+		where TBor : borBase<TDor>
+		where TDor : dorBase
+		where TAo : aoBase
+	{
+		protected boListEdit(IBusinessContext ctx) : base(ctx)
+		{
+		}
+
+		public IBindingList List { get { return this._list; } }
+
+		/// <summary>
+		/// Called after each save or delete.
+		/// </summary>
+		protected virtual void ListChanged()
+		{
+		}
+
+		private protected override void OnListChanged()
+		{
+			this.ListChanged();
+		}
+
+		protected TDor GetRecord(string key, string param)
+		{
+			Rights.Demand(this.Context, this.AccessOK(AccessTokenType.View), AccessTokenType.View);
+			return (TDor)this.Context.Proxy.Get(this.Context, typeof(TAo), key, param);
+		}
+
+		/// <summary>
+		/// Checks and saves the row, takes back the saved record and keeps the row in the list.
+		/// </summary>
+		public void Update(TBor bor)
+		{
+			Rights.Demand(this.Context, this.AccessOK(AccessTokenType.Update), AccessTokenType.Update);
+			bor.BeforeUpdate();
+			object result = this.Context.Proxy.Post(this.Context, typeof(TAo), bor.Extract(null), String.Empty, null);
+			if (result != null) bor.Synch(result, null);
+			bor.Accept();
+			if (!this._list.Contains(bor)) this._list.Add(bor);
+			this.ListChanged();
+		}
+	}
+}

@@ -1,0 +1,2 @@
+-- Stand-in for the point-of-sale host program's own tables (and the optical module's), which
+-- belong to other programs: their plainest schema, with the columns this library reads or writes.
