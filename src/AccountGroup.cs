@@ -15,7 +15,7 @@ namespace MELDADEX.RMS.AR.BO
 			string text = null;
 			// A null result means the text is a numeric key. 0 means an exact Name match and a
 			// positive value a loose one. A negative value leaves ID at 0.
-			int? _ID = MELDADEX.APP.BO.ParamEncoder.EvaluateKey(key, ref text);
+			int? _ID = MELDADEX.APP.BO.ParamEncoder.EvaluateKey(key, out text);
 			if (_ID == null)
 			{
 				ID = MELDADEX.APP.BO.ParamEncoder.DecodeKey(text);

@@ -15,6 +15,7 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			if (ctx == null) throw new ArgumentNullException("ctx");
 			this.m_Context = ctx;
+			this.Dictionary = new ContextLookups(ctx);
 		}
 
 		/// <summary>
@@ -24,5 +25,27 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			return this.m_Context.Access.Check(right);
 		}
+
+		/// <summary>
+		/// The AR lookups, loaded once per context.
+		/// </summary>
+		public ContextLookups Dictionary { get; private set; }
+	}
+
+	public class ContextLookups
+	{
+		private readonly IBusinessContext m_Context;
+
+		internal ContextLookups(IBusinessContext ctx)
+		{
+			this.m_Context = ctx;
+		}
+
+		public loAccountGroup AccountGroups { get { return this.m_Context.Dictionary.Get<loAccountGroup>(); } }
+		public loAccountManager AccountManagers { get { return this.m_Context.Dictionary.Get<loAccountManager>(); } }
+		public loPaymentTerms PaymentTerms { get { return this.m_Context.Dictionary.Get<loPaymentTerms>(); } }
+		public loFinanceCharge FinanceCharges { get { return this.m_Context.Dictionary.Get<loFinanceCharge>(); } }
+		public loStatementType StatementTypes { get { return this.m_Context.Dictionary.Get<loStatementType>(); } }
+		public loReasonCode ReasonCodes { get { return this.m_Context.Dictionary.Get<loReasonCode>(); } }
 	}
 }

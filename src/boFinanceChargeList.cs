@@ -46,7 +46,7 @@ namespace MELDADEX.RMS.AR.BO{
 		/// </summary>
 		public borFinanceCharge Copy(int ID, borFinanceChargeEditMode mode) {
 			borFinanceCharge rec = Edit(ID, mode);
-			if (rec != null) rec.ResetKeepNew();
+			if (rec != null) rec.reset();
 			return rec;
 		}
 

@@ -112,7 +112,7 @@ namespace MELDADEX.RMS.AR.BO
             // Returns null when ID does not resolve to a record.
             ret = this.Edit(ID, mode);
             if (ret != null)
-                ret.a();
+                ret.ResetAsNew();
 
             return ret;
         }

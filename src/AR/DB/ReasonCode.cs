@@ -32,33 +32,10 @@ namespace MELDADEX.AR.DB
 	/// <summary>
 	/// Data access to AR_ReasonCode.
 	/// </summary>
-	public class doReasonCode
+	public class doReasonCode : doCodeTable<dorReasonCode>
 	{
-		private const string Table = "AR_ReasonCode";
-
-		/// <summary>
-		/// The codes in the query's order (by Code unless it sorts otherwise); key 0 means all, any
-		/// other key the code of that ID.
-		/// </summary>
-		public object GetList(SqlDatabaseScope scope, rrTableQuery query, int key, string param)
+		public doReasonCode() : base("AR_ReasonCode", "Code", "ExtCode", "Name", "Inactive", "Type")
 		{
-			return scope.SelectList<dorReasonCode>("SELECT * FROM AR_ReasonCode WHERE @key = 0 OR ID = @key", query,
-				new SqlParamValue("@key", key));
-		}
-
-		public dorReasonCode Get(SqlDatabaseScope scope, int id)
-		{
-			return scope.SelectOne<dorReasonCode>("SELECT * FROM AR_ReasonCode WHERE ID = @ID", new SqlParamValue("@ID", id));
-		}
-
-		public void Update(SqlDatabaseScope scope, dorReasonCode dor)
-		{
-			scope.Save(Table, dor, "Code", "ExtCode", "Name", "Inactive", "Type");
-		}
-
-		public void Delete(SqlDatabaseScope scope, dorReasonCode dor)
-		{
-			scope.Delete(Table, dor.ID);
 		}
 	}
 }

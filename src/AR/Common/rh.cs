@@ -1,0 +1,51 @@
+namespace MELDADEX.AR.Common
+{
+	// Table and field names of the AR tables, as messages and look-ups name them.
+
+	public static class rhAccount
+	{
+		public const string TableName = "AR_Account";
+	}
+
+	public static class rhAccountGroup
+	{
+		public const string TableName = "AR_AccountGroup";
+	}
+
+	public static class rhAccountManager
+	{
+		public const string TableName = "AR_AccountManager";
+	}
+
+	public static class rhPaymentTerms
+	{
+		public const string TableName = "AR_PaymentTerms";
+
+		public static class Field
+		{
+			public const string GracePeriod = "GracePeriod";
+			public const string MinimumPayment = "MinimumPayment";
+		}
+	}
+
+	public static class rhFinanceCharge
+	{
+		public const string TableName = "AR_FinanceCharge";
+
+		public static class Field
+		{
+			public const string MinimumCharge = "MinimumCharge";
+			public const string AnnualInterestRate = "AnnualInterestRate";
+		}
+	}
+
+	public static class rhStatementType
+	{
+		public const string TableName = "AR_StatementType";
+
+		public static class Field
+		{
+			public const string DataSet = "DataSet";
+		}
+	}
+}
