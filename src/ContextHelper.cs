@@ -1,5 +1,6 @@
 using System;
 using MELDADEX.APP.BO;
+using MELDADEX.RMS.BO;
 
 namespace MELDADEX.RMS.AR.BO
 {
@@ -16,6 +17,7 @@ namespace MELDADEX.RMS.AR.BO
 			if (ctx == null) throw new ArgumentNullException("ctx");
 			this.m_Context = ctx;
 			this.Dictionary = new ContextLookups(ctx);
+			this.CoreDictionary = new CoreLookups(ctx);
 		}
 
 		/// <summary>
@@ -30,6 +32,21 @@ namespace MELDADEX.RMS.AR.BO
 		/// The AR lookups, loaded once per context.
 		/// </summary>
 		public ContextLookups Dictionary { get; private set; }
+
+		/// <summary>
+		/// The application's own lookups.
+		/// </summary>
+		public CoreLookups CoreDictionary { get; private set; }
+
+		/// <summary>
+		/// The AR and POS settings of the context.
+		/// </summary>
+		public SettingsRmsAr Settings { get { return SettingsRmsAr.Get((BusinessContext)this.m_Context); } }
+
+		/// <summary>
+		/// The statement settings of the context.
+		/// </summary>
+		public StatementRmsAr Statement { get { return StatementRmsAr.Get((BusinessContext)this.m_Context); } }
 	}
 
 	public class ContextLookups
@@ -47,5 +64,18 @@ namespace MELDADEX.RMS.AR.BO
 		public loFinanceCharge FinanceCharges { get { return this.m_Context.Dictionary.Get<loFinanceCharge>(); } }
 		public loStatementType StatementTypes { get { return this.m_Context.Dictionary.Get<loStatementType>(); } }
 		public loReasonCode ReasonCodes { get { return this.m_Context.Dictionary.Get<loReasonCode>(); } }
+	}
+
+	public class CoreLookups
+	{
+		private readonly IBusinessContext m_Context;
+
+		internal CoreLookups(IBusinessContext ctx)
+		{
+			this.m_Context = ctx;
+		}
+
+		public loNumberSeries NumberSeries { get { return this.m_Context.Dictionary.Get<loNumberSeries>(); } }
+		public loTender Tenders { get { return this.m_Context.Dictionary.Get<loTender>(); } }
 	}
 }

@@ -73,7 +73,7 @@ namespace MELDADEX.RMS.AR.BO {
 			
 			// The installed state is fetched once per instance; later Loads keep the first value.
 			// OpticalInstalled needs Load to have run.
-			if (fp == null) fp = AccountPosIntegration.GetInstalledState(base.Context);
+			if (fp == null) fp = AccountPosIntegration.Get(base.Context);
 
 			// Clears the change flags so freshly loaded values are not written back by Save.
 			AcceptChanges();

@@ -91,8 +91,8 @@ namespace MELDADEX.RMS.AR.BO
 		public int PaymenItem;
 
 		/// <summary>
-		/// Only the first colon-separated field is read: "3:7" gives TenderType 3. Text that does
-		/// not parse sets TenderType to 0.
+		/// The text is "TenderType:PaymenItem": "3:7" gives TenderType 3 and PaymenItem 7. A field
+		/// that does not parse is set to 0.
 		/// </summary>
 		public void Decode(string text)
 		{
@@ -101,13 +101,12 @@ namespace MELDADEX.RMS.AR.BO
 			if (as_flds == null) return;
 			if (as_flds.Length == 0) return;
 			int.TryParse(as_flds[0], out this.TenderType);
+			if (as_flds.Length > 1) int.TryParse(as_flds[1], out this.PaymenItem);
 		}
 
 		public string Encode()
 		{
-			// Writes the first field only, so fields after it in the stored text are dropped on
-			// save.
-			return string.Format("{0}", this.TenderType);
+			return string.Format("{0}:{1}", this.TenderType, this.PaymenItem);
 		}
 	}
 

@@ -115,3 +115,79 @@ namespace MELDADEX.APP.Common
 		}
 	}
 }
+
+namespace MELDADEX.APP.Common
+{
+	/// <summary>
+	/// A record with an ID.
+	/// </summary>
+	public interface IRecord
+	{
+		int ID { get; }
+	}
+
+	/// <summary>
+	/// A postal and electronic address.
+	/// </summary>
+	public interface IContactAddress
+	{
+		string Address1 { get; }
+		string Address2 { get; }
+		string City { get; }
+		string State { get; }
+		string Zip { get; }
+		string Country { get; }
+		string Phone { get; }
+		string Mobile { get; }
+		string Fax { get; }
+		string EMail { get; }
+		string HomePage { get; }
+	}
+
+	/// <summary>
+	/// A person or company that can be linked to an account.
+	/// </summary>
+	public interface IContact
+	{
+		int ID { get; }
+		string Number { get; }
+		string Name { get; }
+		string FullName { get; }
+		string JobTitle { get; }
+		string Company { get; }
+		IContactName DetailName { get; }
+		IContactAddress Address { get; }
+	}
+
+	[Serializable]
+	public class recAddress : IContactAddress
+	{
+		public string Address1 { get; set; }
+		public string Address2 { get; set; }
+		public string City { get; set; }
+		public string State { get; set; }
+		public string Zip { get; set; }
+		public string Country { get; set; }
+		public string Phone { get; set; }
+		public string Mobile { get; set; }
+		public string Fax { get; set; }
+		public string EMail { get; set; }
+		public string HomePage { get; set; }
+		public string IM { get; set; }
+
+		public void Copy(IContactAddress a)
+		{
+			this.Address1 = a == null ? null : a.Address1;
+			this.Address2 = a == null ? null : a.Address2;
+			this.City = a == null ? null : a.City;
+			this.State = a == null ? null : a.State;
+			this.Zip = a == null ? null : a.Zip;
+			this.Country = a == null ? null : a.Country;
+			this.Phone = a == null ? null : a.Phone;
+			this.Mobile = a == null ? null : a.Mobile;
+			this.Fax = a == null ? null : a.Fax;
+			this.EMail = a == null ? null : a.EMail;
+			this.HomePage = a == null ? null : a.HomePage;
+		}
+	}
+}

@@ -83,5 +83,13 @@ namespace MELDADEX.APP.DB
 			if (conds.Count > 0) sql += " WHERE " + String.Join(" AND ", conds);
 			return Convert.ToInt32(scope.ExecuteScalar(sql, ps.ToArray())) > 0;
 		}
+
+		/// <summary>
+		/// The next number of the series; "" when the series is missing or inactive.
+		/// </summary>
+		public static string GetNextNumber(this SqlDatabaseScope scope, int seriesID)
+		{
+			return doNumberSeries.Next(scope, seriesID);
+		}
 	}
 }

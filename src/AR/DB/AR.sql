@@ -88,3 +88,23 @@ CREATE TABLE AR_Account (
 	FinChargeID INTEGER NOT NULL DEFAULT 0,
 	StatementType INTEGER NOT NULL DEFAULT 0
 );
+
+-- Settings: each entry (Code) is a set of numbered records.
+CREATE TABLE SysAppData (
+	Code INTEGER NOT NULL,
+	Number INTEGER NOT NULL DEFAULT 0,
+	Text TEXT,
+	Data TEXT,
+	PRIMARY KEY (Code, Number)
+);
+
+-- Number series: each hands out Prefix + NextNumber, padded with zeros to Digits.
+CREATE TABLE NumberSeries (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	Code TEXT COLLATE NOCASE NOT NULL,
+	Name TEXT,
+	Inactive INTEGER NOT NULL DEFAULT 0,
+	Prefix TEXT NOT NULL DEFAULT '',
+	NextNumber INTEGER NOT NULL DEFAULT 1,
+	Digits INTEGER NOT NULL DEFAULT 0
+);

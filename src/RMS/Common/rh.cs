@@ -1,0 +1,18 @@
+namespace MELDADEX.RMS.Common
+{
+	// Table names of the point-of-sale host's tables.
+
+	public static class rhTender
+	{
+		public const string TableName = "Tender";
+	}
+
+	/// <summary>
+	/// The kinds of tender of the host.
+	/// </summary>
+	public enum ETenderType
+	{
+		/// <summary>A tender the store takes itself, such as a charge to an account.</summary>
+		Local = 1,
+	}
+}
