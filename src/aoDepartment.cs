@@ -29,30 +29,25 @@ namespace MELDADEX.RMS.AR.BO
             using (SqlDatabaseScope scope = base.DefaultScope)
             {
                 // EvaluateKey splits the key into ky and a mode. Null means ky holds an encoded
-                // ID. Zero means a key lookup. Positive means an exact Name match, and negative
-                // means a loose Name match.
-                int? decid = ParamEncoder.EvaluateKey(key, ref ky);
+                // ID. Zero means an exact Name match, positive a loose Name match, and negative
+                // an account link whose type is the negated mode.
+                int? decid = ParamEncoder.EvaluateKey(key, out ky);
                 if (decid == null) ID = ParamEncoder.DecodeKey(ky);
                 else if (decid == 0)
                 {
-                    tmpID = base.DataAccess<doDepartment>().GetID(scope, ky);
-                    // With mode 0 the negated type is also 0. The fallback searches account links
-                    // only when no department matched.
-                    if (tmpID == 0) tmpID = base.DataAccess<doAccountLink>().GetID(scope, ky, (AccountLinkType)(-decid.Value));
+                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(scope, "Department", "ID", ky, "Name");
                     ID = tmpID;
                 }
                 else if (decid > 0)
                 {
-                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(scope, "Department", "ID", ky, "Name");
-                    // The fallback decodes ky as an ID and passes the mode negated as the link
-                    // type.
-                    if (tmpID == 0) tmpID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
+                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(scope, "Department", "ID", ky, "Name");
                     ID = tmpID;
                 }
                 else
                 {
-                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(scope, "Department", "ID", ky, "Name");
-                    if (tmpID == 0) tmpID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
+                    // The link look-up decodes ky as an ID and passes the mode negated as the link
+                    // type.
+                    tmpID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
                     ID = tmpID;
                 }
 

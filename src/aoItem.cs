@@ -30,7 +30,7 @@ namespace MELDADEX.RMS.AR.BO
       // Resolves the key by its evaluated type. No type means a plain ID and 0 means an exact
       // lookup code match. A positive type means a loose code match, and a negative one is an
       // account link whose type is the negated value, so -2 means link type 2.
-      int? EvalType = ParamEncoder.EvaluateKey(key, ref cde);
+      int? EvalType = ParamEncoder.EvaluateKey(key, out cde);
       if (!EvalType.HasValue)
         ID = ParamEncoder.DecodeKey(cde);
       else if (EvalType.Value == 0)

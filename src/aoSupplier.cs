@@ -32,7 +32,7 @@ namespace MELDADEX.RMS.AR.BO
             string code = null;
             // No value means code holds an encoded key to decode. Zero asks for an exact Code
             // match, and any other number for a loose one.
-            int? numeric = ParamEncoder.EvaluateKey(key, ref code);
+            int? numeric = ParamEncoder.EvaluateKey(key, out code);
             if (!numeric.HasValue) { rid = ParamEncoder.DecodeKey(code); }
             else if (numeric == 0) { rid = Helper.FindRecordKeyExact(scope, "Supplier", "ID", code, "Code"); }
             else { rid = Helper.FindRecordKeyLoose(scope, "Supplier", "ID", code, "Code"); }

@@ -51,10 +51,10 @@ namespace MELDADEX.RMS.AR.BO
     
         public borItem GetFor(AccountLinkType type, int ID, borItemViewMode mode)
         {
-            // AccountLinkType.None returns null without a query. Otherwise the link type goes to
-            // doaItem.Get negated, alongside the ID.
+            // AccountLinkType.None returns null without a query. Otherwise the link type goes into
+            // the key negated, alongside the ID.
             return type == AccountLinkType.None ?
-                                null : CreateBO(doaItem.Get(Context, ID, -(int)type, ModeCode(mode)), mode);
+                                null : CreateBO((doaItem)GetRecord(ParamEncoder.EncodeKey(ID, -(int)type), ModeCode(mode)), mode);
         }
 
         internal borItem CreateBO(doaItem doa, borItemViewMode mode)

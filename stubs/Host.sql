@@ -1,2 +1,43 @@
 -- Stand-in for the point-of-sale host program's own tables (and the optical module's), which
 -- belong to other programs: their plainest schema, with the columns this library reads or writes.
+-- Text keys compare without regard to case, as on the SQL Server the host runs on.
+
+CREATE TABLE Department (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	HQID INTEGER NOT NULL DEFAULT 0,
+	Name TEXT COLLATE NOCASE,
+	Code TEXT COLLATE NOCASE
+);
+
+CREATE TABLE Category (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	HQID INTEGER NOT NULL DEFAULT 0,
+	DepartmentID INTEGER NOT NULL DEFAULT 0,
+	Name TEXT COLLATE NOCASE,
+	Code TEXT COLLATE NOCASE
+);
+
+CREATE TABLE Item (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	ItemType INTEGER NOT NULL DEFAULT 0,
+	ItemLookupCode TEXT COLLATE NOCASE,
+	Description TEXT,
+	Inactive INTEGER NOT NULL DEFAULT 0,
+	Quantity NUMERIC NOT NULL DEFAULT 0,
+	Price NUMERIC NOT NULL DEFAULT 0
+);
+
+CREATE TABLE ItemTax (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	HQID INTEGER NOT NULL DEFAULT 0,
+	Code TEXT COLLATE NOCASE,
+	Description TEXT,
+	Inactive INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE TABLE Supplier (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	Code TEXT COLLATE NOCASE,
+	Name TEXT,
+	Inactive INTEGER NOT NULL DEFAULT 0
+);

@@ -57,4 +57,17 @@ namespace MELDADEX.AR.AddIn
 		Apply,
 		Manual,
 	}
+
+	/// <summary>
+	/// The kinds of item the host sells.
+	/// </summary>
+	public enum ItemTypeEnum
+	{
+		Standard = 0,
+		Matrix,
+		Kit,
+		NonInventory,
+		Serialized,
+		Voucher,
+	}
 }

@@ -48,4 +48,26 @@ namespace MELDADEX.AR.Common
 			public const string DataSet = "DataSet";
 		}
 	}
+
+	// Table and field names of the host's tables that the add-in reads and writes.
+
+	public static class rhCategory
+	{
+		public const string TableName = "Category";
+
+		public static class Field
+		{
+			public const string Name = "Name";
+		}
+	}
+
+	public static class rhDepartment
+	{
+		public const string TableName = "Department";
+
+		public static class Field
+		{
+			public const string Name = "Name";
+		}
+	}
 }
