@@ -139,7 +139,7 @@ namespace MELDADEX.RMS.AR.BO
     /// <summary>
     /// Read-only view of one item in the view mode it was loaded with.
     /// </summary>
-    public class borItem : borBaseRO<dorItem>
+    public class borItem : borBaseRO<dorItem>, MELDADEX.RMS.BO.borItemBase
     {
         internal borItem(boItem parent, doaItem doa, borItemViewMode mode)
         {

@@ -236,6 +236,7 @@ namespace MELDADEX.RMS.AR.BO
 
                 if (value != 0)
                 {
+                    bor = borItem.Get(Context, value, borItemViewMode.Base);
                     if (bor == null)
                         throw new APP.Core.ValidationException(ResAppText.ValueInvalid(rhItem.TableName, rhSysRecord.Field.ID, value));
                 }
@@ -256,6 +257,7 @@ namespace MELDADEX.RMS.AR.BO
 
                 if (!string.IsNullOrEmpty(value))
                 {
+                    bor = borItem.Get(Context, value, true, borItemViewMode.Base);
                     if (bor == null)
                         throw new APP.Core.ValidationException(ResAppText.ValueInvalid(rhItem.TableName, rhItem.Field.ItemLookupCode, value));
                 }

@@ -102,6 +102,32 @@ namespace MELDADEX.RMS.AR.BO.Tests
 		}
 
 		[Fact]
+		public void PosConfigurationSavesAndReadsBack()
+		{
+			this.Sql("INSERT INTO Tender (Code, Description, Type) VALUES ('CASH', 'Cash', 2), ('ACCT', 'On account', 1)");
+			this.Sql("INSERT INTO Item (ItemLookupCode, Description) VALUES ('PAY', 'Account payment')");
+			boPosConfiguration pos = new boPosConfiguration(this.db.Context);
+			pos.Load();
+			Assert.Throws<ValidationException>(() => pos.TenderTypeCode = "CASH");
+			Assert.Throws<ValidationException>(() => pos.TenderType = 9);
+			Assert.Throws<ValidationException>(() => pos.PaymenItemCode = "NONE");
+			Assert.Throws<ValidationException>(() => pos.PaymenItem = 9);
+			pos.TenderTypeCode = "acct";
+			pos.PaymenItemCode = "PAY";
+			Assert.Equal("Account payment", pos.PaymenItemName);
+			pos.VariableBalance = 4;
+			pos.VariableCurrency = 1;
+			pos.Save();
+
+			boPosConfiguration again = new boPosConfiguration(this.db.Context);
+			again.Load();
+			Assert.Equal(new object[] { 2, "On account", 1, (byte)4, (byte)1, (byte)0 },
+				new object[] { again.TenderType, again.TenderTypeName, again.PaymenItem, again.VariableBalance, again.VariableCurrency, again.VariableAccount });
+			SettingsRmsAr settings = new ContextHelper(this.db.Context).Settings;
+			Assert.Equal(new object[] { 2, "XXX3XXX0", (byte)4 }, new object[] { settings.POS.TenderType, settings.POSVariable.Text, settings.POSVariable[3] });
+		}
+
+		[Fact]
 		public void StatementParametersSaveAndReadBack()
 		{
 			boStatementParam p = new boStatementParam(this.db.Context);

@@ -8,3 +8,19 @@ namespace MELDADEX.AR.BO
 		int ID { get; }
 	}
 }
+
+namespace MELDADEX.AR.BO
+{
+	/// <summary>
+	/// What every account view offers for the billing-account rules.
+	/// </summary>
+	public interface borAccountBase
+	{
+		int ID { get; }
+		string Number { get; }
+		string Name { get; }
+		MELDADEX.AR.AddIn.AccountStatus Status { get; }
+		int BillingAccount { get; }
+		int CurrencyID { get; }
+	}
+}
