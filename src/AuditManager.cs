@@ -15,6 +15,7 @@ namespace MELDADEX.RMS.AR.BO
             dorAuditEntry rec = new dorAuditEntry();
             rec.UserID = ((IBusinessContext)ctx).Access.UserID;
             rec.StoreID = storeID;
+            rec.TransactionID = TransactionID;
             return doAuditEntry.Insert(scope, rec);
         }
     }

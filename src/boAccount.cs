@@ -101,7 +101,7 @@ namespace MELDADEX.RMS.AR.BO
     {
       borAccountEdit edit = Edit(ID, mode);
 
-      if (edit != null) edit.A();
+      if (edit != null) edit.CopyCreate();
 
       return edit;
     }
@@ -115,11 +115,11 @@ namespace MELDADEX.RMS.AR.BO
 
     internal bool Refresh(borAccount account)
     {
-      doaAccount doa = (doaAccount)GetRecord(ParamEncoder.EncodeKey(account.ID), ScopeOf(account.a_));
+      doaAccount doa = (doaAccount)GetRecord(ParamEncoder.EncodeKey(account.ID), ScopeOf(account.Mode));
 
       if (doa == null || doa.REC == null) return false;
 
-      account.a(doa); return true;
+      account.Load(doa); return true;
     }
 
     internal bool Refresh(borAccountEdit edit)
@@ -130,7 +130,7 @@ namespace MELDADEX.RMS.AR.BO
 
       if (doa == null || doa.REC == null) return false;
 
-      edit.a(doa);
+      edit.dataClassApply(doa);
 
       return true;
     }

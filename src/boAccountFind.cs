@@ -51,10 +51,16 @@ namespace MELDADEX.RMS.AR.BO
 			this.Load(0);
 		}
 
+		/// <summary>
+		/// The first account, by number, with that last name and company; null when none has them.
+		/// </summary>
 		public borAccountView Find(string lastName , string company)
 		{
-			// No match, return null
-			return null;
+			base.View.Query.SystFilters = new rrFilterConditionSql[] {
+				new rrFilterConditionSql("Last", rrFilterComparisionOperator.Equal, lastName),
+				new rrFilterConditionSql("Company", rrFilterComparisionOperator.Equal, company) };
+			this.Load(0);
+			return this.Count == 0 ? null : this[0];
 		}
 
 		#endregion

@@ -170,7 +170,7 @@ namespace MELDADEX.RMS.AR.BO
         /// </summary>
         public bool Resync()
         {
-            return _parent.Resync(this);
+            return _parent.Refresh(this);
         }
 
         public IAccountRecord GetRecord()

@@ -1039,7 +1039,7 @@ namespace MELDADEX.RMS.AR.BO
 		/// </summary>
 		public void Delete()
 		{
-			_parent.Delete(this);
+			_parent.Remove(this);
 		}
 
 		/// <summary>
@@ -1048,7 +1048,7 @@ namespace MELDADEX.RMS.AR.BO
 		/// <returns>False if record was applied.</returns>
 		public bool Resync()
 		{
-			return _parent.Resync(this);
+			return _parent.Refresh(this);
 		}
 
 		/// <summary>
@@ -1206,6 +1206,10 @@ namespace MELDADEX.RMS.AR.BO
 				{
 					this.GroupID = this.b_.CH.Settings.Account.CustomerGroup;
 				}
+			}
+			else
+			{
+				this.GroupID = a.GroupID;
 			}
 
 			this.RegisterChange(null);

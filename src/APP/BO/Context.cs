@@ -70,6 +70,14 @@ namespace MELDADEX.APP.BO
 		}
 
 		/// <summary>
+		/// Drops the context's objects, so the next Get makes them again.
+		/// </summary>
+		internal void ResetObjects()
+		{
+			this.m_Objects.Clear();
+		}
+
+		/// <summary>
 		/// Makes an object whose constructor takes the context.
 		/// </summary>
 		internal static T Create<T>(IBusinessContext ctx)
@@ -138,12 +146,15 @@ namespace MELDADEX.APP.BO
 		}
 
 		/// <summary>
-		/// Drops the settings object whose number is given, so the next Get reads it again.
+		/// Drops the settings object whose number is given, and the context's objects that hold
+		/// settings they read (such as the settings readers), so the next reads see the saved value.
 		/// </summary>
 		public void Reset(int number)
 		{
 			foreach (Type t in new List<Type>(this.m_Cache.Keys))
 				if (NumberAttribute.Of(t) == number) this.m_Cache.Remove(t);
+			BusinessContext ctx = this.m_Context as BusinessContext;
+			if (ctx != null) ctx.ResetObjects();
 		}
 	}
 

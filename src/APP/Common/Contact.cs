@@ -191,3 +191,15 @@ namespace MELDADEX.APP.Common
 		}
 	}
 }
+
+namespace MELDADEX.APP.Common
+{
+	/// <summary>
+	/// A record that a look-up field shows by code and name.
+	/// </summary>
+	public interface ILookupable
+	{
+		string LookupCode { get; }
+		string LookupName { get; }
+	}
+}

@@ -5,6 +5,25 @@ namespace MELDADEX.AR.Common
 	public static class rhAccount
 	{
 		public const string TableName = "AR_Account";
+
+		public static class Field
+		{
+			public const string Number = "Number";
+			public const string BillingAccount = "BillingAccount";
+			public const string Status = "Status";
+			public const string Role = "Role";
+			public const string ClosingDate = "ClosingDate";
+			public const string CreditLimitCheck = "CreditLimitCheck";
+			public const string StatementAddress = "StatementAddress";
+		}
+	}
+
+	public static class rhAccountJournal
+	{
+		public static class Field
+		{
+			public const string PostingDate = "PostingDate";
+		}
 	}
 
 	public static class rhAccountGroup
