@@ -10,11 +10,26 @@ namespace MELDADEX.RMS.AR.BO
 	{
 		public aoAccountCreate( ISessionContext ctx ): base( ctx ) {}
 
+		/// <summary>
+		/// Saves the account of the recAccountLink and links it in one transaction; returns the
+		/// saved account.
+		/// </summary>
+		public object Post( object rec, string key, string param )
+		{
+			doaAccount result;
+			using ( SqlDatabaseScope db = BeginTran() )
+			{
+				result = CreateInternal( db, ( recAccountLink )rec );
+				db.Commit();
+			}
+			return result;
+		}
+
 		doaAccount CreateInternal( SqlDatabaseScope scope, recAccountLink record )
 		{
 			if ( record == null || record.Account == null ) throw new ArgumentNullException( "record" );
 			aoAccount accounts = new aoAccount( Context );
-			doaAccount creAccount = accounts.CreateInternal( scope, record.Account );
+			doaAccount creAccount = accounts.Create( scope, record.Account );
 			if ( record.Type == AccountLinkType.Customer && record.LinkID is Guid )
 				doRmsCustomer.InsertIfNotExistCustomer( scope, record.LinkID, record.StoreID, record.Account.REC );
 			DoLink( scope, record.LinkID, record.Type, creAccount.REC.ID, creAccount.REC.Number );

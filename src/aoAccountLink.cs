@@ -4,7 +4,6 @@ using MELDADEX.APP.DB;
 using MELDADEX.APP.Common;
 using MELDADEX.AR.DB;
 using MELDADEX.AR.AddIn;
-using System.Data.SqlClient;
 
 using Microsoft.CSharp;
 
@@ -39,7 +38,7 @@ namespace MELDADEX.RMS.AR.BO
         // Type, ignoring AccountID.
         if(String.IsNullOrEmpty(key))
         {
-          base.DataAccess<doAccountLink>().Insert(db, accountlink.LinkID, accountlink.Type, accountlink.AccountID);
+          accountlink.ID = base.DataAccess<doAccountLink>().Insert(db, accountlink.LinkID, accountlink.Type, accountlink.AccountID);
         }
         else
         {

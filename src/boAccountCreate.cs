@@ -402,14 +402,14 @@ namespace MELDADEX.RMS.AR.BO
                 throw new ValidationException(ResAppText.ValueRequired(rhAccountLink.Field.LinkType));
 
             recAccountLink rec = new recAccountLink();
-            rec.Account = ACCOUNT.ToRecord(bor);
+            rec.Account = ACCOUNT.Extract(bor);
             rec.Type = type;
             rec.LinkID = ID;
             rec.StoreID = StoreID;
 
             // The post result is loaded again in Base view mode, the same mode Init uses to look
             // up an existing link.
-            return ACCOUNT.Get((doaAccount)base.BasePost(rec, "L", (string)null), borAccountViewMode.Base);
+            return ACCOUNT.CreateView((doaAccount)base.BasePost(rec, "L", (string)null), borAccountViewMode.Base);
         }
 
         public static int Find(int customerid)

@@ -9,6 +9,34 @@ CREATE TABLE Tender (
 	Type INTEGER NOT NULL DEFAULT 0
 );
 
+-- Customers. An account link keys a customer by its ID, its AutoID (RMS) or its SyncGuid (MSSQL);
+-- one of the custom texts may hold the AR account number.
+CREATE TABLE Customer (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	AutoID INTEGER NOT NULL DEFAULT 0,
+	SyncGuid TEXT COLLATE NOCASE,
+	AccountNumber TEXT COLLATE NOCASE,
+	Title TEXT,
+	FirstName TEXT,
+	LastName TEXT,
+	Company TEXT,
+	Address1 TEXT,
+	Address2 TEXT,
+	City TEXT,
+	State TEXT,
+	Zip TEXT,
+	Country TEXT,
+	Phone TEXT,
+	Fax TEXT,
+	EMail TEXT,
+	StoreID INTEGER NOT NULL DEFAULT 0,
+	CustomText1 TEXT,
+	CustomText2 TEXT,
+	CustomText3 TEXT,
+	CustomText4 TEXT,
+	CustomText5 TEXT
+);
+
 -- The optical module: the configuration table only marks it as installed.
 CREATE TABLE RROPT_Configuration (
 	ID INTEGER PRIMARY KEY AUTOINCREMENT
@@ -37,6 +65,41 @@ CREATE TABLE RROPT_ContactDetail (
 	EMail TEXT,
 	HomePage TEXT,
 	LastUpdated TEXT
+);
+
+-- Optical orders: each entry is for a patient; a patient has insurances with insurers.
+CREATE TABLE RROPT_Order (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	OrderNumber INTEGER NOT NULL
+);
+
+CREATE TABLE RROPT_OrderEntry (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	OrderID INTEGER NOT NULL,
+	PatientID INTEGER NOT NULL
+);
+
+CREATE TABLE RROPT_Patient (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	Title TEXT,
+	First TEXT,
+	Middle TEXT,
+	Last TEXT,
+	Suffix TEXT,
+	BirthDate TEXT
+);
+
+CREATE TABLE RROPT_Insurer (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	Name TEXT
+);
+
+CREATE TABLE RROPT_PatientInsurance (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	PatientID INTEGER NOT NULL,
+	InsurerID INTEGER NOT NULL,
+	PolicyNumber TEXT,
+	PlanName TEXT
 );
 
 -- Text keys compare without regard to case, as on the SQL Server the host runs on.

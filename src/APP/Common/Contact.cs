@@ -145,11 +145,11 @@ namespace MELDADEX.APP.Common
 	}
 
 	/// <summary>
-	/// A person or company that can be linked to an account.
+	/// A person or company that can be linked to an account. Its ID comes from IRecord, so an
+	/// interface that extends both has one ID.
 	/// </summary>
-	public interface IContact
+	public interface IContact : IRecord
 	{
-		int ID { get; }
 		string Number { get; }
 		string Name { get; }
 		string FullName { get; }

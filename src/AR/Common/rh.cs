@@ -18,6 +18,14 @@ namespace MELDADEX.AR.Common
 		}
 	}
 
+	public static class rhAccountLink
+	{
+		public static class Field
+		{
+			public const string LinkType = "LinkType";
+		}
+	}
+
 	public static class rhAccountJournal
 	{
 		public static class Field

@@ -7,6 +7,11 @@ namespace MELDADEX.RMS.Common
 		public const string TableName = "Tender";
 	}
 
+	public static class rhCustomer
+	{
+		public const string TableName = "Customer";
+	}
+
 	/// <summary>
 	/// The kinds of tender of the host.
 	/// </summary>

@@ -14,6 +14,12 @@ namespace MELDADEX.APP.Core.Shared
 		/// The connection string of the database.
 		/// </summary>
 		public string ConnectionString { get; set; }
+
+		/// <summary>
+		/// The kind of host database; it chooses which customer key an account link holds. The
+		/// default (0) is none of the named kinds, so links hold the customer's ID.
+		/// </summary>
+		public Contracts.DatabaseType DatabaseType { get; set; }
 	}
 
 	/// <summary>
@@ -27,5 +33,18 @@ namespace MELDADEX.APP.Core.Shared
 	public class SessionConfiguration
 	{
 		public int StoreID { get; set; }
+	}
+}
+
+namespace MELDADEX.APP.Core.Shared.Contracts
+{
+	/// <summary>
+	/// The kinds of host database. SqlServer and RMS name the same kind.
+	/// </summary>
+	public enum DatabaseType
+	{
+		MSSQL = 1,
+		RMS = 2, SqlServer = RMS,
+		SqlClient = 3,
 	}
 }
