@@ -3,6 +3,7 @@ using System.IO;
 using MELDADEX.APP.BO;
 using MELDADEX.APP.Core.Shared;
 using MELDADEX.APP.DB;
+using MELDADEX.AR.AddIn;
 using MELDADEX.AR.DB;
 using MELDADEX.RMS.AR.BO;
 
@@ -23,6 +24,7 @@ namespace MELDADEX.RMS.AR.Example
 			using (BusinessContext ctx = new BusinessContext(new UserAccess(1, UserAccess.AllRights)))
 			{
 				ReasonCodes(ctx);
+				ChargeAndPayment(ctx);
 			}
 			return 0;
 		}
@@ -46,6 +48,39 @@ namespace MELDADEX.RMS.AR.Example
 			foreach (lorReasonCode rc in ctx.Dictionary.Get<loReasonCode>().Select(ReasonCodeTypeEnum.Hold))
 				Console.Write(" " + rc.Code);
 			Console.WriteLine();
+		}
+
+		private static void ChargeAndPayment(BusinessContext ctx)
+		{
+			boAccount accounts = new boAccount(ctx);
+			borAccount account = accounts.Get("EX-1", true, borAccountViewMode.Base);
+			if (account == null)
+			{
+				borAccountEdit edit = accounts.Init();
+				edit.Number = "EX-1";
+				edit.Type = AccountType.Individual;
+				edit.SetName(null, "Jane", null, "Example", null);
+				edit.CreditLimit = 500m;
+				edit.Update();
+				Console.WriteLine("Made account {0} {1} (ID {2})", edit.Number, edit.Name, edit.ID);
+				account = accounts.Get(edit.ID, borAccountViewMode.Base);
+			}
+			boAccountJournal journal = new boAccountJournal(ctx, 1);
+			Console.WriteLine("Posted charge of 120.00 as ledger entry {0}", PostLine(journal, account.ID, AccountLedgerType.Invoice, 120m, "Invoice 1001"));
+			Console.WriteLine("Posted payment of 45.50 as ledger entry {0}", PostLine(journal, account.ID, AccountLedgerType.Standard, -45.50m, "Cheque 77"));
+			account = accounts.Get(account.ID, borAccountViewMode.Full);
+			Console.WriteLine("Account {0}: balance {1:0.00}, balance due {2:0.00}, available credit {3:0.00}",
+				account.Number, account.Balance, account.BalanceDue, account.AvailableCredit);
+		}
+
+		private static int PostLine(boAccountJournal journal, int accountID, AccountLedgerType type, decimal amount, string reference)
+		{
+			borAccountJournal line = journal.Init();
+			line.CustomerID = accountID;
+			line.LedgerType = type;
+			line.Amount = amount;
+			line.Reference = reference;
+			return line.Post();
 		}
 
 		private static void AddReason(boReasonCodeList list, string code, string name, ReasonCodeTypeEnum type)

@@ -39,6 +39,11 @@ namespace MELDADEX.RMS.AR.BO
 		public CoreLookups CoreDictionary { get; private set; }
 
 		/// <summary>
+		/// The application's core settings.
+		/// </summary>
+		public MELDADEX.APP.Core.Shared.CoreSettings CoreSettings { get { return MELDADEX.APP.Core.Shared.AppSettings.Core; } }
+
+		/// <summary>
 		/// The AR and POS settings of the context.
 		/// </summary>
 		public SettingsRmsAr Settings { get { return SettingsRmsAr.Get((BusinessContext)this.m_Context); } }

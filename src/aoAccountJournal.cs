@@ -168,7 +168,7 @@ namespace MELDADEX.RMS.AR.BO
 							}
 
 							// create ledger
-							le = bo.EntryTypeSale();
+							le = bo.CreateEdit();
 							le.AuditEntryID = entryID;
 							le.ProcessJournalLine( rx, batch, pt, ledgerdate );
 							le.ProcessBalances( ldramount, ldrLCY, ldrACY );
@@ -191,7 +191,7 @@ namespace MELDADEX.RMS.AR.BO
 						throw new ValidationException( ResAppText.ValueMustPositive( rhAccountLedger.Field.Balance ) );
 				}
 
-				le = bo.EntryTypeSale();
+				le = bo.CreateEdit();
 				le.AuditEntryID = entryID;
 				le.ProcessJournalLine( rx, batch, null, date );
 				// The main entry keeps the journal amounts minus whatever the payment entries

@@ -60,7 +60,7 @@ namespace MELDADEX.RMS.AR.BO
         public borAccountJournal Init(boAccountJournalBatch batch, bool indirect)
         {
             if (batch == null) { throw new ArgumentNullException("batch", "Invalid batch."); }
-            return new borAccountJournal(this).Update(batch, indirect);
+            return new borAccountJournal(this).AttachBatch(batch, indirect);
         }
 
         /// <summary>

@@ -69,9 +69,9 @@ namespace MELDADEX.RMS.AR.BO
                 throw new ArgumentNullException( nameof( appl ) );
 
             // The earlier amounts must be read before ClearApplications, or they would be lost.
-            Dictionary<int, decimal> dict = appl.GetOldData();
+            Dictionary<int, decimal> dict = appl.GetApplications();
 
-            appl.ClearApplications();
+            appl.Clear();
 
             _application = appl;
 
@@ -105,7 +105,7 @@ namespace MELDADEX.RMS.AR.BO
                 {
                     if( dict.ContainsKey( el.ID ) == true )
                     {
-                        appl.SetApplication( el.ID, dict[ el.ID ] );
+                        appl.SetAmount( el.ID, dict[ el.ID ] );
                     }
                 }
             }
@@ -140,7 +140,7 @@ namespace MELDADEX.RMS.AR.BO
 
         public void Clear ()
         {
-            Application.ClearApplications();
+            Application.Clear();
 
             _list.ResetBindings();
 
@@ -153,15 +153,15 @@ namespace MELDADEX.RMS.AR.BO
         /// </summary>
         internal void SetAmountToApply ( int id, decimal? amount )
         {
-            Application.SetApplication( id, amount == null ? ( decimal? )null : -amount );
+            Application.SetAmount( id, amount == null ? ( decimal? )null : -amount );
 
             if( FieldChanged != null )
                 FieldChanged( this, new FieldChangedEventArgs( "AmountToApply" ) );
         }
-        internal bool IsApplied ( int id ) => Application.IsApplied( id );
+        internal bool IsApplied ( int id ) => Application.HasAmount( id );
         internal decimal? GetAmountToApply ( int id )
         {
-            decimal? amount = Application.GetApplication( id );
+            decimal? amount = Application.GetAmount( id );
 
             return ( decimal? )( amount == null ? ( decimal? )null : -amount );
         }

@@ -76,7 +76,7 @@ namespace MELDADEX.RMS.AR.BO {
             // Entries that are not indirect are ignored without error. Sequence numbers start at 1
             // and are not reused after a delete.
             if (!bor.Indirect) return;
-            bor._seq = ++_seq;
+            bor.IndirectID = ++_seq;
             _list.Add(bor);
             Calc();
         }
@@ -96,12 +96,12 @@ namespace MELDADEX.RMS.AR.BO {
             // zero balance are skipped.
             if (_bor != null) {
                 _bor.Validate();
-                lst.Add(_bor.ToRecord());
+                lst.Add(_bor.ExtractData());
             }
             foreach (borAccountJournal it in _list) {
                 if (it.Balance != decimal.Zero) {
                     it.Validate();
-                    lst.Add(it.ToRecord());
+                    lst.Add(it.ExtractData());
                 }
             }
             journal = lst.ToArray();
@@ -160,12 +160,12 @@ namespace MELDADEX.RMS.AR.BO {
         internal decimal SumEQ(int acctid, int ibh) {
             // The entry with sequence ibh is excluded, so a caller gets the total of the other
             // entries on the same AccountID. SumNEQ matches on CustomerID instead.
-            decimal result = _list.Where(it => it.AccountID == acctid && it._seq != ibh).Select(it => it.BalanceACY).Sum();
+            decimal result = _list.Where(it => it.AccountID == acctid && it.IndirectID != ibh).Select(it => it.BalanceACY).Sum();
             return result;
         }
 
         internal decimal SumNEQ(int acctid, int ibh) {
-            decimal result = _list.Where(it => it.CustomerID == acctid && it._seq != ibh).Select(it => it.BalanceACY).Sum();
+            decimal result = _list.Where(it => it.CustomerID == acctid && it.IndirectID != ibh).Select(it => it.BalanceACY).Sum();
             return result;
         }
 

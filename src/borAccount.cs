@@ -142,8 +142,8 @@ namespace MELDADEX.RMS.AR.BO
             bool doit = ((lt == AccountLedgerType.Invoice) || (lt == AccountLedgerType.CreditMemo)) && !undo;
             bool denied = doit ? (Status != AccountStatus.Normal) : ((Status == AccountStatus.Closed) || (Status == AccountStatus.Hold));
 
-            // A denial always throws, so a normal return is always true.
-            if (denied)
+            // A denial throws when error is set; otherwise it is reported by returning false.
+            if (denied && error)
                 throw new ValidationException(ResAppText.ValueMustNot(rhAccount.Field.Status, Status, rhAccount.TableName, rhAccount.Field.Number, Number));
 
             return !denied;

@@ -69,7 +69,7 @@ namespace MELDADEX.RMS.AR.BO
         /// needs the ledger detail row being reversed. customer falls back to account, so after
         /// construction neither is null.
         /// </summary>
-        internal borAccountJournal(boAccountJournal parent, borAccountJournalMode mode, borAccountLedgerBase ledger, borAccountLedgerDetail detail)
+        internal borAccountJournal(boAccountJournal parent, borAccountJournalMode mode, borAccountLedgerBase ledger, borAccountLedgerDetail detail = null)
         {
             indirectID = 0;
             indirect = false;
@@ -177,32 +177,32 @@ namespace MELDADEX.RMS.AR.BO
         internal doaAccountJournal ExtractData()
         {
             doaAccountJournal doa = new doaAccountJournal(RecordPack());
-            doa.Application = application.li();
-            doa.Payment = payment.le();
+            doa.Application = application.GetRecords();
+            doa.Payment = payment.GetRecords();
             return doa;
         }
 
         protected override void RecordBeginEdit()
         {
             base.RecordBeginEdit();
-            application.b();
-            payment.c();
+            application.SaveState();
+            payment.SaveState();
         }
 
         protected override void RecordCancelEdit()
         {
             base.RecordCancelEdit();
-            application.B();
-            payment.C();
+            application.RestoreState();
+            payment.RestoreState();
             if (batch != null && indirectID > 0)
-                batch.a();
+                batch.Calc();
         }
 
         protected override void RecordEndEdit()
         {
             base.RecordEndEdit();
-            application.c();
-            payment.d();
+            application.DiscardState();
+            payment.DiscardState();
         }
 
         /// <summary>
@@ -848,7 +848,7 @@ namespace MELDADEX.RMS.AR.BO
                 if (value != 0)
                 {
                     reasonCode = ParentJournal.CH.Dictionary.ReasonCodes[value];
-                    if (reasonCode == null || !reasonCode.IsValid || !(reasonCode.a == ReasonCodeTypeEnum.Adjustment || reasonCode.a == ReasonCodeTypeEnum.Application))
+                    if (reasonCode == null || !reasonCode.IsValid || !(reasonCode.Type == ReasonCodeTypeEnum.Adjustment || reasonCode.Type == ReasonCodeTypeEnum.Application))
                         throw new ValidationException(ResAppText.ValueInvalid(rhReasonCode.TableName, rhSysRecord.Field.ID, value));
                 }
                 SetReason(reasonCode);
@@ -864,7 +864,7 @@ namespace MELDADEX.RMS.AR.BO
                 if (!String.IsNullOrEmpty(value))
                 {
                     reasonCode = ParentJournal.CH.Dictionary.ReasonCodes[value];
-                    if (reasonCode == null || !reasonCode.IsValid || !(reasonCode.a == ReasonCodeTypeEnum.Adjustment || reasonCode.a == ReasonCodeTypeEnum.Application))
+                    if (reasonCode == null || !reasonCode.IsValid || !(reasonCode.Type == ReasonCodeTypeEnum.Adjustment || reasonCode.Type == ReasonCodeTypeEnum.Application))
                         throw new ValidationException(ResAppText.ValueInvalid(rhReasonCode.TableName, rhSysLookup.Field.Code, value));
                 }
                 SetReason(reasonCode);
@@ -905,7 +905,7 @@ namespace MELDADEX.RMS.AR.BO
                 if (value != 0)
                 {
                     reasonCode = ParentJournal.CH.Dictionary.ReasonCodes[value];
-                    if (reasonCode == null || !reasonCode.IsValid || (reasonCode.a != ReasonCodeTypeEnum.Hold && reasonCode.a != ReasonCodeTypeEnum.Application))
+                    if (reasonCode == null || !reasonCode.IsValid || (reasonCode.Type != ReasonCodeTypeEnum.Hold && reasonCode.Type != ReasonCodeTypeEnum.Application))
                         throw new ValidationException(ResAppText.ValueInvalid(rhReasonCode.TableName, rhSysRecord.Field.ID, value));
                 }
                 SetHoldReason(reasonCode);
@@ -921,7 +921,7 @@ namespace MELDADEX.RMS.AR.BO
                 if (!String.IsNullOrEmpty(value))
                 {
                     reasonCode = ParentJournal.CH.Dictionary.ReasonCodes[value];
-                    if (reasonCode == null || !reasonCode.IsValid || (reasonCode.a != ReasonCodeTypeEnum.Hold && reasonCode.a != ReasonCodeTypeEnum.Application))
+                    if (reasonCode == null || !reasonCode.IsValid || (reasonCode.Type != ReasonCodeTypeEnum.Hold && reasonCode.Type != ReasonCodeTypeEnum.Application))
                         throw new ValidationException(ResAppText.ValueInvalid(rhReasonCode.TableName, rhSysLookup.Field.Code, value));
                 }
                 SetHoldReason(reasonCode);
@@ -1003,11 +1003,11 @@ namespace MELDADEX.RMS.AR.BO
             switch (journalMode)
             {
                 case borAccountJournalMode.Undo:
-                    if (reasonCode != null && reasonCode.a != ReasonCodeTypeEnum.Undo && reasonCode.a != ReasonCodeTypeEnum.Application)
+                    if (reasonCode != null && reasonCode.Type != ReasonCodeTypeEnum.Undo && reasonCode.Type != ReasonCodeTypeEnum.Application)
                         throw new ValidationException(ResAppText.ValueInvalid(rhReasonCode.TableName, rhSysLookup.Field.Code, reasonCode.Code));
                     break;
                 case borAccountJournalMode.Unapply:
-                    if (reasonCode != null && reasonCode.a != ReasonCodeTypeEnum.Unapply && reasonCode.a != ReasonCodeTypeEnum.Application)
+                    if (reasonCode != null && reasonCode.Type != ReasonCodeTypeEnum.Unapply && reasonCode.Type != ReasonCodeTypeEnum.Application)
                         throw new ValidationException(ResAppText.ValueInvalid(rhReasonCode.TableName, rhSysLookup.Field.Code, reasonCode.Code));
                     break;
                 default:
@@ -1064,9 +1064,9 @@ namespace MELDADEX.RMS.AR.BO
                 REC.BalanceLCY = REC.Balance;
                 REC.BalanceACY = REC.Balance;
                 if (JournalPayment.AmountToPay != 0m)
-                    JournalPayment.lf();
+                    JournalPayment.Reset();
                 if (batch != null && indirectID > 0)
-                    batch.a();
+                    batch.Calc();
                 NotifyChanges("AmountLCY", "AmountACY");
                 NotifyChanges("Balance", "BalanceLCY", "BalanceACY");
                 RegisterChange("Amount");
@@ -1131,9 +1131,9 @@ namespace MELDADEX.RMS.AR.BO
                 REC.BalanceLCY = REC.Balance;
                 REC.BalanceACY = REC.Balance;
                 if (JournalPayment.AmountToPay != 0m)
-                    JournalPayment.lf();
+                    JournalPayment.Reset();
                 if (batch != null && indirectID > 0)
-                    batch.a();
+                    batch.Calc();
                 NotifyChanges("BalanceLCY", "BalanceACY");
                 RegisterChange("Balance");
             }
@@ -1220,7 +1220,7 @@ namespace MELDADEX.RMS.AR.BO
         /// it is not below the floor. A direct line takes the batch's customer, account, contact
         /// and link when the batch has resolved them.
         /// </summary>
-        internal void AttachBatch(boAccountJournalBatch journalBatch, bool isIndirect)
+        internal borAccountJournal AttachBatch(boAccountJournalBatch journalBatch, bool isIndirect)
         {
             if (journalBatch == null)
                 throw new ArgumentNullException("batch");
@@ -1247,6 +1247,7 @@ namespace MELDADEX.RMS.AR.BO
             // from Amount, and on indirect lines it requires Balance to equal Amount.
             Balance = journalBatch.TRAN.Balance - journalBatch.AmountIndirect;
             UpdateDueDate();
+            return this;
         }
 
         /// <summary>
@@ -1453,7 +1454,7 @@ namespace MELDADEX.RMS.AR.BO
             {
                 decimal num = REC.BalanceACY;
                 if (batch != null)
-                    num = num + batch.A(REC.AccountID, indirectID);
+                    num = num + batch.SumNEQ(REC.CustomerID, indirectID);
                 customer.Resync();
                 if (num > customer.CustomerAvailableCredit)
                     ParentJournal.Context.Access.Deny(arArTransaction.Get("20.20"));
@@ -1462,7 +1463,7 @@ namespace MELDADEX.RMS.AR.BO
                 return;
             decimal num2 = REC.BalanceACY;
             if (batch != null)
-                num2 = num2 + batch.a(REC.AccountID, indirectID);
+                num2 = num2 + batch.SumEQ(REC.AccountID, indirectID);
             account.Resync();
             if (num2 > account.AvailableCredit)
                 ParentJournal.Context.Access.Deny(arArTransaction.Get("20.20"));
@@ -1487,7 +1488,7 @@ namespace MELDADEX.RMS.AR.BO
 
         public void ValidatePayment()
         {
-            this.payment.B();
+            this.payment.ValidateEntries();
             if (!creditValidated)
             {
                 ValidateCredit();
@@ -1497,7 +1498,7 @@ namespace MELDADEX.RMS.AR.BO
 
         public void ValidateApplication()
         {
-            this.application.A();
+            this.application.UpdateTotal();
             if (!creditValidated)
             {
                 ValidateCredit();
@@ -1519,8 +1520,8 @@ namespace MELDADEX.RMS.AR.BO
                     ValidateRecord();
                     recordValidated = true;
                 }
-                this.payment.B();
-                this.application.A();
+                this.payment.ValidateEntries();
+                this.application.UpdateTotal();
                 if (!creditValidated)
                 {
                     ValidateCredit();
@@ -1541,7 +1542,7 @@ namespace MELDADEX.RMS.AR.BO
         public int Post()
         {
             Validate();
-            parentJournal.a(this);
+            parentJournal.Post(this);
             return ID;
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MELDADEX.APP.DB;
-using RR.ProdLicense.Rules;
 using MELDADEX.APP.BO;
 using MELDADEX.AR.DB;
 using MELDADEX.APP.Common;
@@ -167,7 +166,7 @@ namespace MELDADEX.RMS.AR.BO
 					theCode = _parent.CH.Dictionary.ReasonCodes[value];
 					// Only valid codes of type Hold or None are accepted. A value of 0 clears the
 					// hold.
-					if (theCode == null || !theCode.IsValid || (theCode.a != ReasonCodeTypeEnum.Hold && theCode.a != ReasonCodeTypeEnum.None))
+					if (theCode == null || !theCode.IsValid || (theCode.Type != ReasonCodeTypeEnum.Hold && theCode.Type != ReasonCodeTypeEnum.None))
 					{
 						throw new ValidationException(ResAppText.ValueInvalid(rhReasonCode.TableName, rhSysRecord.Field.ID, value));
 					}
@@ -182,7 +181,7 @@ namespace MELDADEX.RMS.AR.BO
 				if (!string.IsNullOrEmpty(value))
 				{
 					theCode = _parent.CH.Dictionary.ReasonCodes[value];
-					if (theCode == null || !theCode.IsValid || (theCode.a != ReasonCodeTypeEnum.Hold && theCode.a != ReasonCodeTypeEnum.None))
+					if (theCode == null || !theCode.IsValid || (theCode.Type != ReasonCodeTypeEnum.Hold && theCode.Type != ReasonCodeTypeEnum.None))
 					{
 						throw new ValidationException(ResAppText.ValueInvalid(rhReasonCode.TableName, rhSysLookup.Field.Code, value));
 					}
@@ -267,7 +266,7 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			// BalanceACY must already equal its rounded value by the parent's rounding.
 			if (this._parent.RoundAmount(this.REC.BalanceACY) == this.REC.BalanceACY) return;
-			throw new ValidationException(string.Format(ResAppText.Text("VAL_LEDGERE_ROUND", this.REC.ID)));
+			throw new ValidationException(ResArText.Text("VAL_LEDGERE_ROUND", this.REC.ID));
 		}
 
 		protected override void RecordBeforeUpdate()
@@ -277,12 +276,18 @@ namespace MELDADEX.RMS.AR.BO
 			if (this.REC.AccountID == 0) { throw new ValidationException(ResAppText.ValueRequired(rhAccountLedger.TableName, rhAccountLedger.Field.AccountID)); }
 		}
 
-		public void Update() { _parent.ll(this); }
-		public bool Resync() { return this._parent.a(this); }
+		public void Update() { _parent.UpdateRecord(this); }
+		public bool Resync() { return this._parent.Resync(this); }
+
+		/// <summary>
+		/// Marks the entry as changed by the posting under way, so that its audit entry is saved
+		/// with it.
+		/// </summary>
+		internal void LogCreatePosted() { base.RegisterChange(null); }
 
 		public static borAccountLedgerEdit Edit(IBusinessContext ctx, int ID) { return ((boAccountLedger)ObjectFactory.GetObject(typeof(boAccountLedger), ctx)).Edit(ID); }
 
-		internal void a(dorAccountJournal journal,
+		internal void ProcessJournalLine(dorAccountJournal journal,
 			dorAccountJournalBatch batch,
 			dorAccountJournalPayment payment,
 			DateTime postingDate)
@@ -327,7 +332,7 @@ namespace MELDADEX.RMS.AR.BO
 			base.RegisterChange(null);
 		}
 
-		internal void a(decimal amount,
+		internal void ProcessBalances(decimal amount,
 			decimal amountLCY,
 			decimal amountACY)
 		{
@@ -345,7 +350,7 @@ namespace MELDADEX.RMS.AR.BO
 			this.CalculateTotals();
 		}
 
-		internal void a(decimal amount,
+		internal void ProcessBalances(decimal amount,
 			decimal amountLCY,
 			decimal amountACY,
 			decimal totalAmount,
@@ -380,7 +385,7 @@ namespace MELDADEX.RMS.AR.BO
 			this.CalculateTotals();
 		}
 
-		internal int a(DateTime postingDate,
+		internal int ApplyLedgerToJournal(DateTime postingDate,
 			string description,
 			decimal amount,
 			decimal amountLCY,
@@ -407,12 +412,12 @@ namespace MELDADEX.RMS.AR.BO
 			borAccountLedgerDetailEdit tho = this.Details.a(postingDate, description, amount, amountLCY, amountACY, 0, decimal.Zero);
 			this.CalculateTotals();
 
-			this._parent.ll(this);
+			this._parent.UpdateRecord(this);
 
 			return tho.ID;
 		}
 
-		internal void a(borAccountLedgerEdit source,
+		internal void UpdateApplication(borAccountLedgerEdit source,
 			DateTime postingDate,
 			string description,
 			decimal amount,
@@ -443,10 +448,10 @@ namespace MELDADEX.RMS.AR.BO
 			if (cBase != decimal.Zero) this.Details.a(postingDate, description, cBase, entryID);
 			this.CalculateTotals();
 
-			this._parent.ll(this);
+			this._parent.UpdateRecord(this);
 		}
 
-		internal decimal a(DateTime postingDate,
+		internal decimal ApplyLedgerToJournal(DateTime postingDate,
 			string description,
 			int detailID,
 			int entryID)
@@ -461,7 +466,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			this.CalculateTotals();
 
-			this._parent.ll(this);
+			this._parent.UpdateRecord(this);
 
 			// Returns how much BalanceACY dropped. For example, 40 before and 100 after an unapply
 			// returns -60, and it returns 0 when nothing was unapplied.
@@ -470,7 +475,7 @@ namespace MELDADEX.RMS.AR.BO
 			return u;
 		}
 
-		internal decimal a(borAccountLedgerEdit source,
+		internal decimal ApplyJournalToLedger(borAccountLedgerEdit source,
 			DateTime postingDate,
 			string description,
 			int appliedEntryID,
@@ -488,7 +493,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			this.CalculateTotals();
 
-			this._parent.ll(this);
+			this._parent.UpdateRecord(this);
 
 			decimal u = oldBalanceACY - this.REC.BalanceACY;
 
@@ -505,7 +510,7 @@ namespace MELDADEX.RMS.AR.BO
 			}
 		}
 
-		internal void a(DateTime postingDate,
+		internal void ReverseJournalLine(DateTime postingDate,
 			string description,
 			int undoReasonID)
 		{
@@ -518,7 +523,7 @@ namespace MELDADEX.RMS.AR.BO
 			this.Details.a(postingDate, description);
 			this.CalculateTotals();
 
-			this._parent.ll(this);
+			this._parent.UpdateRecord(this);
 		}
 
 		/// <summary>

@@ -34,8 +34,42 @@ CREATE TABLE Customer (
 	CustomText2 TEXT,
 	CustomText3 TEXT,
 	CustomText4 TEXT,
-	CustomText5 TEXT
+	CustomText5 TEXT,
+	Balance NUMERIC NOT NULL DEFAULT 0,
+	LastUpdated TEXT
 );
+
+CREATE TABLE AccountReceivable (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	CustomerID INTEGER NOT NULL,
+	StoreID INTEGER NOT NULL DEFAULT 0,
+	Balance NUMERIC NOT NULL DEFAULT 0
+);
+
+-- The tender lines of sales; a line charged to an account is posted to AR.
+CREATE TABLE Payment (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	CustomerID INTEGER NOT NULL DEFAULT 0,
+	Amount NUMERIC NOT NULL DEFAULT 0,
+	PostedToAR INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE TABLE [Order] (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	ReceiptNumber TEXT
+);
+
+CREATE TABLE [Transaction] (
+	TransactionNumber INTEGER PRIMARY KEY AUTOINCREMENT,
+	ReceiptNumber TEXT,
+	PostedToAR INTEGER NOT NULL DEFAULT 0
+);
+
+-- The version of the host's database schema (below 3: the older layout).
+CREATE TABLE DescriptorRms (
+	Number INTEGER NOT NULL
+);
+INSERT INTO DescriptorRms (Number) VALUES (3);
 
 -- The optical module: the configuration table only marks it as installed.
 CREATE TABLE RROPT_Configuration (

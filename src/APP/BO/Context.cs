@@ -127,6 +127,7 @@ namespace MELDADEX.APP.BO
 	{
 		private readonly IBusinessContext m_Context;
 		private readonly Dictionary<Type, bdoBase> m_Cache = new Dictionary<Type, bdoBase>();
+		private readonly Dictionary<Type, object> m_Descriptors = new Dictionary<Type, object>();
 
 		internal ContextStorage(IBusinessContext ctx)
 		{
@@ -142,6 +143,17 @@ namespace MELDADEX.APP.BO
 				o.Load();
 				this.m_Cache[typeof(T)] = o;
 			}
+			return (T)o;
+		}
+
+		/// <summary>
+		/// A descriptor of the database: the one row of the table named like T, read once.
+		/// </summary>
+		public T Read<T>() where T : class, new()
+		{
+			object o;
+			if (!this.m_Descriptors.TryGetValue(typeof(T), out o))
+				this.m_Descriptors[typeof(T)] = o = ((BusinessContext)this.m_Context).Database.DefaultScope.SelectOne<T>("SELECT * FROM [" + typeof(T).Name + "]");
 			return (T)o;
 		}
 

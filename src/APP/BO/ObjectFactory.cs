@@ -21,3 +21,17 @@ namespace MELDADEX.APP.BO
 		}
 	}
 }
+
+namespace MELDADEX.APP.BO
+{
+	public static class SystemInfo
+	{
+		/// <summary>
+		/// The business date: today.
+		/// </summary>
+		public static DateTime GetCurrentDate(IBusinessContext ctx)
+		{
+			return DateTime.Today;
+		}
+	}
+}

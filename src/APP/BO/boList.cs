@@ -184,3 +184,68 @@ namespace MELDADEX.APP.BO
 		}
 	}
 }
+
+namespace MELDADEX.APP.BO
+{
+	public delegate void FieldChangedEventHandler(object sender, FieldChangedEventArgs e);
+
+	/// <summary>
+	/// Tells which field of a row changed.
+	/// </summary>
+	public class FieldChangedEventArgs : EventArgs
+	{
+		public FieldChangedEventArgs(string fieldName)
+		{
+			this.FieldName = fieldName;
+		}
+
+		public string FieldName { get; private set; }
+	}
+
+	/// <summary>
+	/// The rows a record owns (e.g. the detail lines of an entry), saved with it.
+	/// </summary>
+	public abstract class bocBase<TBor, TDor> : IEnumerable<TBor>
+		where TBor : borBase<TDor>
+		where TDor : dorBase
+	{
+		private readonly BindingList<TBor> m_List = new BindingList<TBor>();
+
+		protected bocBase()
+		{
+		}
+
+		public IBindingList List { get { return this.m_List; } }
+
+		/// <summary>
+		/// The records of all rows, or only of the rows changed since they were read.
+		/// </summary>
+		protected TDor[] Pack(bool all)
+		{
+			List<TDor> recs = new List<TDor>();
+			foreach (TBor bor in this.m_List)
+				if (all || bor.HasChanges()) recs.Add(bor.Record);
+			return recs.ToArray();
+		}
+
+		protected void AddCore(TBor bor)
+		{
+			this.m_List.Add(bor);
+		}
+
+		protected void DeleteCore(TBor bor)
+		{
+			this.m_List.Remove(bor);
+		}
+
+		public virtual bool HasChanges()
+		{
+			foreach (TBor bor in this.m_List)
+				if (bor.HasChanges()) return true;
+			return false;
+		}
+
+		public IEnumerator<TBor> GetEnumerator() { return this.m_List.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return this.GetEnumerator(); }
+	}
+}

@@ -18,19 +18,75 @@ namespace MELDADEX.AR.Common
 		}
 	}
 
+	public static class rhAccountJournal
+	{
+		public const string TableName = "AccountJournal";
+
+		public static class Field
+		{
+			public const string PostingDate = "PostingDate";
+			public const string Amount = "Amount";
+			public const string AmountToApply = "AmountToApply";
+			public const string ApplicationDate = "ApplicationDate";
+			public const string Balance = "Balance";
+			public const string LinkID = "LinkID";
+			public const string UnapplyEntryID = "UnapplyEntryID";
+			public const string UndoReasonID = "UndoReasonID";
+		}
+	}
+
+	public static class rhAccountLedger
+	{
+		public const string TableName = "AR_LedgerEntry";
+
+		public static class Field
+		{
+			public const string AccountID = "AccountID";
+			public const string CustomerID = "CustomerID";
+			public const string Amount = "Amount";
+			public const string Balance = "Balance";
+			public const string PostingDate = "PostingDate";
+		}
+	}
+
+	public static class rhReasonCode
+	{
+		public const string TableName = "AR_ReasonCode";
+	}
+
 	public static class rhAccountLink
 	{
+		public const string TableName = "AR_AccountLink";
+
 		public static class Field
 		{
 			public const string LinkType = "LinkType";
 		}
+
+		public static class Option
+		{
+			public static class Value
+			{
+				/// <summary>The name a link type shows.</summary>
+				public static string LinkType(MELDADEX.AR.AddIn.AccountLinkType type)
+				{
+					return type.ToString();
+				}
+			}
+		}
 	}
 
-	public static class rhAccountJournal
+	/// <summary>
+	/// Access tokens of the AR transactions.
+	/// </summary>
+	public static class arArTransaction
 	{
-		public static class Field
+		/// <summary>
+		/// The token of an AR transaction that needs the right.
+		/// </summary>
+		public static object Get(string right)
 		{
-			public const string PostingDate = "PostingDate";
+			return ResArText.Text("TOKEN_TRANSACTION", right);
 		}
 	}
 

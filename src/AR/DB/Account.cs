@@ -165,6 +165,14 @@ namespace MELDADEX.AR.DB
 		}
 
 		/// <summary>
+		/// Marks the account as active now.
+		/// </summary>
+		public void MarkActivity(SqlDatabaseScope scope, int id)
+		{
+			scope.Execute("UPDATE AR_Account SET LastActivity = @now WHERE ID = @id", new SqlParamValue("@now", DateTime.Now), new SqlParamValue("@id", id));
+		}
+
+		/// <summary>
 		/// True while the account has entries that are not closed.
 		/// </summary>
 		public static bool CheckOpenEntries(SqlDatabaseScope scope, int id)

@@ -49,6 +49,14 @@ namespace MELDADEX.AR.DB
 				new SqlParamValue("@id", id));
 		}
 
+		/// <summary>
+		/// The contact's account number, or null.
+		/// </summary>
+		public static string GetAccount(SqlDatabaseScope scope, int contactID)
+		{
+			return (string)scope.ExecuteScalar("SELECT AccountNumber FROM RROPT_ContactDetail WHERE ID = @id", new SqlParamValue("@id", contactID));
+		}
+
 		public dorOpticalContact Get(SqlDatabaseScope scope, int id)
 		{
 			return scope.SelectOne<dorOpticalContact>("SELECT * FROM RROPT_ContactDetail WHERE ID = @id", new SqlParamValue("@id", id));

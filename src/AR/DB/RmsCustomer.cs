@@ -45,5 +45,44 @@ namespace MELDADEX.AR.DB
 			scope.Execute(String.Format("UPDATE Customer SET CustomText{0} = @no WHERE {1} = @key", customField,
 				customerKey is Guid ? "SyncGuid" : KeyColumn), new SqlParamValue("@no", number), new SqlParamValue("@key", customerKey));
 		}
+
+		/// <summary>
+		/// The customer's account number, or null.
+		/// </summary>
+		public static string GetAccount(SqlDatabaseScope scope, int customerID)
+		{
+			return (string)scope.ExecuteScalar(String.Format("SELECT AccountNumber FROM Customer WHERE {0} = @id", KeyColumn), new SqlParamValue("@id", customerID));
+		}
+
+		/// <summary>
+		/// Adds the amount to the customer's balance.
+		/// </summary>
+		public static void AdjustBalance(SqlDatabaseScope scope, int customerID, decimal amount, DateTime date)
+		{
+			scope.Execute("UPDATE Customer SET Balance = Balance + @amount, LastUpdated = @date WHERE ID = @id",
+				new SqlParamValue("@amount", amount), new SqlParamValue("@date", date), new SqlParamValue("@id", customerID));
+		}
+
+		public static void DeleteReceivable(SqlDatabaseScope scope, int receivableID)
+		{
+			scope.Execute("DELETE FROM AccountReceivable WHERE ID = @id", new SqlParamValue("@id", receivableID));
+		}
+
+		/// <summary>
+		/// Marks the payment as posted to AR.
+		/// </summary>
+		public static void MarkPayment(SqlDatabaseScope scope, int paymentID)
+		{
+			scope.Execute("UPDATE Payment SET PostedToAR = 1 WHERE ID = @id", new SqlParamValue("@id", paymentID));
+		}
+
+		/// <summary>
+		/// Takes the amount posted to AR out of the payment; a payment taken out whole is deleted.
+		/// </summary>
+		public static void DeletePayment(SqlDatabaseScope scope, int paymentID, decimal amount)
+		{
+			scope.Execute("UPDATE Payment SET Amount = Amount - ABS(@amount) WHERE ID = @id", new SqlParamValue("@amount", amount), new SqlParamValue("@id", paymentID));
+			scope.Execute("DELETE FROM Payment WHERE ID = @id AND Amount = 0", new SqlParamValue("@id", paymentID));
+		}
 	}
 }

@@ -6,6 +6,27 @@ namespace MELDADEX.APP.Core.Shared
 	public static class AppSettings
 	{
 		public static DatabaseSettings Database { get; set; } = new DatabaseSettings();
+
+		/// <summary>
+		/// The application's core settings.
+		/// </summary>
+		public static CoreSettings Core { get; set; } = new CoreSettings();
+	}
+
+	public class CoreSettings
+	{
+		public GeneralSettings General { get; } = new GeneralSettings();
+	}
+
+	public class GeneralSettings
+	{
+		public RoundingSettings Rounding { get; } = new RoundingSettings();
+	}
+
+	public class RoundingSettings
+	{
+		/// <summary>The decimals amounts are rounded to.</summary>
+		public int Amount { get; set; } = 2;
 	}
 
 	public class DatabaseSettings
