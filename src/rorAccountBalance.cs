@@ -10,7 +10,7 @@ namespace MELDADEX.RMS.AR.BO
     /// </summary>
     /// <seealso cref="rorAccountBase"/>
     /// <seealso cref="roAccountBalance"/>
-    public class rorAccountBalance : rorAccountBase
+    public partial class rorAccountBalance : rorAccountBase
     {
 
         // Header report instance

@@ -93,6 +93,14 @@ namespace MELDADEX.APP.BO
 			return this.Database.BeginTran();
 		}
 
+		/// <summary>
+		/// A connection of its own, disposed by the caller.
+		/// </summary>
+		protected DB.SqlDatabaseConnection OpenConnection()
+		{
+			return this.Database.OpenConnection();
+		}
+
 		protected T DataAccess<T>() where T : class, new()
 		{
 			return new T();

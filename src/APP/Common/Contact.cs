@@ -175,6 +175,16 @@ namespace MELDADEX.APP.Common
 		public string HomePage { get; set; }
 		public string IM { get; set; }
 
+		/// <summary>
+		/// The address as text: its lines joined by new lines (multiline), else by commas.
+		/// </summary>
+		public string Format(bool multiline)
+		{
+			string cityLine = String.Join(" ", Array.FindAll(new[] { this.City, this.State, this.Zip }, p => !String.IsNullOrWhiteSpace(p)));
+			string[] lines = Array.FindAll(new[] { this.Address1, this.Address2, cityLine, this.Country }, p => !String.IsNullOrWhiteSpace(p));
+			return String.Join(multiline ? Environment.NewLine : ", ", lines);
+		}
+
 		public void Copy(IContactAddress a)
 		{
 			this.Address1 = a == null ? null : a.Address1;

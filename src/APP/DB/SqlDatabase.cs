@@ -72,6 +72,14 @@ namespace MELDADEX.APP.DB
 
 		internal void Doom() { this.m_Doomed = true; }
 
+		/// <summary>
+		/// Opens a connection of its own to the same database.
+		/// </summary>
+		public SqlDatabaseConnection OpenConnection()
+		{
+			return new SqlDatabaseConnection(this.m_ConnectionString);
+		}
+
 		public void Dispose()
 		{
 			if (this.m_Connection != null) this.m_Connection.Dispose();

@@ -6,6 +6,24 @@ namespace MELDADEX.AR.Common
 	{
 		public const string TableName = "AR_Account";
 
+		public static class Option
+		{
+			public static class Value
+			{
+				/// <summary>The name an account type shows.</summary>
+				public static string Type(MELDADEX.AR.AddIn.AccountType type)
+				{
+					return type.ToString();
+				}
+
+				/// <summary>The name an account status shows.</summary>
+				public static string Status(MELDADEX.AR.AddIn.AccountStatus status)
+				{
+					return status.ToString();
+				}
+			}
+		}
+
 		public static class Field
 		{
 			public const string Number = "Number";
@@ -39,6 +57,13 @@ namespace MELDADEX.AR.Common
 	{
 		public const string TableName = "AR_LedgerEntry";
 
+		/// <summary>Option lists (see OptionText); blank adds an empty first entry.</summary>
+		public static class Option
+		{
+			public static string DocumentType(bool blank) { return MELDADEX.APP.Common.OptionText.Of<MELDADEX.AR.DB.AccountDocumentType>(blank); }
+			public static string LedgerType(bool blank) { return MELDADEX.APP.Common.OptionText.Of<MELDADEX.AR.DB.AccountLedgerType>(blank); }
+		}
+
 		public static class Field
 		{
 			public const string AccountID = "AccountID";
@@ -46,6 +71,33 @@ namespace MELDADEX.AR.Common
 			public const string Amount = "Amount";
 			public const string Balance = "Balance";
 			public const string PostingDate = "PostingDate";
+		}
+	}
+
+	public static class rhAccountLedgerDetail
+	{
+		public const string TableName = "AR_LedgerDetail";
+
+		public static class Option
+		{
+			public static string DetailType(bool blank) { return MELDADEX.APP.Common.OptionText.Of<MELDADEX.AR.DB.AccountLedgerDetailType>(blank); }
+		}
+	}
+
+	/// <summary>
+	/// The reports of the add-in, by ID.
+	/// </summary>
+	public static class ResArReport
+	{
+		public static MELDADEX.APP.BO.ReportDescriptor Get(int reportId)
+		{
+			switch (reportId)
+			{
+				case 101104010: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_CUSTSTATEMENT"));
+				case 101104020: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_ACCBALANCE"));
+				case 101104021: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_ACCAGING"));
+			}
+			return null;
 		}
 	}
 

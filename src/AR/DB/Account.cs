@@ -195,7 +195,7 @@ namespace MELDADEX.AR.DB
 	/// <summary>
 	/// Lists of accounts.
 	/// </summary>
-	public static class doAccountList
+	public static partial class doAccountList
 	{
 		/// <summary>
 		/// The accounts (key 0) or the account of ID key, narrowed and ordered by the query.
