@@ -44,6 +44,11 @@ namespace MELDADEX.RMS.AR.BO
 		public MELDADEX.APP.Core.Shared.CoreSettings CoreSettings { get { return MELDADEX.APP.Core.Shared.AppSettings.Core; } }
 
 		/// <summary>
+		/// The settings of the host's mailer.
+		/// </summary>
+		public MELDADEX.APP.Core.Shared.CommunicationSettings Communication { get { return MELDADEX.APP.Core.Shared.AppSettings.Communication; } }
+
+		/// <summary>
 		/// The AR and POS settings of the context.
 		/// </summary>
 		public SettingsRmsAr Settings { get { return SettingsRmsAr.Get((BusinessContext)this.m_Context); } }

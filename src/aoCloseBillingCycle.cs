@@ -258,7 +258,7 @@ public class aoCloseBillingCycle : aoBase, IActionPostAsync
          //
          // Get New Blank Entry
          //
-         var FCRec = BO.New();
+         var FCRec = BO.CreateEdit();
 
          FCRec.AuditEntryID    = nAudit;
          FCRec.CustomerID      = ACC.ID;
@@ -269,9 +269,9 @@ public class aoCloseBillingCycle : aoBase, IActionPostAsync
          FCRec.Reference       = rec.Reference;
          FCRec.DocumentType    = AccountDocumentType.SalesJournal;
 
-         FCRec.SetAmount(denFinChargeAmt,denFinChargeAmt,denFinChargeAmt);
+         FCRec.ProcessBalances(denFinChargeAmt,denFinChargeAmt,denFinChargeAmt);
 
-         FCRec.Commit();
+         FCRec.LogCreatePosted();
          FCRec.Update();
 
          return FCRec.ID;

@@ -29,7 +29,7 @@ public class aoPrintStatement : aoBase, IActionSelect, IActionPost
 			return null;
 			}
 
-		DateTime br   = Convert.ToDateTime(P[0]);
+		DateTime br   = DateTime.ParseExact(P[0], "dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture);
 		int      wd   = Convert.ToInt32(P[1]);
 
 		int? StatementNo=null;

@@ -310,10 +310,10 @@ namespace MELDADEX.RMS.AR.BO
 
             // The key is the date as day, abbreviated month and four-digit year, then the delivery
             // method as an integer, then the print count. A null count formats as an empty string,
-            // and the month name follows the current culture.
+            // and the month name is the invariant culture's, as aoPrintStatement parses it.
             return (recAccountStatement[])this.BaseSelect(
                 this.query, null, null,
-                String.Format(
+                String.Format(System.Globalization.CultureInfo.InvariantCulture,
                     "{0:dd MMM yyyy}:{1}:{2}",
                     this.ClosingDate.Value,
                     (int)this.deliveryType,

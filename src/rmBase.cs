@@ -126,7 +126,7 @@ namespace MELDADEX.RMS.AR.BO
         /// wins. Every other type is appended, so Details keeps the order in which the caller adds
         /// them.
         /// </summary>
-        internal void Add(MELDADEX.AR.DB.dorAccountLedgerDetail rec)
+        internal void Append(MELDADEX.AR.DB.dorAccountLedgerDetail rec)
         {
             rorStatementBaseDetail detail = new rorStatementBaseDetail(rec);
             if (detail.DetailType == MELDADEX.AR.DB.AccountLedgerDetailType.Initial)
@@ -138,7 +138,7 @@ namespace MELDADEX.RMS.AR.BO
         /// <summary>
         /// Items are appended as given, with no duplicate check.
         /// </summary>
-        internal void Add(MELDADEX.AR.DB.recStatementItem item)
+        internal void Append(MELDADEX.AR.DB.recStatementItem item)
         {
             this.mRecItems.Add(item);
         }
@@ -183,7 +183,7 @@ namespace MELDADEX.RMS.AR.BO
         /// <summary>
         /// An Initial detail replaces any earlier one. Other types are appended in call order.
         /// </summary>
-        internal void Add(MELDADEX.AR.DB.dorAccountLedgerDetail rec)
+        internal void Append(MELDADEX.AR.DB.dorAccountLedgerDetail rec)
         {
             rorStatementBaseDetail detail = new rorStatementBaseDetail(rec);
             if (detail.DetailType == MELDADEX.AR.DB.AccountLedgerDetailType.Initial)
@@ -195,7 +195,7 @@ namespace MELDADEX.RMS.AR.BO
         /// <summary>
         /// Items are appended as given, with no duplicate check.
         /// </summary>
-        internal void Add(MELDADEX.AR.DB.recStatementItem item)
+        internal void Append(MELDADEX.AR.DB.recStatementItem item)
         {
             this.mRecItems.Add(item);
         }

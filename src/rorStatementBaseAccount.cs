@@ -1,7 +1,6 @@
 using System;
 using MELDADEX.AR.DB;
 using MELDADEX.AR.BO;
-using MELDADEX.RMS.AR.Common;
 using MELDADEX.APP.Common;
 using MELDADEX.RMS.Common;
 using MELDADEX.APP.BO;

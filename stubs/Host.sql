@@ -65,6 +65,16 @@ CREATE TABLE [Transaction] (
 	PostedToAR INTEGER NOT NULL DEFAULT 0
 );
 
+-- The lines of the sales transactions.
+CREATE TABLE TransactionEntry (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	TransactionNumber INTEGER NOT NULL,
+	ItemID INTEGER NOT NULL DEFAULT 0,
+	Quantity REAL NOT NULL DEFAULT 0,
+	Price NUMERIC NOT NULL DEFAULT 0,
+	SalesTax NUMERIC NOT NULL DEFAULT 0
+);
+
 -- The version of the host's database schema (below 3: the older layout).
 CREATE TABLE DescriptorRms (
 	Number INTEGER NOT NULL

@@ -173,6 +173,28 @@ namespace MELDADEX.AR.DB
 		}
 
 		/// <summary>
+		/// The sum of the account's movements (detail lines) posted after from (from the start when
+		/// null) up to and including to; 0 when there are none.
+		/// </summary>
+		public decimal? CalcNetChange(SqlDatabaseScope scope, int id, DateTime? from, DateTime to)
+		{
+			object v = scope.ExecuteScalar("SELECT SUM(D.AmountACY) FROM AR_LedgerDetail D JOIN AR_LedgerEntry L ON L.ID = D.LedgerEntryID "
+				+ "WHERE L.AccountID = @id AND (@from IS NULL OR D.PostingDate > @from) AND D.PostingDate <= @to",
+				new SqlParamValue("@id", id), new SqlParamValue("@from", from), new SqlParamValue("@to", to));
+			return v == null ? decimal.Zero : Convert.ToDecimal(v);
+		}
+
+		/// <summary>
+		/// Closes the account's billing period: its closing date, the balance then, and the last
+		/// statement's number.
+		/// </summary>
+		public void ClosePeriod(SqlDatabaseScope scope, int id, DateTime date, decimal balance, int lastStatement)
+		{
+			scope.Execute("UPDATE AR_Account SET ClosingDate = @d, ClosingBalance = @b, LastStatement = @n WHERE ID = @id",
+				new SqlParamValue("@d", date), new SqlParamValue("@b", balance), new SqlParamValue("@n", lastStatement), new SqlParamValue("@id", id));
+		}
+
+		/// <summary>
 		/// True while the account has entries that are not closed.
 		/// </summary>
 		public static bool CheckOpenEntries(SqlDatabaseScope scope, int id)

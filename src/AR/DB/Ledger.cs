@@ -294,6 +294,28 @@ namespace MELDADEX.AR.DB
 			return scope.Select<dorAccountLedgerDetail>("SELECT * FROM AR_LedgerDetail WHERE LedgerEntryID = @id ORDER BY ID",
 				new SqlParamValue("@id", ledgerEntryID)).ToArray();
 		}
+
+		/// <summary>
+		/// True when the account had a movement posted from from (from the start when null) to to.
+		/// </summary>
+		public bool TestNetChange(SqlDatabaseScope scope, int accountID, DateTime? from, DateTime to)
+		{
+			return Convert.ToInt32(scope.ExecuteScalar("SELECT COUNT(*) FROM AR_LedgerDetail D JOIN AR_LedgerEntry L ON L.ID = D.LedgerEntryID "
+				+ "WHERE L.AccountID = @a AND (@from IS NULL OR D.PostingDate >= @from) AND D.PostingDate <= @to",
+				new SqlParamValue("@a", accountID), new SqlParamValue("@from", from), new SqlParamValue("@to", to))) > 0;
+		}
+
+		/// <summary>
+		/// The account's movements (detail lines) posted from from to to; fast leaves out the
+		/// application lines.
+		/// </summary>
+		public List<dorAccountLedgerDetail> GetNetChange(SqlDatabaseScope scope, int accountID, DateTime from, DateTime to, bool fast)
+		{
+			return scope.Select<dorAccountLedgerDetail>("SELECT D.* FROM AR_LedgerDetail D JOIN AR_LedgerEntry L ON L.ID = D.LedgerEntryID "
+				+ "WHERE L.AccountID = @a AND D.PostingDate >= @from AND D.PostingDate <= @to AND (@fast = 0 OR D.DetailType <> @app) ORDER BY D.PostingDate, D.ID",
+				new SqlParamValue("@a", accountID), new SqlParamValue("@from", from), new SqlParamValue("@to", to), new SqlParamValue("@fast", fast),
+				new SqlParamValue("@app", AccountLedgerDetailType.Application));
+		}
 	}
 
 	/// <summary>
@@ -330,6 +352,33 @@ namespace MELDADEX.AR.DB
 		public dorAccountLedger Get(SqlDatabaseScope scope, int id)
 		{
 			return scope.SelectOne<dorAccountLedger>(Select + " WHERE L.ID = @id", new SqlParamValue("@id", id));
+		}
+
+		/// <summary>
+		/// The account's entries with a movement posted from from to to.
+		/// </summary>
+		public List<dorAccountLedgerBase> GetNetChange(SqlDatabaseScope scope, int accountID, DateTime from, DateTime to)
+		{
+			return scope.Select<dorAccountLedgerBase>(Select + " WHERE L.AccountID = @a AND L.ID IN (SELECT D.LedgerEntryID FROM AR_LedgerDetail D "
+				+ "WHERE D.PostingDate >= @from AND D.PostingDate <= @to) ORDER BY L.PostingDate, L.ID",
+				new SqlParamValue("@a", accountID), new SqlParamValue("@from", from), new SqlParamValue("@to", to));
+		}
+
+		/// <summary>
+		/// The account's open entries, debits and credits, held or not, due by the closing date.
+		/// </summary>
+		public List<dorAccountLedgerBase> GetOverdue(SqlDatabaseScope scope, int accountID, DateTime closing)
+		{
+			return scope.Select<dorAccountLedgerBase>(Select + " WHERE L.AccountID = @a AND L.ClosingDate IS NULL AND L.BalanceACY <> 0 "
+				+ "AND date(L.DueDate) <= date(@d) ORDER BY L.DueDate, L.ID", new SqlParamValue("@a", accountID), new SqlParamValue("@d", closing));
+		}
+
+		/// <summary>
+		/// Makes the document of the entry (a finance charge) the statement it was charged on.
+		/// </summary>
+		public void LinkDocument(SqlDatabaseScope scope, int ledgerEntryID, int statementID)
+		{
+			scope.Execute("UPDATE AR_LedgerEntry SET DocumentID = @s WHERE ID = @id", new SqlParamValue("@s", statementID), new SqlParamValue("@id", ledgerEntryID));
 		}
 
 		/// <summary>

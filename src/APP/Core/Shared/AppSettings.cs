@@ -11,6 +11,28 @@ namespace MELDADEX.APP.Core.Shared
 		/// The application's core settings.
 		/// </summary>
 		public static CoreSettings Core { get; set; } = new CoreSettings();
+
+		/// <summary>
+		/// The settings of the host's mailer.
+		/// </summary>
+		public static CommunicationSettings Communication { get; set; } = new CommunicationSettings();
+	}
+
+	public class CommunicationSettings
+	{
+		public SmtpSettings Smtp { get; } = new SmtpSettings();
+	}
+
+	/// <summary>
+	/// The mail server the host's mailer sends through.
+	/// </summary>
+	public class SmtpSettings
+	{
+		public string Host { get; set; }
+		public int Port { get; set; } = 25;
+
+		/// <summary>A server is named.</summary>
+		public bool IsValid { get { return !string.IsNullOrEmpty(this.Host) && this.Port > 0; } }
 	}
 
 	public class CoreSettings
