@@ -254,7 +254,7 @@ namespace MELDADEX.RMS.AR.BO
 				// The ID of the row being posted is kept so the caller can find the row that
 				// failed.
 				errorID = itemID;
-				throw ex;
+				throw;
 			}
 			finally
 			{

@@ -36,6 +36,7 @@ CREATE TABLE Customer (
 	CustomText4 TEXT,
 	CustomText5 TEXT,
 	Balance NUMERIC NOT NULL DEFAULT 0,
+	AccountType INTEGER NOT NULL DEFAULT 0,
 	LastUpdated TEXT
 );
 
@@ -44,6 +45,16 @@ CREATE TABLE AccountReceivable (
 	CustomerID INTEGER NOT NULL,
 	StoreID INTEGER NOT NULL DEFAULT 0,
 	Balance NUMERIC NOT NULL DEFAULT 0
+);
+
+CREATE TABLE AccountReceivableHistory (
+	ID INTEGER PRIMARY KEY AUTOINCREMENT,
+	StoreID INTEGER NOT NULL DEFAULT 0,
+	AccountReceivableID INTEGER NOT NULL,
+	Amount NUMERIC NOT NULL DEFAULT 0,
+	Comment TEXT,
+	Date TEXT,
+	HistoryType INTEGER NOT NULL DEFAULT 0
 );
 
 -- The tender lines of sales; a line charged to an account is posted to AR.

@@ -49,6 +49,14 @@ namespace MELDADEX.AR.Common
 		}
 	}
 
+	public static class rhRmsCustImport
+	{
+		public static class Field
+		{
+			public const string PostingDate = "PostingDate";
+		}
+	}
+
 	public static class rhReasonCode
 	{
 		public const string TableName = "AR_ReasonCode";

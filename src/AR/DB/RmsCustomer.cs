@@ -63,6 +63,15 @@ namespace MELDADEX.AR.DB
 				new SqlParamValue("@amount", amount), new SqlParamValue("@date", date), new SqlParamValue("@id", customerID));
 		}
 
+		/// <summary>
+		/// Closes the customer's balance as of the date: it is zero from then on.
+		/// </summary>
+		public static void CloseBalance(SqlDatabaseScope scope, int customerKey, DateTime date)
+		{
+			scope.Execute(String.Format("UPDATE Customer SET Balance = 0, LastUpdated = @date WHERE {0} = @key", KeyColumn),
+				new SqlParamValue("@date", date), new SqlParamValue("@key", customerKey));
+		}
+
 		public static void DeleteReceivable(SqlDatabaseScope scope, int receivableID)
 		{
 			scope.Execute("DELETE FROM AccountReceivable WHERE ID = @id", new SqlParamValue("@id", receivableID));

@@ -2,6 +2,8 @@ using System;
 using System.Globalization;
 using MELDADEX.APP.BO;
 using MELDADEX.APP.Common;
+using MELDADEX.APP.DB;
+using MELDADEX.RMS.Common;
 using MELDADEX.RMS.DB;
 
 namespace MELDADEX.RMS.BO
@@ -90,6 +92,23 @@ namespace MELDADEX.RMS.BO
 		{
 			dorCustomer rec = (dorCustomer)ctx.Proxy.Get(ctx, typeof(aoCustomer), Convert.ToString(id, CultureInfo.InvariantCulture), null);
 			return rec == null ? null : new borCustomer(rec);
+		}
+	}
+
+	public static class tsCustomer
+	{
+		/// <summary>
+		/// The Customer schema, built on first request and then kept in ctx.TableSchema.
+		/// </summary>
+		public static rrTable Build(IBusinessContext ctx)
+		{
+			rrTable table = ctx.TableSchema.Get(rhCustomer.TableName);
+			if (table == null)
+			{
+				table = TableSchema.Blank(rhCustomer.TableName, "AccountNumber");
+				ctx.TableSchema.Add(rhCustomer.TableName, table);
+			}
+			return table;
 		}
 	}
 }
