@@ -31,7 +31,7 @@ namespace MELDADEX.APP.Common
 				string name;
 				using (BinaryReader r = new BinaryReader(ms, Encoding.UTF8, true)) name = r.ReadString();
 				Type type = typeof(ObjectEncoder).Assembly.GetType(name);
-				if (type == null || !type.IsSerializable) throw new SerializationException(String.Format("{0} is not a serializable type of this library.", name));
+				if (type == null || !Attribute.IsDefined(type, typeof(SerializableAttribute))) throw new SerializationException(String.Format("{0} is not a serializable type of this library.", name));
 				using (XmlDictionaryReader x = XmlDictionaryReader.CreateBinaryReader(ms, XmlDictionaryReaderQuotas.Max))
 					return new DataContractSerializer(type).ReadObject(x);
 			}
