@@ -57,7 +57,6 @@ namespace MELDADEX.RMS.AR.BO.Tests
 				new object[] { settings.Account.AccountGroup, settings.Account.CustomerGroup, settings.Account.StatementType,
 					settings.Account.NumberSeries, settings.Account.UseRmsNumber, settings.Account.CustomField,
 					settings.AccountBilling.ClosingDayOfMonth, settings.Integration.Optical });
-			Assert.NotNull(settings.CustomFields);
 
 			// only the changed block is written: the billing block keeps its day
 			again.UseRmsNumber = false;

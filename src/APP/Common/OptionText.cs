@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace MELDADEX.APP.Common
 {
@@ -24,17 +26,16 @@ namespace MELDADEX.APP.Common
 		}
 
 		/// <summary>
-		/// The option list of an enum, its member names as the texts; blank adds an empty first entry.
+		/// The option list of an enum, its member names as the texts (one per value); blank adds an
+		/// empty first entry.
 		/// </summary>
 		public static string Of<T>(bool blank) where T : struct, Enum
 		{
-			string list = blank ? "=" : String.Empty;
-			foreach (T v in Enum.GetValues<T>())
-			{
-				string entry = Convert.ToInt64(v, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + "=" + v;
-				if (OptionText.GetText(list, v).Length == 0) list += (list.Length == 0 ? String.Empty : "|") + entry;
-			}
-			return list;
+			List<string> entries = new List<string>();
+			if (blank) entries.Add("=");
+			foreach (T v in Enum.GetValues<T>().Distinct())
+				entries.Add(Convert.ToInt64(v, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + "=" + v);
+			return String.Join("|", entries);
 		}
 	}
 }
