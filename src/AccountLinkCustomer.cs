@@ -2,12 +2,15 @@ using System;
 using MELDADEX.AR.AddIn;
 using MELDADEX.APP.Common;
 using MELDADEX.RMS.BO;
+using MELDADEX.APP.Core.Shared;
+using MELDADEX.APP.Core.Shared.Contracts;
 
 namespace MELDADEX.RMS.AR.BO {
 
     /// <summary>
     /// Presents a store customer as an account-link contact. Every value except Account is read
-    /// straight from the wrapped customer on each access.
+    /// straight from the wrapped customer on each access. ID is the key a link holds: the
+    /// customer's AutoID on an RMS database, its ID on any other (doRmsCustomer.KeyColumn).
     /// </summary>
     public class AccountLinkCustomer : IAccountLinkContact {
 
@@ -25,7 +28,7 @@ namespace MELDADEX.RMS.AR.BO {
 
         #region IContact
 
-        public int ID { get { return _bor.ID; } }
+        public int ID { get { return AppSettings.Database.DatabaseType == DatabaseType.RMS ? _bor.AutoID : _bor.ID; } }
         public string Number { get { return _bor.AccountNumber; } }
         public string Name { get { return null; } }
         public AccountType Type { get { return AccountType.Undefined; } }

@@ -82,12 +82,10 @@ namespace MELDADEX.RMS.AR.BO
 
         private void Init()
         {
-            // The lookup key must match the one Link stores: the SyncGuid on MSSQL, the numeric ID
-            // otherwise. Change both together, or an existing link will not be found. The key is
-            // dynamic so GetFor gets either an int or a Guid.
+            // The lookup key must match the one Link stores: the contact's ID, which for a store
+            // customer follows the link key of the database type. The key is dynamic so GetFor
+            // gets either an int or a Guid.
             dynamic SGUID = contactLink.ID;
-            if (AppSettings.Database.DatabaseType == DatabaseType.MSSQL)
-                SGUID = contactLink.SyncGuid;
             linkedAccount = ACCOUNT.GetFor(contactLink.LinkType, SGUID, borAccountViewMode.Base);
         }
 
@@ -389,8 +387,6 @@ namespace MELDADEX.RMS.AR.BO
             // Uses the same key choice as the private Init, so a link written here is found by a
             // later Init on the same database type.
             object ID = contactLink.ID;
-            if (AppSettings.Database.DatabaseType == DatabaseType.MSSQL)
-                ID = contactLink.SyncGuid;
             // Replaces the cached account with the one returned by the post, so the Account
             // properties now show the new link.
             linkedAccount = Link(bor, ID, contactLink.StoreID, contactLink.LinkType);

@@ -53,12 +53,13 @@ namespace MELDADEX.RMS.AR.BO
 
 		/// <summary>
 		/// The first account, by number, with that last name and company; null when none has them.
+		/// A null and an empty last name or company match alike.
 		/// </summary>
 		public borAccountView Find(string lastName , string company)
 		{
 			base.View.Query.SystFilters = new rrFilterConditionSql[] {
-				new rrFilterConditionSql("Last", rrFilterComparisionOperator.Equal, lastName),
-				new rrFilterConditionSql("Company", rrFilterComparisionOperator.Equal, company) };
+				new rrFilterConditionSql("Last", rrFilterComparisionOperator.Equal, lastName ?? string.Empty),
+				new rrFilterConditionSql("Company", rrFilterComparisionOperator.Equal, company ?? string.Empty) };
 			this.Load(0);
 			return this.Count == 0 ? null : this[0];
 		}

@@ -199,7 +199,7 @@ namespace MELDADEX.RMS.AR.BO
         public override int ID { get { return REC.ID;} }
         
         //---------------------------------------------------------------------
-        public int LinkID { get { return (dynamic)REC.LinkID;} }
+        public object LinkID { get { return REC.LinkID;} }
 
         //---------------------------------------------------------------------
         public AccountLinkType LinkType { get { return REC.Type; } }

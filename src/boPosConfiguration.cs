@@ -92,8 +92,9 @@ namespace MELDADEX.RMS.AR.BO
                 settings.Decode(rec.Text);
 
             // Drops the cached tender so CurrentTender looks it up again for the newly loaded
-            // TenderType.
+            // TenderType, and looks up the loaded payment item.
             tender = null;
+            paymentItem = settings.PaymenItem == 0 ? null : borItem.Get(Context, settings.PaymenItem, borItemViewMode.Base);
 
             posVariables = new datAccountPosVariable();
             rec = this.ReadRecord(101110004);

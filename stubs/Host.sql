@@ -9,8 +9,8 @@ CREATE TABLE Tender (
 	Type INTEGER NOT NULL DEFAULT 0
 );
 
--- Customers. An account link keys a customer by its ID, its AutoID (RMS) or its SyncGuid (MSSQL);
--- one of the custom texts may hold the AR account number.
+-- Customers. An account link keys a customer by its AutoID on RMS and its ID otherwise, or by its
+-- SyncGuid when linked by a Guid; one of the custom texts may hold the AR account number.
 CREATE TABLE Customer (
 	ID INTEGER PRIMARY KEY AUTOINCREMENT,
 	AutoID INTEGER NOT NULL DEFAULT 0,
@@ -36,7 +36,6 @@ CREATE TABLE Customer (
 	CustomText4 TEXT,
 	CustomText5 TEXT,
 	Balance NUMERIC NOT NULL DEFAULT 0,
-	AccountType INTEGER NOT NULL DEFAULT 0,
 	LastUpdated TEXT
 );
 

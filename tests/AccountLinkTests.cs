@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using MELDADEX.APP.BO;
+using MELDADEX.APP.Core.Shared;
+using MELDADEX.APP.Core.Shared.Contracts;
 using MELDADEX.APP.DB;
 using MELDADEX.AR.AddIn;
 using MELDADEX.RMS.BO;
@@ -143,6 +145,34 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			boAccountCreate bo = new boAccountCreate(this.db.Context);
 			bo.Init(12);
 			Assert.Equal(new object[] { a.ID, "F1" }, new object[] { bo.AccountID, bo.AccountCode });
+		}
+
+		[Fact]
+		public void LinksMadeEachWayAreFoundTheOtherWayOnAnRmsDatabase()
+		{
+			AppSettings.Database.DatabaseType = DatabaseType.RMS;
+			this.Sql("UPDATE Customer SET AutoID = ID + 100");
+			boConfiguration cfg = new boConfiguration(this.db.Context);
+			cfg.Load();
+			cfg.CustomField = 1;
+			cfg.Save();
+			boAccountCreate bo = this.Create(11, "C11");
+			boAccountLink links = new boAccountLink(this.db.Context);
+			links.Open(bo.AccountID);
+			links.Load(0);
+			Assert.Equal(new object[] { 111, "R-11", "Carlson", "5 Elm St", "C11", bo.AccountID },
+				new object[] { links[0].LinkID, links[0].Number, links[0].LastName, links[0].Address1,
+					this.Value("SELECT CustomText1 FROM Customer WHERE ID = 11"), this.accounts.GetFor(AccountLinkType.Customer, 111, borAccountViewMode.Base).ID });
+
+			borAccountEdit a = this.Account("A12");
+			links.Open(a.ID);
+			links.Add(borCustomer.Get(this.db.Context, 12, borCustomerViewMode.Base));
+			bo.Init(12);
+			Assert.Equal(a.ID, bo.AccountID);
+			Guid guid = Guid.NewGuid();
+			bo.Link(bo.EditAccount(a.ID), guid, 1, AccountLinkType.Customer);
+			links.Load(0);
+			Assert.Equal(new object[] { 112, guid.ToString() }, links.Select(l => (object)l.LinkID));
 		}
 
 		[Fact]

@@ -223,6 +223,15 @@ namespace MELDADEX.RMS.AR.BO.Tests
 		}
 
 		[Fact]
+		public void FindMatchesANullAndAnEmptyCompanyAlike()
+		{
+			borAccountEdit a = this.Make("C1", "Carter");
+			borAccountEdit b = this.Make("C2", "Dunn", company: "");
+			boAccountFind find = new boAccountFind(this.db.Context);
+			Assert.Equal(new[] { a.ID, b.ID }, new[] { find.Find("Carter", "").ID, find.Find("Dunn", null).ID });
+		}
+
+		[Fact]
 		public void GetForCustomerEncodesTheBillingAccount()
 		{
 			borAccountEdit parent = this.Make("G1", "Payer");

@@ -19,8 +19,8 @@ namespace MELDADEX.RMS.AR.BO.Tests
 		public CustomerImportTests()
 		{
 			this.worker.ProgressChanged += (s, e) => this.progress.Add(e.ProgressPercentage);
-			this.Sql("INSERT INTO Customer (ID, AccountNumber, FirstName, LastName, Company, City, Balance, AccountType) VALUES "
-				+ "(1, 'R1', 'Homer', 'Simpson', NULL, 'Springfield', 25.5, 1), (2, 'R2', 'Ned', 'Flanders', 'Leftorium', 'Springfield', 0, 2)");
+			this.Sql("INSERT INTO Customer (ID, AccountNumber, FirstName, LastName, Company, City, Balance) VALUES "
+				+ "(1, 'R1', 'Homer', 'Simpson', NULL, 'Springfield', 25.5), (2, 'R2', 'Ned', 'Flanders', 'Leftorium', 'Springfield', 0)");
 		}
 
 		public void Dispose() { this.db.Dispose(); }
@@ -76,6 +76,17 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			Assert.Equal(new object[] { r1, "R2", "Leftorium", AccountType.Business, 2L },
 				new object[] { accounts.GetFor(AccountLinkType.Customer, 1, borAccountViewMode.Base).ID, ned.Number, ned.Name, ned.Type, this.Value("SELECT COUNT(*) FROM AR_Account") });
 			Assert.Equal("R1,R2", this.Value("SELECT group_concat(CustomText2) FROM (SELECT CustomText2 FROM Customer ORDER BY ID)"));
+		}
+
+		[Fact]
+		public void ImportedCustomersAreIndividualsOrBusinessesNamedAfterThemOrTheirCompany()
+		{
+			this.Prepare(false).Commit(this.worker);
+			boAccount accounts = new boAccount(this.db.Context);
+			borAccount homer = accounts.GetFor(AccountLinkType.Customer, 1, borAccountViewMode.Base);
+			borAccount ned = accounts.GetFor(AccountLinkType.Customer, 2, borAccountViewMode.Base);
+			Assert.Equal(new object[] { AccountType.Individual, "Homer Simpson", AccountType.Business, "Leftorium" },
+				new object[] { homer.Type, homer.Name, ned.Type, ned.Name });
 		}
 
 		[Fact]

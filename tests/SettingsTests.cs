@@ -120,8 +120,9 @@ namespace MELDADEX.RMS.AR.BO.Tests
 
 			boPosConfiguration again = new boPosConfiguration(this.db.Context);
 			again.Load();
-			Assert.Equal(new object[] { 2, "On account", 1, (byte)4, (byte)1, (byte)0 },
-				new object[] { again.TenderType, again.TenderTypeName, again.PaymenItem, again.VariableBalance, again.VariableCurrency, again.VariableAccount });
+			Assert.Equal(new object[] { 2, "On account", 1, "PAY", "Account payment", (byte)4, (byte)1, (byte)0 },
+				new object[] { again.TenderType, again.TenderTypeName, again.PaymenItem, again.PaymenItemCode, again.PaymenItemName,
+					again.VariableBalance, again.VariableCurrency, again.VariableAccount });
 			SettingsRmsAr settings = new ContextHelper(this.db.Context).Settings;
 			Assert.Equal(new object[] { 2, "XXX3XXX0", (byte)4 }, new object[] { settings.POS.TenderType, settings.POSVariable.Text, settings.POSVariable[3] });
 		}

@@ -78,7 +78,7 @@ namespace MELDADEX.APP.DB
 
 		/// <summary>
 		/// One page of a select, narrowed by the query's filters and ordered by its sort order
-		/// (else by the table's key column).
+		/// (else by the table's key column). A filter for an empty text matches NULL too.
 		/// </summary>
 		public dolRecord<T> SelectList<T>(string sql, rrTableQuery query, params SqlParamValue[] ps) where T : new()
 		{
@@ -95,7 +95,7 @@ namespace MELDADEX.APP.DB
 						string c = String.Format("[{0}] IS NULL", f.Field);
 						if (f.Operator != rrFilterComparisionOperator.IsNull && f.Value != null)
 						{
-							c = String.Format("[{0}] = @f{1}", f.Field, all.Count);
+							c = String.Format("".Equals(f.Value) ? "([{0}] = @f{1} OR [{0}] IS NULL)" : "[{0}] = @f{1}", f.Field, all.Count);
 							all.Add(new SqlParamValue("@f" + all.Count, f.Value));
 						}
 						where.Add(f.LogicalNot ? "NOT (" + c + ")" : c);

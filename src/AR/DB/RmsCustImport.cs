@@ -49,17 +49,20 @@ namespace MELDADEX.AR.DB
 		/// <summary>
 		/// The store customers of the query. An account import takes the customers not linked to
 		/// an account yet, their AccountCode read from custom text customField (0: none); a balance
-		/// import takes the linked customers whose balance is not zero, with the linked account.
+		/// import takes the linked customers whose balance is not zero, with the linked account. A
+		/// customer with a company is a business account, one without an individual.
 		/// </summary>
 		public static object Select(SqlDatabaseScope scope, rrTableQuery query, bool balanceOnly, int customField)
 		{
 			string sql = "SELECT C.*, C.FirstName AS First, C.LastName AS Last, C.Balance AS AccountBalance, "
+				+ "CASE WHEN COALESCE(C.Company, @none) = @none THEN @individual ELSE @business END AS AccountType, "
 				+ "COALESCE(L.AccountID, 0) AS AccountID, COALESCE(A.Number, " + (customField == 0 ? "NULL" : "C.CustomText" + customField) + ") AS AccountCode "
 				+ "FROM Customer C LEFT JOIN AR_AccountLink L ON L.Type = @customer AND L.LinkID = CAST(C." + doRmsCustomer.KeyColumn + " AS TEXT) "
 				+ "LEFT JOIN AR_Account A ON A.ID = L.AccountID "
 				+ "WHERE (@balance = 0 AND L.ID IS NULL) OR (@balance = 1 AND L.ID IS NOT NULL AND C.Balance <> 0)";
 			return scope.SelectList<dorRmsCustImport>(sql, query, new SqlParamValue("@customer", AccountLinkType.Customer),
-				new SqlParamValue("@balance", balanceOnly)).List;
+				new SqlParamValue("@balance", balanceOnly), new SqlParamValue("@none", String.Empty),
+				new SqlParamValue("@individual", AccountType.Individual), new SqlParamValue("@business", AccountType.Business)).List;
 		}
 	}
 }
