@@ -142,7 +142,11 @@ public class aoCloseBillingCycle : aoBase, IActionPostAsync
             // Post fin charges
             //
             if(isFinCharge)
+               {
                STM.FinChargeID = L_MK_FINCHARGE(DB,CLSBO,ACC,rec,nAudit);
+               // The charge is posted on the closing date, so the closing balance takes it in.
+               STM.ClosingBalance = nAmt = CLSDAC.CalcNetChange(DB, ACC.ID, null, rec.ClosingDate).Value;
+               }
 
             //
             // Save

@@ -80,9 +80,9 @@ namespace MELDADEX.RMS.AR.BO {
 				id = ParamEncoder.DecodeKey(code);
 			} else {
 				if (pkey == 0) {
-					id = Helper.FindRecordKeyExact(cm, "AR_FinanceCharge", "ID", code, "ID");
+					id = Helper.FindRecordKeyExact(cm, "AR_FinanceCharge", "ID", code, "Code");
 				} else {
-					if (pkey > 0) id = Helper.FindRecordKeyLoose(cm, "AR_FinanceCharge", "ID", code, "ID");					
+					if (pkey > 0) id = Helper.FindRecordKeyLoose(cm, "AR_FinanceCharge", "ID", code, "Code");					
 				}
 			}
 			if (id == 0) return null;

@@ -61,8 +61,9 @@ public class aoMakeStatementBase : aoBase, IActionPost
 		//
 		var LED = DataAccess<doAccountLedger>();
 
-		// With no start date, detail and items cover all history up to the closing date.
-		DateTime prevDate = S.StartingDate.HasValue==false ? DateTime.MinValue : S.StartingDate.Value;
+		// With no start date, detail and items cover all history up to the closing date. Otherwise
+		// they take what was posted after the previous balance, closing-day entries included.
+		DateTime prevDate = S.StartingDate.HasValue==false ? DateTime.MinValue : S.StartingDate.Value.AddDays(-1);
 
 		qa.Detail = LED.LED.GetNetChange(DB, nA, prevDate, S.ClosingDate, a_rec.Mode==StatementPrintMode.Fast).ToArray();
 		qa.Ledger   = LED.GetNetChange(DB, nA, prevDate, S.ClosingDate).ToArray();

@@ -119,14 +119,14 @@ namespace MELDADEX.RMS.AR.BO
 			{
 				id = Helper.FindRecordKeyExact(scope,
 					"AR_ReasonCode",
-					"ID", actualKey, "ID"
+					"ID", actualKey, "Code"
 				);
 			}
 			else if (keyCond.Value > 0)
 			{
 				id = Helper.FindRecordKeyLoose(scope,
 					"AR_ReasonCode",
-					"ID", actualKey, "ID"
+					"ID", actualKey, "Code"
 				);
 			}
 

@@ -92,11 +92,11 @@ namespace MELDADEX.RMS.AR.BO
             if (!i.HasValue)
                 id = ParamEncoder.DecodeKey(ec);
             else if (i == 0)
-                id = Helper.FindRecordKeyExact(base.DefaultScope, "AR_StatementType", "ID", ec, "ID");
+                id = Helper.FindRecordKeyExact(base.DefaultScope, "AR_StatementType", "ID", ec, "Code");
             else if (i > 0)
             {
                 if (id == 0)
-                    id = Helper.FindRecordKeyLoose(base.DefaultScope, "AR_StatementType", "ID", ec, "ID");
+                    id = Helper.FindRecordKeyLoose(base.DefaultScope, "AR_StatementType", "ID", ec, "Code");
             }
 
             dorStatementType dor = (id == 0 ? null : base.DataAccess<doStatementType>().Get(base.DefaultScope, id));

@@ -131,7 +131,7 @@ namespace MELDADEX.RMS.AR.BO
             {
                 borAccountJournalApplication l = _list[ i ];
 
-                if( l.HoldReasonID == 0 && l.PostingDate <= Application.PostingDate )
+                if( l.HoldReasonID == 0 && l.PostingDate <= Application.PostingDate && !l.Apply )
                 {
                     l.Apply = true;
                 }

@@ -45,6 +45,15 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			return j.Post();
 		}
 
+		private borAccountJournal Payment(int customer, decimal amount)
+		{
+			borAccountJournal j = this.journal.Init();
+			j.CustomerID = customer;
+			j.LedgerType = AccountLedgerType.Standard;
+			j.Amount = amount;
+			return j;
+		}
+
 		private decimal? Balance(int account) { return new boAccount(this.db.Context).Get(account, borAccountViewMode.Base).Balance; }
 
 		[Fact]
@@ -94,10 +103,7 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			int main = j.Post();
 
 			boAccountJournalApplication open = new boAccountJournalApplication(this.db.Context);
-			borAccountJournal pay = this.journal.Init();
-			pay.CustomerID = acct;
-			pay.LedgerType = AccountLedgerType.Standard;
-			pay.Amount = -1m;
+			borAccountJournal pay = this.Payment(acct, -1m);
 			open.Open(pay.GetApplication());
 			Assert.Equal(new[] { 80m, 100m, 120m }, open.OrderBy(r => r.DueDate).Select(r => r.Balance));
 			Assert.Equal(DateTime.Today.AddDays(60), open.Max(r => r.DueDate));
@@ -112,10 +118,7 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			int a = this.Post(acct, AccountLedgerType.Invoice, 50m);
 			int b = this.Post(acct, AccountLedgerType.Invoice, 70m);
 
-			borAccountJournal pay = this.journal.Init();
-			pay.CustomerID = acct;
-			pay.LedgerType = AccountLedgerType.Standard;
-			pay.Amount = -80m;
+			borAccountJournal pay = this.Payment(acct, -80m);
 			boAccountJournalApplication picker = new boAccountJournalApplication(this.db.Context);
 			picker.Open(pay.GetApplication());
 			picker.Clear();
@@ -130,6 +133,21 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			applications.Load(0);
 			Assert.Equal(new[] { a, b }, applications.Select(r => r.ID).OrderBy(x => x));
 			Assert.All(applications, r => Assert.Equal(payment, r.LedgerEntryID));
+		}
+
+		[Fact]
+		public void ReopenedPickListKeepsAPartPick()
+		{
+			int acct = this.Account("M2", method: AccountApplicationMethod.Manual);
+			int a = this.Post(acct, AccountLedgerType.Invoice, 40m);
+			int b = this.Post(acct, AccountLedgerType.Invoice, 50m);
+			borAccountJournal pay = this.Payment(acct, -60m);
+			boAccountJournalApplication picker = new boAccountJournalApplication(this.db.Context);
+			picker.Open(pay.GetApplication());
+			picker.Clear();
+			picker.Single(r => r.ID == a).AmountToApply = 25m;
+			picker.Open(pay.GetApplication());
+			Assert.Equal(new decimal?[] { 25m, 35m }, new[] { a, b }.Select(id => picker.Single(r => r.ID == id).AmountToApply));
 		}
 
 		[Fact]
@@ -277,6 +295,26 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			scope.Execute("DELETE FROM AR_Account WHERE ID = @id", new SqlParamValue("@id", other));
 			Assert.Throws<ValidationException>(() => bad.Post(0, AccountDocumentType.Invoice, 8, "R-502"));
 			Assert.Equal(0L, scope.ExecuteScalar("SELECT COUNT(*) FROM AR_LedgerEntry WHERE DocumentID = 8"));
+		}
+
+		[Fact]
+		public void PosSalePostsAnInvoiceAndAReturnACreditMemo()
+		{
+			int acct = this.Account("B3");
+			SqlDatabaseScope scope = this.db.Context.Database.DefaultScope;
+			scope.Execute("INSERT INTO Customer (ID, AccountNumber) VALUES (33, 'C33')");
+			scope.Execute("INSERT INTO AR_AccountLink (AccountID, LinkID, Type) VALUES (@a, '33', 1)", new SqlParamValue("@a", acct));
+			foreach (decimal amount in new[] { 80m, -20m })
+			{
+				boAccountTransaction tran = new boAccountTransaction(this.db.Context, 1);
+				tran.Init(33, DateTime.Today, false, amount, amount, 0);
+				tran.ResolveCustomer();
+				boAccountJournalBatch batch = new boAccountJournalBatch(tran);
+				batch.BOR = batch.Create(false);
+				batch.BOR.Balance = batch.Balance;
+				batch.Post(0, AccountDocumentType.Invoice, 9, null);
+			}
+			Assert.Equal(new object[] { 0L, 1L }, new[] { scope.ExecuteScalar("SELECT LedgerType FROM AR_LedgerEntry WHERE Amount > 0"), scope.ExecuteScalar("SELECT LedgerType FROM AR_LedgerEntry WHERE Amount < 0") });
 		}
 
 		[Fact]

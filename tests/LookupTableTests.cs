@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using MELDADEX.APP.BO;
 using MELDADEX.APP.Core;
+using MELDADEX.APP.DB;
 using MELDADEX.AR.AddIn;
 using MELDADEX.AR.BO;
 using MELDADEX.AR.DB;
@@ -81,6 +82,16 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			copy.Update();
 			lorStatementType lor = new lomStatementType(() => this.CH.Dictionary.StatementTypes).Resolve("CUST");
 			Assert.Equal(new object[] { "Standard", 2, "custom.rpt" }, new object[] { lor.Name, lor.DataSet, lor.Template });
+		}
+
+		[Fact]
+		public void AoGetMatchesCodeKeysInTheCodeColumn()
+		{
+			foreach (var t in new[] { ("AR_ReasonCode", typeof(aoReasonCode)), ("AR_PaymentTerms", typeof(aoPaymentTerms)), ("AR_FinanceCharge", typeof(aoFinanceCharge)), ("AR_StatementType", typeof(aoStatementType)) })
+			{
+				this.db.Context.Database.DefaultScope.Execute("INSERT INTO " + t.Item1 + " (Code) VALUES ('2'), ('NET60')");
+				Assert.Equal(new int?[] { 1, 2, 2 }, new[] { "=2", "=NET60", "~net" }.Select(k => ((dorBase)this.db.Context.Proxy.Get(this.db.Context, t.Item2, k, null))?.ID));
+			}
 		}
 
 		[Fact]

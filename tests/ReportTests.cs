@@ -79,6 +79,20 @@ namespace MELDADEX.RMS.AR.BO.Tests
 		}
 
 		[Fact]
+		public void AgingAtAPastDateCountsOnlyWhatWasPostedByThen()
+		{
+			DateTime then = DateTime.Today.AddDays(-40);
+			int a = this.Account("P1", "Past");
+			this.Charge(a, 150m, then.AddDays(-20), then.AddDays(-10));
+			this.Charge(a, 125m, DateTime.Today, then);
+			roAccountAging report = new roAccountAging(this.db.Context);
+			report.ClosingDate = then;
+			report.Generate();
+			rorAccountAging row = ((List<rorAccountAging>)report.Dataset).Single();
+			Assert.Equal(new[] { 150m, 150m, 0m }, new[] { row.Balance, row.BalanceDue, row.BalanceNotDue });
+		}
+
+		[Fact]
 		public void AccountBalance()
 		{
 			int a = this.Account("B1", "Owes");

@@ -81,7 +81,7 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			Assert.Equal(Tuple.Create(2, 1), this.Close(Closing, worker));
 			Assert.Equal(100, progress.Last());
 			dorAccount account = new doAccount().Get(this.Scope, due);
-			Assert.Equal(new object[] { Closing, 1200m, 1 }, new object[] { account.ClosingDate, account.ClosingBalance, account.LastStatement });
+			Assert.Equal(new object[] { Closing, 1215.29m, 1 }, new object[] { account.ClosingDate, account.ClosingBalance, account.LastStatement });
 			Assert.Equal(0, new doAccount().Get(this.Scope, quiet).LastStatement);
 
 			// 1000 overdue 31 days at 18 % a year
@@ -89,7 +89,7 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			list.View.BaseFilter = ParamEncoder.EncodeKey(due);
 			list.Load(0);
 			borAccountStatement statement = list.Single();
-			Assert.Equal(new object[] { 1, Closing, 1200m, 15.29m, null, null }, new object[] { statement.Number, statement.ClosingDate, statement.ClosingBalance,
+			Assert.Equal(new object[] { 1, Closing, 1215.29m, 15.29m, null, null }, new object[] { statement.Number, statement.ClosingDate, statement.ClosingBalance,
 				statement.FinChargeAmount, statement.PrintCount, statement.PreviousDate });
 			borAccountLedger fc = new boAccountLedger(this.db.Context).Get(statement.FinChargeID.Value);
 			Assert.Equal(new object[] { AccountLedgerType.FinanceCharge, statement.ID, "FC Oct" }, new object[] { fc.LedgerType, fc.DocumentID, fc.Reference });
@@ -98,9 +98,28 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			this.Post(due, -1200m, Closing.AddDays(5), Closing.AddDays(5));
 			this.Post(due, 10m, Closing.AddDays(6), Closing.AddDays(7));
 			Assert.Equal(Tuple.Create(2, 1), this.Close(Closing.AddDays(30)));
+			// the stored closing balance takes its finance charge in, as the next previous balance does
+			Assert.Equal(1215.29m, this.Recent(due).PreviousBalance);
 			Assert.Equal(new object[] { 2, 2m, Closing }, new object[] { new doAccount().Get(this.Scope, due).LastStatement,
 				new doAccountStatement().Get(this.Scope, due).FinChargeAmount, new doAccountStatement().Get(this.Scope, due).PreviousDate });
 			Assert.Throws<ValidationException>(() => this.Post(due, 5m, Closing.AddDays(20), Closing.AddDays(20)));
+		}
+
+		private rorStatementBase Recent(int account)
+		{
+			return ((List<rorStatementBase>)((IStatementGenerator)new roStatementBase(this.db.Context)).Generate(new datPrintStatement { Mode = StatementPrintMode.RecentStatement }, account)).Single();
+		}
+
+		[Fact]
+		public void ClosingDayPaymentIsOnTheNextStatement()
+		{
+			int a = this.Account("C2");
+			this.Post(a, 52m, Closing.AddDays(-5), Closing.AddDays(20));
+			this.Close(Closing);
+			this.Post(a, -52m, Closing, Closing);
+			this.Close(Closing.AddDays(30));
+			rorStatementBase next = this.Recent(a);
+			Assert.Equal(new object[] { 52m, true, 0m }, new object[] { next.PreviousBalance, next.Ledger.Cast<rorStatementBaseLedger>().Any(l => l.Amount == -52m), next.ClosingBalance });
 		}
 
 		[Fact]

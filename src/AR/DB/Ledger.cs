@@ -6,13 +6,13 @@ using MELDADEX.AR.AddIn;
 namespace MELDADEX.AR.DB
 {
 	/// <summary>
-	/// The kinds of ledger entry. The POS batch names a charge DR and a credit CR, and a
+	/// The kinds of ledger entry. The POS batch names a charge CR and a credit DR, and a
 	/// finance charge a Fee; those names share the values of Invoice, CreditMemo and FinanceCharge.
 	/// </summary>
 	public enum AccountLedgerType
 	{
-		Invoice = 0, DR = Invoice,
-		CreditMemo = 1, CR = CreditMemo,
+		Invoice = 0, CR = Invoice,
+		CreditMemo = 1, DR = CreditMemo,
 		FinanceCharge = 2, Fee = FinanceCharge,
 		PaymentDR = 3,
 		PaymentCR = 4,
@@ -306,13 +306,13 @@ namespace MELDADEX.AR.DB
 		}
 
 		/// <summary>
-		/// The account's movements (detail lines) posted from from to to; fast leaves out the
+		/// The account's movements (detail lines) posted after from up to to; fast leaves out the
 		/// application lines.
 		/// </summary>
 		public List<dorAccountLedgerDetail> GetNetChange(SqlDatabaseScope scope, int accountID, DateTime from, DateTime to, bool fast)
 		{
 			return scope.Select<dorAccountLedgerDetail>("SELECT D.* FROM AR_LedgerDetail D JOIN AR_LedgerEntry L ON L.ID = D.LedgerEntryID "
-				+ "WHERE L.AccountID = @a AND D.PostingDate >= @from AND D.PostingDate <= @to AND (@fast = 0 OR D.DetailType <> @app) ORDER BY D.PostingDate, D.ID",
+				+ "WHERE L.AccountID = @a AND D.PostingDate > @from AND D.PostingDate <= @to AND (@fast = 0 OR D.DetailType <> @app) ORDER BY D.PostingDate, D.ID",
 				new SqlParamValue("@a", accountID), new SqlParamValue("@from", from), new SqlParamValue("@to", to), new SqlParamValue("@fast", fast),
 				new SqlParamValue("@app", AccountLedgerDetailType.Application));
 		}
@@ -355,12 +355,12 @@ namespace MELDADEX.AR.DB
 		}
 
 		/// <summary>
-		/// The account's entries with a movement posted from from to to.
+		/// The account's entries with a movement posted after from up to to.
 		/// </summary>
 		public List<dorAccountLedgerBase> GetNetChange(SqlDatabaseScope scope, int accountID, DateTime from, DateTime to)
 		{
 			return scope.Select<dorAccountLedgerBase>(Select + " WHERE L.AccountID = @a AND L.ID IN (SELECT D.LedgerEntryID FROM AR_LedgerDetail D "
-				+ "WHERE D.PostingDate >= @from AND D.PostingDate <= @to) ORDER BY L.PostingDate, L.ID",
+				+ "WHERE D.PostingDate > @from AND D.PostingDate <= @to) ORDER BY L.PostingDate, L.ID",
 				new SqlParamValue("@a", accountID), new SqlParamValue("@from", from), new SqlParamValue("@to", to));
 		}
 

@@ -114,14 +114,19 @@ namespace MELDADEX.AR.DB
 	/// </summary>
 	public static class doAccountReport
 	{
+		/// <summary>
+		/// The buffered accounts with their balance as of the closing date.
+		/// </summary>
 		public static List<dorAccountBase> SelectAccounts(SqlDatabaseConnection cn, DateTime closing)
 		{
-			return cn.Scope.Select<dorAccountBase>(doAccount.Select + " JOIN temp.AccountBuffer X ON X.ID = A.ID ORDER BY A.Number");
+			List<dorAccountBase> list = cn.Scope.Select<dorAccountBase>(doAccount.Select + " JOIN temp.AccountBuffer X ON X.ID = A.ID ORDER BY A.Number");
+			foreach (dorAccountBase a in list) a.Balance = new doAccount().CalcNetChange(cn.Scope, a.ID, null, closing);
+			return list;
 		}
 
 		/// <summary>
-		/// For each buffered account, its open entries due on or before the closing date, summed
-		/// by how many whole periods of periodDays they are overdue (the last band takes the rest).
+		/// For each buffered account, its open entries posted and due on or before the closing date,
+		/// summed by how many whole periods of periodDays they are overdue (the last band takes the rest).
 		/// </summary>
 		public static List<recAccountAging> SelectAging(SqlDatabaseConnection cn, DateTime closing, int periodDays)
 		{
@@ -131,7 +136,7 @@ namespace MELDADEX.AR.DB
 				+ "COALESCE(SUM(CASE WHEN " + band + " = 1 THEN L.BalanceACY END), 0) AS Due2, "
 				+ "COALESCE(SUM(CASE WHEN " + band + " = 2 THEN L.BalanceACY END), 0) AS Due3, "
 				+ "COALESCE(SUM(CASE WHEN " + band + " = 3 THEN L.BalanceACY END), 0) AS Due4 "
-				+ "FROM temp.AccountBuffer X LEFT JOIN AR_LedgerEntry L ON L.AccountID = X.ID AND L.ClosingDate IS NULL AND date(L.DueDate) <= date(@d) "
+				+ "FROM temp.AccountBuffer X LEFT JOIN AR_LedgerEntry L ON L.AccountID = X.ID AND L.ClosingDate IS NULL AND L.PostingDate <= @d AND date(L.DueDate) <= date(@d) "
 				+ "GROUP BY X.ID", new SqlParamValue("@d", closing), new SqlParamValue("@p", periodDays));
 		}
 	}

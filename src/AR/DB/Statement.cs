@@ -6,7 +6,8 @@ namespace MELDADEX.AR.DB
 {
 	/// <summary>
 	/// A statement of an account (AR_Statement). Its period starts the day after the previous
-	/// closing; FinChargeAmount is the amount of its finance charge entry.
+	/// closing and takes in what was posted on that day after the close; FinChargeAmount is the
+	/// amount of its finance charge entry.
 	/// </summary>
 	[Serializable]
 	public class dorAccountStatement : dorBase
