@@ -36,6 +36,7 @@ namespace MELDADEX.RMS.AR.BO
             {
                 case AccessTokenType.View:
                     return this.CH.AccessOK("10.70.01");
+                case AccessTokenType.New:
                 case AccessTokenType.Edit:
                     return this.CH.AccessOK("10.70.02");
                 default:

@@ -28,6 +28,7 @@ namespace MELDADEX.RMS.AR.BO
                     return true;
                 case AccessTokenType.ViewAccess:
                     return CH.AccessOK("10.02");
+                case AccessTokenType.New:
                 case AccessTokenType.EditAccess:
                     return CH.AccessOK("10.03");
                 case AccessTokenType.DeleteAccess:
@@ -312,7 +313,7 @@ namespace MELDADEX.RMS.AR.BO
         public String ItemLookupCode
         {
             get { return REC.ItemLookupCode; }
-            set { REC.ItemLookupCode = value; RegisterChange("ItemLookupCode"); }
+            set { REC.ItemLookupCode = value; RegisterChange(1, "ItemLookupCode"); }
         }
         public String Description
         {

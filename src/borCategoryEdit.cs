@@ -113,7 +113,7 @@ namespace MELDADEX.RMS.AR.BO
         {
             get { return this.REC.Name; }
             // Every assignment is registered as a change, even when the value is the same.
-            set { this.REC.Name = value; this.RegisterChange("Name"); }
+            set { this.REC.Name = value; this.RegisterChange((int)boOptions.TestUniqueName, "Name"); }
         }
 
         // property Code - Inherited dor field (string)

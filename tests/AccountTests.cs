@@ -94,6 +94,22 @@ namespace MELDADEX.RMS.AR.BO.Tests
 		}
 
 		[Fact]
+		public void RefusedSaveLeavesTheEditAsItWas()
+		{
+			this.Settings(1);
+			borAccountEdit closed = this.Make("P1", "Closed");
+			closed.Status = AccountStatus.Closed;
+			closed.Update();
+			borAccountEdit a = this.accounts.Init();
+			a.BillingAccount = closed.ID;
+			Assert.Throws<ValidationException>(() => a.Update());
+			Assert.True(String.IsNullOrEmpty(a.Number));
+			a.BillingAccount = 0;
+			a.Update();
+			Assert.Equal(new[] { "A001", "A002" }, new[] { a.Number, this.Make(null, "Next").Number });
+		}
+
+		[Fact]
 		public void EditCopyResyncAndDelete()
 		{
 			borAccountEdit a = this.Make("C1", "Cole");
@@ -269,6 +285,27 @@ namespace MELDADEX.RMS.AR.BO.Tests
 				borAccountEdit a = bo.Init();
 				a.Number = "N1";
 				Assert.Throws<UnauthorizedAccessException>(() => a.Update());
+			}
+		}
+
+		[Fact]
+		public void NewAccountsNeedTheAddRightAndEditsTheChangeRight()
+		{
+			int id = this.Make("R1", "Rights").ID;
+			using (BusinessContext adder = this.db.NewContext("10.02"))
+			using (BusinessContext changer = this.db.NewContext("10.03"))
+			{
+				borAccountEdit a = new boAccount(changer).Init();
+				a.Number = "R2";
+				Assert.Throws<UnauthorizedAccessException>(() => a.Update());
+				borAccountEdit e = new boAccount(changer).Edit(id, borAccountEditMode.Base);
+				e.Notes = "changed";
+				e.Update();
+				borAccountEdit b = new boAccount(adder).Init();
+				b.Number = "R3";
+				b.Update();
+				b.Notes = "changed";
+				Assert.Throws<UnauthorizedAccessException>(() => b.Update());
 			}
 		}
 	}

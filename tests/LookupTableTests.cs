@@ -133,12 +133,27 @@ namespace MELDADEX.RMS.AR.BO.Tests
 				dynamic first = list.Init();
 				first.Code = "A1";
 				first.Update();
+				dynamic copy = list.Copy(first.ID, 0);
+				Assert.Throws<ValidationException>(() => { copy.Update(); });
 				dynamic second = list.Init();
 				second.Code = "a1";
 				Assert.Throws<ValidationException>(() => { second.Update(); });
 				dynamic blank = list.Init();
 				Assert.Throws<ValidationException>(() => { blank.Update(); });
 			}
+		}
+
+		[Fact]
+		public void LoadedListFollowsSavesAndDeletesOfEditedRecords()
+		{
+			int a = Lookups.Terms(this.db.Context, "NET10"), b = Lookups.Terms(this.db.Context, "NET20");
+			boPaymentTermsList list = new boPaymentTermsList(this.db.Context);
+			list.Load(0);
+			borPaymentTerms edit = list.Edit(a, borPaymentTermEditMode.Base);
+			edit.Name = "Ten days";
+			edit.Update();
+			list.Edit(b, borPaymentTermEditMode.Base).Delete();
+			Assert.Equal("Ten days", list.Single().Name);
 		}
 
 		[Fact]

@@ -142,6 +142,17 @@ namespace MELDADEX.RMS.AR.BO.Tests
 		}
 
 		[Fact]
+		public void DuplicateCategoryNameAndItemLookupCodeAreRefused()
+		{
+			borCategoryEdit c = this.NewCategory("Beverages");
+			Assert.Throws<ValidationException>(() => this.NewCategory("Beverages"));
+			this.NewItem("A100");
+			Assert.Throws<ValidationException>(() => this.NewItem("A100"));
+			c.Name = "Beverages";
+			c.Update();
+		}
+
+		[Fact]
 		public void LooseAndExactKeys()
 		{
 			int c = this.NewCategory("Beverages").ID, d = this.NewDepartment("Grocery").ID, i = this.NewItem("A100").ID;

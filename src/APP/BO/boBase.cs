@@ -20,7 +20,8 @@ namespace MELDADEX.APP.BO
 
 	/// <summary>
 	/// A business object for one kind of record: it reads records through its ao class and saves
-	/// and deletes them. Reads ask for View, saves for Update and deletes for Delete access.
+	/// and deletes them. Reads ask for View, saves for New (a new record) or Update, and deletes
+	/// for Delete access.
 	/// </summary>
 	public abstract class boBaseRecord<TBor, TDor, TAo>
 		where TBor : borBase<TDor>
@@ -62,7 +63,8 @@ namespace MELDADEX.APP.BO
 		/// </summary>
 		protected object PostCore(TBor bor, string key)
 		{
-			Rights.Demand(this.Context, this.AccessOK(AccessTokenType.Update), AccessTokenType.Update);
+			AccessTokenType access = bor.RecordState == DataRecState.New ? AccessTokenType.New : AccessTokenType.Update;
+			Rights.Demand(this.Context, this.AccessOK(access), access);
 			bor.BeforeUpdate();
 			object data = bor.Extract(key);
 			object result = this.Context.Proxy.Post(this.Context, typeof(TAo), data, key, null);

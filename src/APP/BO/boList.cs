@@ -117,8 +117,19 @@ namespace MELDADEX.APP.BO
 		{
 			Rights.Demand(this.Context, this.AccessOK(AccessTokenType.Delete), AccessTokenType.Delete);
 			this.Context.Proxy.Post(this.Context, typeof(TAo), bor.Record, ParamEncoder.EncodeKey(bor.ID), null);
-			this._list.Remove(bor);
+			int i = this.IndexOf(bor);
+			if (i >= 0) this._list.RemoveAt(i);
 			this.OnListChanged();
+		}
+
+		/// <summary>
+		/// The row of the record: the same object, or a row read with the same ID.
+		/// </summary>
+		private protected int IndexOf(TBor bor)
+		{
+			for (int i = 0; i < this._list.Count; i++)
+				if (this._list[i] == bor || this._list[i].ID == bor.ID) return i;
+			return -1;
 		}
 
 		/// <summary>
@@ -179,7 +190,8 @@ namespace MELDADEX.APP.BO
 			object result = this.Context.Proxy.Post(this.Context, typeof(TAo), bor.Extract(null), String.Empty, null);
 			if (result != null) bor.Synch(result, null);
 			bor.Accept();
-			if (!this._list.Contains(bor)) this._list.Add(bor);
+			int i = this.IndexOf(bor);
+			if (i < 0) this._list.Add(bor); else this._list[i] = bor;
 			this.ListChanged();
 		}
 	}

@@ -70,9 +70,13 @@ namespace MELDADEX.APP.BO
 
 		public DataRecState RecordState { get { return this.REC.RecState; } }
 
+		/// <summary>
+		/// A copy of the record for a save, as a call to a server hands over: a refused save
+		/// leaves the record as it was, and a saved one comes back through Synch.
+		/// </summary>
 		protected TDor RecordPack()
 		{
-			return this.REC;
+			return (TDor)this.REC.Copy();
 		}
 
 		protected void RegisterChange(string field)

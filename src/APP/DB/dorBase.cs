@@ -32,12 +32,15 @@ namespace MELDADEX.APP.DB
 
 		public bool GetParam(int n) { return (this.m_Params & (1L << n)) != 0; }
 
+		internal dorBase Copy() { return (dorBase)this.MemberwiseClone(); }
+
 		/// <summary>
-		/// Clears the flags and puts the record into the given state.
+		/// Puts the record into the given state. A record made new (a copy) gets every flag set, so
+		/// the ao class tests its values as a new record's; any other state clears the flags.
 		/// </summary>
 		public void ResetChanges(DataRecState state)
 		{
-			this.m_Params = 0;
+			this.m_Params = state == DataRecState.New ? ~0L : 0;
 			this.RecState = state;
 		}
 
