@@ -93,6 +93,25 @@ namespace MELDADEX.RMS.AR.BO.Tests
 		}
 
 		[Fact]
+		public void AgingAtAPastDateCountsWhatWasPaidLaterAsDue()
+		{
+			DateTime then = DateTime.Today.AddDays(-40);
+			int a = this.Account("P2", "Paid");
+			this.Charge(a, 80m, then.AddDays(-6), then.AddDays(-2));
+			borAccountJournal pay = this.journal.Init();
+			pay.CustomerID = a;
+			pay.LedgerType = AccountLedgerType.Standard;
+			pay.PostingDate = then.AddDays(4);
+			pay.Amount = -80m;
+			pay.Post();
+			roAccountAging report = new roAccountAging(this.db.Context);
+			report.ClosingDate = then;
+			report.Generate();
+			rorAccountAging row = ((List<rorAccountAging>)report.Dataset).Single();
+			Assert.Equal(new[] { 80m, 80m, 0m }, new[] { row.Balance, row.BalanceDuePeriod1, row.BalanceNotDue });
+		}
+
+		[Fact]
 		public void AccountBalance()
 		{
 			int a = this.Account("B1", "Owes");

@@ -125,18 +125,21 @@ namespace MELDADEX.AR.DB
 		}
 
 		/// <summary>
-		/// For each buffered account, its open entries posted and due on or before the closing date,
-		/// summed by how many whole periods of periodDays they are overdue (the last band takes the rest).
+		/// For each buffered account, its entries posted and due on or before the closing date and still
+		/// open then, at their balance on that date, summed by how many whole periods of periodDays they
+		/// are overdue (the last band takes the rest).
 		/// </summary>
 		public static List<recAccountAging> SelectAging(SqlDatabaseConnection cn, DateTime closing, int periodDays)
 		{
 			string band = "MIN(CAST((julianday(date(@d)) - julianday(date(L.DueDate))) AS INTEGER) / @p, 3)";
 			return cn.Scope.Select<recAccountAging>("SELECT X.ID AS ID, "
-				+ "COALESCE(SUM(CASE WHEN " + band + " = 0 THEN L.BalanceACY END), 0) AS Due1, "
-				+ "COALESCE(SUM(CASE WHEN " + band + " = 1 THEN L.BalanceACY END), 0) AS Due2, "
-				+ "COALESCE(SUM(CASE WHEN " + band + " = 2 THEN L.BalanceACY END), 0) AS Due3, "
-				+ "COALESCE(SUM(CASE WHEN " + band + " = 3 THEN L.BalanceACY END), 0) AS Due4 "
-				+ "FROM temp.AccountBuffer X LEFT JOIN AR_LedgerEntry L ON L.AccountID = X.ID AND L.ClosingDate IS NULL AND L.PostingDate <= @d AND date(L.DueDate) <= date(@d) "
+				+ "COALESCE(SUM(CASE WHEN " + band + " = 0 THEN L.OpenACY END), 0) AS Due1, "
+				+ "COALESCE(SUM(CASE WHEN " + band + " = 1 THEN L.OpenACY END), 0) AS Due2, "
+				+ "COALESCE(SUM(CASE WHEN " + band + " = 2 THEN L.OpenACY END), 0) AS Due3, "
+				+ "COALESCE(SUM(CASE WHEN " + band + " = 3 THEN L.OpenACY END), 0) AS Due4 "
+				+ "FROM temp.AccountBuffer X LEFT JOIN (SELECT E.AccountID, E.DueDate, (SELECT SUM(D.AmountACY) FROM AR_LedgerDetail D "
+				+ "WHERE D.LedgerEntryID = E.ID AND D.PostingDate <= @d) AS OpenACY FROM AR_LedgerEntry E WHERE E.PostingDate <= @d "
+				+ "AND (E.ClosingDate IS NULL OR E.ClosingDate > @d) AND date(E.DueDate) <= date(@d)) L ON L.AccountID = X.ID "
 				+ "GROUP BY X.ID", new SqlParamValue("@d", closing), new SqlParamValue("@p", periodDays));
 		}
 	}
