@@ -52,8 +52,8 @@ namespace MELDADEX.RMS.AR.BO
 			switch (req.Mode)
 			{
 				case StatementPrintMode.DateRange:
+					if (req.ClosingDate == null) return false;
 					rec.StartingDate = req.StartingDate;
-					// Value throws if ClosingDate is null, which this mode does not check.
 					rec.ClosingDate = req.ClosingDate.Value;
 					rec.Number = req.Number;
 					return true;

@@ -80,8 +80,8 @@ namespace MELDADEX.RMS.AR.BO
 
             using (SqlDatabaseScope scope = BeginTran())
             {
-                // An empty key adds. Any other key takes the update path and returns null. Commit
-                // runs only if that step did not throw.
+                // An empty key saves (adds or updates). Any other key, the ID a delete posts, deletes
+                // and returns null. Commit runs only if that step did not throw.
                 if (string.IsNullOrEmpty(key))
                     result = Add(scope, (doaCategory)rec);
                 else

@@ -260,7 +260,7 @@ namespace MELDADEX.RMS.AR.BO
         /// <summary>
         /// Positive entries accept 0 up to BalanceACY, and negative entries accept BalanceACY up to
         /// 0. A value beyond the balance is cut to it: with a balance of 80, entering 100 stores 80
-        /// and entering -5 throws. A null value skips the sign and range checks.
+        /// and entering -5 throws. A null value skips the sign, range, hold and date checks.
         /// </summary>
         public decimal? AmountToApply
         {
@@ -301,14 +301,14 @@ namespace MELDADEX.RMS.AR.BO
                 }
 
 
-                flag = ( value != 0 && REC.HoldReasonID != 0 );
+                flag = ( value.GetValueOrDefault() != 0 && REC.HoldReasonID != 0 );
 
                 if( flag == true )
                     throw new ValidationException( ResArText.Text( "VAL_LEDGERE_HOLD" ) );
 
 
                 // This check makes no exception for fee entries.
-                flag = ( value != 0 && REC.PostingDate.Date > _parent.PostingDate.Date );
+                flag = ( value.GetValueOrDefault() != 0 && REC.PostingDate.Date > _parent.PostingDate.Date );
 
                 if( flag == true )
                     throw new ValidationException( ResAppText.ValueNotBefore( rhAccountJournal.Field.ApplicationDate, rhAccountLedger.TableName, rhAccountLedger.Field.PostingDate ) );

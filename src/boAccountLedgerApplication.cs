@@ -59,7 +59,7 @@ namespace MELDADEX.RMS.AR.BO
             }
 
 
-            UpdateState( qol.Pages, qol.CurrentPage );
+            UpdateState( qol == null ? 0 : qol.Pages, qol == null ? page : qol.CurrentPage );
         }
     }
 

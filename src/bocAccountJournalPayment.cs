@@ -352,12 +352,8 @@ namespace MELDADEX.RMS.AR.BO
                 this.REC.Amount = val;
                 this.RegisterChange("Amount");
 
-                // For a line still in the New state the total is not refreshed here;
-                // ValidateEntries or the next RecalculateTotals does that.
-                if (this.REC.RecState != DataRecState.New)
-                {
-                    this.Collection.RecalculateTotals();
-                }
+                // The total is refreshed at once, so the next line's cap and AmountToPay see it.
+                this.Collection.RecalculateTotals();
             }
         }
 

@@ -35,11 +35,11 @@ namespace MELDADEX.RMS.AR.BO
                 throw new ArgumentNullException("parent");
 
             m_Parent = parent;
-            // With no record supplied, a blank one marked Modified is used instead of Added.
+            // With no record supplied, a blank one marked Added is used, as Init makes it.
             if (rec == null)
             {
                 rec = new dorPaymentTerms();
-                rec.RecState = DataRecState.Modified;
+                rec.RecState = DataRecState.Added;
             }
 
             RecordInit(rec);

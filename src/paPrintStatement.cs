@@ -102,9 +102,12 @@ namespace MELDADEX.RMS.AR.BO
                 this.statement.ClosingDate = null;
             }
 
-            // Set to e-mail here regardless of the SMTP and statement e-mail checks that the
-            // parameterless Init makes.
-            this.deliveryType = StatementDeliveryMethod.ToEMail;
+            // E-mail only when the SMTP and statement e-mail settings are valid, as in the
+            // parameterless Init.
+            if (this.CH.Communication.Smtp.IsValid && this.CH.Statement.EMail.IsValid)
+                this.deliveryType = StatementDeliveryMethod.ToEMail;
+            else
+                this.deliveryType = StatementDeliveryMethod.ToPrint;
             // With no account the statement type falls back to 0 before the type list is built.
             this.statementType = (this.account == null) ? 0 : this.account.StatementType;
             this.statementTypeList.Build(this.statementType);

@@ -99,6 +99,8 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			borAccountJournalPayment first = schedule.Add();
 			first.Amount = 100m; first.DueDate = DateTime.Today.AddDays(30);
 			borAccountJournalPayment second = schedule.Add();
+			second.Amount = 250m;
+			Assert.Equal(new[] { 200m, 300m }, new[] { second.Amount, schedule.AmountToPay });
 			second.Amount = 120m; second.DueDate = DateTime.Today.AddDays(60);
 			int main = j.Post();
 
@@ -141,10 +143,16 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			int acct = this.Account("M2", method: AccountApplicationMethod.Manual);
 			int a = this.Post(acct, AccountLedgerType.Invoice, 40m);
 			int b = this.Post(acct, AccountLedgerType.Invoice, 50m);
+			int fee = this.Post(acct, AccountLedgerType.Fee, 5m, DateTime.Today.AddDays(1));
 			borAccountJournal pay = this.Payment(acct, -60m);
 			boAccountJournalApplication picker = new boAccountJournalApplication(this.db.Context);
 			picker.Open(pay.GetApplication());
 			picker.Clear();
+			// a fee posted after the journal date may be picked, and cleared again
+			borAccountJournalApplication late = picker.Single(r => r.ID == fee);
+			late.Apply = true;
+			late.AmountToApply = null;
+			Assert.False(late.Apply);
 			picker.Single(r => r.ID == a).AmountToApply = 25m;
 			picker.Open(pay.GetApplication());
 			Assert.Equal(new decimal?[] { 25m, 35m }, new[] { a, b }.Select(id => picker.Single(r => r.ID == id).AmountToApply));
