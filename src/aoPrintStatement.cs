@@ -15,7 +15,7 @@ public class aoPrintStatement : aoBase, IActionSelect, IActionPost
 
 	public object Select(object query, object rec, string key, string param)
 		{
-		// param is "date:number:statement", with the statement part possibly empty; anything short
+		// param is "date:delivery:print count", with the count part possibly empty; anything short
 		// of three parts selects nothing.
 		if(string.IsNullOrEmpty(param))
 			{
@@ -29,15 +29,15 @@ public class aoPrintStatement : aoBase, IActionSelect, IActionPost
 			return null;
 			}
 
-		DateTime br   = DateTime.ParseExact(P[0], "dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture);
-		int      wd   = Convert.ToInt32(P[1]);
+		DateTime closingDate = DateTime.ParseExact(P[0], "dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture);
+		int      delivery    = Convert.ToInt32(P[1]);
 
-		int? StatementNo=null;
+		int? printCount=null;
 
-		// An empty third part leaves StatementNo null.
-		if(!string.IsNullOrEmpty(P[2])) StatementNo = Convert.ToInt32(P[2]);
+		// An empty third part leaves printCount null.
+		if(!string.IsNullOrEmpty(P[2])) printCount = Convert.ToInt32(P[2]);
 
-		return DataAccess<doAccountStatement>().GetPrint(DefaultScope, (rrTableQuery)query, br, wd, StatementNo);
+		return DataAccess<doAccountStatement>().GetPrint(DefaultScope, (rrTableQuery)query, closingDate, delivery, printCount);
 		}
 
 	public object Post(object rec, string key, string param)
