@@ -48,11 +48,11 @@ namespace MELDADEX.RMS.AR.BO
 
             // The account and aging selects run only when the buffer holds at least one account.
             // Otherwise the returned object has null Account and Aging.
-            bool allAccounts = doAccountList.CreateBuffer(cn, query, "A.BillingAccount = 0 AND A.Status < 4") > 0;
+            bool hasAccounts = doAccountList.CreateBuffer(cn, query, "A.BillingAccount = 0 AND A.Status < 4") > 0;
             
             roaAccountAging obj = new roaAccountAging();
 
-            if (allAccounts)
+            if (hasAccounts)
             {
             
                 obj.Account = doAccountReport.SelectAccounts(cn, data.ClosingDate).ToArray();

@@ -49,18 +49,18 @@ namespace MELDADEX.RMS.AR.BO
 				_noticeText.Decode(null);
 			}
 
-			var query = SelectRecords(101100012);
-			if (query != null)
+			var emailRecords = SelectRecords(101100012);
+			if (emailRecords != null)
 			{
-				foreach (var rec_ in query)
+				foreach (var emailRecord in emailRecords)
 				{
 					// The record number selects the field, and other numbers are ignored. A
 					// missing number leaves the field as it was.
-					switch (rec_.Number)
+					switch (emailRecord.Number)
 					{
-						case 0: _emailFrom = rec_.Data; break;
-						case 1: _emailSubject = rec_.Data; break;
-						case 2: _emailBody = rec_.Data; break;
+						case 0: _emailFrom = emailRecord.Data; break;
+						case 1: _emailSubject = emailRecord.Data; break;
+						case 2: _emailBody = emailRecord.Data; break;
 					}
 				}
 			}

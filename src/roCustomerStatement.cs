@@ -99,12 +99,12 @@ namespace MELDADEX.RMS.AR.BO
 			// Cleared first so a failed or empty run never leaves the previous result visible.
 			_dataset = null;
 
-			var query = (roaCustomerStatement)BaseSelect(TableView.Query, _data, null, SortOrder.ToString());
-			if ((query != null) && (query.Customer != null))
+			var result = (roaCustomerStatement)BaseSelect(TableView.Query, _data, null, SortOrder.ToString());
+			if ((result != null) && (result.Customer != null))
 			{
 				rorCustomerStatement rec = null;
 
-				foreach (var customer in query.Customer)
+				foreach (var customer in result.Customer)
 				{
 					entryList.Add(rec = new rorCustomerStatement(HEAD, customer));
 					// If customer IDs repeat, the dictionary keeps the last row, but every row is
@@ -112,16 +112,16 @@ namespace MELDADEX.RMS.AR.BO
 					cust[rec.ID] = rec;
 				}
 
-				if (query.Ledger != null)
+				if (result.Ledger != null)
 				{
-					foreach (var rec_ in query.Ledger)
+					foreach (var ledgerEntry in result.Ledger)
 					{
 						// The lookup runs only when the customer ID changes, so entries grouped by
 						// customer cost one lookup per group. An unknown ID makes TryGetValue set
 						// rec to null, and the entry is dropped.
-						if ((rec == null) || (rec.ID != rec_.CustomerID)) cust.TryGetValue(rec_.CustomerID, out rec);
+						if ((rec == null) || (rec.ID != ledgerEntry.CustomerID)) cust.TryGetValue(ledgerEntry.CustomerID, out rec);
 
-						if (rec != null) rec.Add(new rorStatementBaseEntry(HEAD, rec_));
+						if (rec != null) rec.Add(new rorStatementBaseEntry(HEAD, ledgerEntry));
 					}
 				}
 
