@@ -97,8 +97,7 @@ namespace MELDADEX.RMS.AR.BO
 					//locate statement of the same period
 					if (dor != null)
 					{
-						bool isSamePeriod = dor.StartingDate == req.StartingDate;
-						if (isSamePeriod) rec.Number = dor.Number;
+						if (dor.StartingDate == req.StartingDate) rec.Number = dor.Number;
 					}
 					return true;
 			}

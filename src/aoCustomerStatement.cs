@@ -45,9 +45,7 @@ namespace MELDADEX.RMS.AR.BO
             // Buffers the non-billing accounts with status below 4 that match the query. The
             // selects run only when the buffer holds at least one account; otherwise an empty
             // roaCustomerStatement is returned.
-            bool allAccounts = doAccountList.CreateBuffer(cn, query, "A.BillingAccount = 0 AND A.Status < 4") > 0;
-
-            if (allAccounts)
+            if (doAccountList.CreateBuffer(cn, query, "A.BillingAccount = 0 AND A.Status < 4") > 0)
             {
 
                 TimeSpan timeOfDay = new TimeSpan(23, 59, 59);

@@ -278,25 +278,19 @@ namespace MELDADEX.RMS.AR.BO
             {
                 case StatementPrintMode.Single:
                     // A number of 0 or less counts as missing.
-                    bool singleValid = (this.StatementNumber.HasValue && (this.StatementNumber.Value > 0));
-
-                    if (!singleValid)
+                    if (!(this.StatementNumber.HasValue && (this.StatementNumber.Value > 0)))
                         throw new ValidationException(ResAppText.ParameterInvalid());
 
                     return;
 
                 case StatementPrintMode.BeyondDue:
-                    bool beyondDueValid = this.ClosingDate.HasValue;
-
-                    if (!beyondDueValid)
+                    if (!this.ClosingDate.HasValue)
                         throw new ValidationException(ResAppText.ParameterInvalid());
 
                     return;
 
                 case StatementPrintMode.Range:
-                    bool rangeValid = (this.StartingDate.HasValue && this.ClosingDate.HasValue);
-
-                    if (!rangeValid)
+                    if (!(this.StartingDate.HasValue && this.ClosingDate.HasValue))
                         throw new ValidationException(ResAppText.ParameterInvalid());
 
                     return;

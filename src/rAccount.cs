@@ -187,9 +187,8 @@ namespace MELDADEX.RMS.AR.BO
 				if (s == X) continue;
 
 				byte b;
-				bool ok = byte.TryParse(s, out b);
 				// Digits 0-9 are stored as 1-10; "7" is stored as 8.
-				if (ok) this.m_list[i] = ++b;
+				if (byte.TryParse(s, out b)) this.m_list[i] = ++b;
 			}
 		}
 
@@ -199,8 +198,7 @@ namespace MELDADEX.RMS.AR.BO
 			for (int i=0; i < this.m_list.Length; i++)
 			{
 				// Slots outside 1..10 are written as "X". A stored 4 is written as "3".
-				bool not_used = this.m_list[i] <= 0 || this.m_list[i] > 10;
-				if (not_used)
+				if (this.m_list[i] <= 0 || this.m_list[i] > 10)
 				{
 					sb.Append(X);
 					continue;
