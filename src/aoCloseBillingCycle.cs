@@ -112,7 +112,7 @@ public class aoCloseBillingCycle : aoBase, IActionPostAsync
          //
          // Determine is Document and Balance
          //
-         bool isDocs = LED.LED.TestNetChange(DB, ACC.ID, (DateTime?)prevDate, rec.ClosingDate);
+         bool isDocs = LED.LED.TestNetChange(DB, ACC.ID, prevDate, rec.ClosingDate);
 
          // Net change with no start date is the balance as of the closing date; it becomes the
          // statement's closing balance.

@@ -90,17 +90,17 @@ namespace MELDADEX.RMS.AR.BO
 				var val = new recSysAppData[3];
 
 				rec = new recSysAppData();
-				rec.Number = (byte)0;
+				rec.Number = 0;
 				rec.Data = _emailFrom;
 				val[0] = rec;
 
 				rec = new recSysAppData();
-				rec.Number = (byte)1;
+				rec.Number = 1;
 				rec.Data = _emailSubject;
 				val[1] = rec;
 
 				rec = new recSysAppData();
-				rec.Number = (byte)2;
+				rec.Number = 2;
 				rec.Data = _emailBody;
 				val[2] = rec;
 

@@ -19,7 +19,7 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			if (parent == null) throw (new System.ArgumentNullException("parent"));
 												if (dor == null) throw (new System.ArgumentNullException("record"));
-			base.RecordInit((MELDADEX.AR.DB.dorOpticalContactBase) dor);
+			base.RecordInit(dor);
 		}
 		// public properties
 
