@@ -4,6 +4,7 @@ namespace MELDADEX.RMS.AR.BO
 	using MELDADEX.APP.BO;
 	using MELDADEX.APP.Common;
 	using MELDADEX.APP.DB;
+	using MELDADEX.AR.BO;
 
 	/// <summary>
 	/// Statement settings. The notice texts are stored as one encoded record under key 101100011.
@@ -39,7 +40,7 @@ namespace MELDADEX.RMS.AR.BO
 
 		public void Load()
 		{
-			var rec = GetRecord(101100011);
+			var rec = GetRecord(StatementDunningNotice.KEY);
 			if (rec != null)
 			{
 				_noticeText.Decode(rec.Data);
@@ -49,7 +50,7 @@ namespace MELDADEX.RMS.AR.BO
 				_noticeText.Decode(null);
 			}
 
-			var emailRecords = SelectRecords(101100012);
+			var emailRecords = SelectRecords(StatementEMailSettings.KEY);
 			if (emailRecords != null)
 			{
 				foreach (var emailRecord in emailRecords)
@@ -78,9 +79,9 @@ namespace MELDADEX.RMS.AR.BO
 				rec = new recSysAppData();
 				rec.Data = _noticeText.Encode();
 
-				PostRecord(101100011, rec);
+				PostRecord(StatementDunningNotice.KEY, rec);
 
-				Context.Storage.Reset(101100011);
+				Context.Storage.Reset(StatementDunningNotice.KEY);
 			}
 
 			if (GetDataStatus(EMailChange))
@@ -105,9 +106,9 @@ namespace MELDADEX.RMS.AR.BO
 				val[2] = rec;
 
 				// create records
-				PostRecords(101100012, val);
+				PostRecords(StatementEMailSettings.KEY, val);
 
-				Context.Storage.Reset(101100012);
+				Context.Storage.Reset(StatementEMailSettings.KEY);
 			}
 
 			// Clears the change flags, so a second Save without edits posts nothing.
