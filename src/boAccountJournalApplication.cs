@@ -68,7 +68,7 @@ namespace MELDADEX.RMS.AR.BO
             if( appl == null )
                 throw new ArgumentNullException( nameof( appl ) );
 
-            // The earlier amounts must be read before ClearApplications, or they would be lost.
+            // The earlier amounts must be read before Clear, or they would be lost.
             Dictionary<int, decimal> dict = appl.GetApplications();
 
             appl.Clear();
