@@ -1047,17 +1047,17 @@ namespace MELDADEX.RMS.AR.BO
             get { return REC.Amount; }
             set
             {
-                decimal value2 = Math.Round(value, ParentJournal.CH.CoreSettings.General.Rounding.Amount);
+                decimal rounded = Math.Round(value, ParentJournal.CH.CoreSettings.General.Rounding.Amount);
                 if (indirect)
                 {
-                    decimal num = batch.AmountIndirect;
+                    decimal otherIndirect = batch.AmountIndirect;
                     if (indirectID > 0)
-                        num = num - REC.Balance;
-                    if ((batch.Amount - num - value2) * batch.Amount < 0m)
-                        value2 = batch.Amount - num;
+                        otherIndirect = otherIndirect - REC.Balance;
+                    if ((batch.Amount - otherIndirect - rounded) * batch.Amount < 0m)
+                        rounded = batch.Amount - otherIndirect;
                 }
                 this.creditValidated = false;
-                REC.Amount = value2;
+                REC.Amount = rounded;
                 REC.AmountLCY = REC.Amount;
                 REC.AmountACY = REC.Amount;
                 REC.Balance = REC.Amount;
@@ -1121,13 +1121,13 @@ namespace MELDADEX.RMS.AR.BO
             get { return REC.Balance; }
             set
             {
-                decimal value2 = Math.Round(value, ParentJournal.CH.CoreSettings.General.Rounding.Amount);
-                if (REC.Amount != 0m && REC.Amount * value2 < 0m)
+                decimal rounded = Math.Round(value, ParentJournal.CH.CoreSettings.General.Rounding.Amount);
+                if (REC.Amount != 0m && REC.Amount * rounded < 0m)
                     throw new ValidationException(ResAppText.ValueMustSameSign(rhAccountLedger.Field.Balance, rhAccountLedger.Field.Amount));
-                if (indirect && value2 != REC.Amount)
+                if (indirect && rounded != REC.Amount)
                     throw new ValidationException(ResAppText.ValueMustEqual(rhAccountJournal.Field.Balance, rhAccountJournal.Field.Amount));
                 creditValidated = false;
-                REC.Balance = value2;
+                REC.Balance = rounded;
                 REC.BalanceLCY = REC.Balance;
                 REC.BalanceACY = REC.Balance;
                 if (JournalPayment.AmountToPay != 0m)
@@ -1452,20 +1452,20 @@ namespace MELDADEX.RMS.AR.BO
             // customer and account are the same record, only the account is tested.
             if (creditLimitCheck != AccountCreditLimitCheck.Account)
             {
-                decimal num = REC.BalanceACY;
+                decimal customerTotal = REC.BalanceACY;
                 if (batch != null)
-                    num = num + batch.SumNEQ(REC.CustomerID, indirectID);
+                    customerTotal = customerTotal + batch.SumNEQ(REC.CustomerID, indirectID);
                 customer.Resync();
-                if (num > customer.CustomerAvailableCredit)
+                if (customerTotal > customer.CustomerAvailableCredit)
                     ParentJournal.Context.Access.Deny(arArTransaction.Get("20.20"));
             }
             if (creditLimitCheck == AccountCreditLimitCheck.Customer)
                 return;
-            decimal num2 = REC.BalanceACY;
+            decimal accountTotal = REC.BalanceACY;
             if (batch != null)
-                num2 = num2 + batch.SumEQ(REC.AccountID, indirectID);
+                accountTotal = accountTotal + batch.SumEQ(REC.AccountID, indirectID);
             account.Resync();
-            if (num2 > account.AvailableCredit)
+            if (accountTotal > account.AvailableCredit)
                 ParentJournal.Context.Access.Deny(arArTransaction.Get("20.20"));
         }
 
