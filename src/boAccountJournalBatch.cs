@@ -157,15 +157,15 @@ namespace MELDADEX.RMS.AR.BO {
             _indirect = _list.Select(x => x.Balance).Sum();
         }
 
-        internal decimal SumEQ(int acctid, int ibh) {
-            // The entry with sequence ibh is excluded, so a caller gets the total of the other
-            // entries on the same AccountID. SumNEQ matches on CustomerID instead.
-            decimal result = _list.Where(it => it.AccountID == acctid && it.IndirectID != ibh).Select(it => it.BalanceACY).Sum();
+        internal decimal SumAccountBalance(int accountID, int excludedID) {
+            // The entry with sequence excludedID is left out, so a caller gets the total of the other
+            // entries on the same AccountID. SumCustomerBalance matches on CustomerID instead.
+            decimal result = _list.Where(it => it.AccountID == accountID && it.IndirectID != excludedID).Select(it => it.BalanceACY).Sum();
             return result;
         }
 
-        internal decimal SumNEQ(int acctid, int ibh) {
-            decimal result = _list.Where(it => it.CustomerID == acctid && it.IndirectID != ibh).Select(it => it.BalanceACY).Sum();
+        internal decimal SumCustomerBalance(int customerID, int excludedID) {
+            decimal result = _list.Where(it => it.CustomerID == customerID && it.IndirectID != excludedID).Select(it => it.BalanceACY).Sum();
             return result;
         }
 

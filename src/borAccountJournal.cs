@@ -1454,7 +1454,7 @@ namespace MELDADEX.RMS.AR.BO
             {
                 decimal customerTotal = REC.BalanceACY;
                 if (batch != null)
-                    customerTotal = customerTotal + batch.SumNEQ(REC.CustomerID, indirectID);
+                    customerTotal = customerTotal + batch.SumCustomerBalance(REC.CustomerID, indirectID);
                 customer.Resync();
                 if (customerTotal > customer.CustomerAvailableCredit)
                     ParentJournal.Context.Access.Deny(arArTransaction.Get("20.20"));
@@ -1463,7 +1463,7 @@ namespace MELDADEX.RMS.AR.BO
                 return;
             decimal accountTotal = REC.BalanceACY;
             if (batch != null)
-                accountTotal = accountTotal + batch.SumEQ(REC.AccountID, indirectID);
+                accountTotal = accountTotal + batch.SumAccountBalance(REC.AccountID, indirectID);
             account.Resync();
             if (accountTotal > account.AvailableCredit)
                 ParentJournal.Context.Access.Deny(arArTransaction.Get("20.20"));
