@@ -146,6 +146,6 @@ namespace MELDADEX.RMS.AR.BO
         /// </summary>
         /// <param name="amount">Amount to be rounded</param>
         /// <returns>Rounded amount</returns>
-        public decimal RoundAmount(decimal amount) { return Math.Round(amount, (int)this.CH.CoreSettings.General.Rounding.Amount); }
+        public decimal RoundAmount(decimal amount) { return Math.Round(amount, this.CH.CoreSettings.General.Rounding.Amount); }
     }
 }

@@ -163,7 +163,7 @@ namespace MELDADEX.RMS.AR.BO
         {
             decimal? amount = Application.GetAmount( id );
 
-            return ( decimal? )( amount == null ? ( decimal? )null : -amount );
+            return amount == null ? ( decimal? )null : -amount;
         }
     }
 

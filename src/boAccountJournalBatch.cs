@@ -24,9 +24,9 @@ namespace MELDADEX.RMS.AR.BO {
         public readonly boAccountJournal     JOURNAL;
         public readonly boAccountTransaction TRAN;
 
-        public boAccountJournalBatch(boAccountTransaction tran) : base((IBusinessContext)tran.Context) {
+        public boAccountJournalBatch(boAccountTransaction tran) : base(tran.Context) {
             TRAN = tran;
-            JOURNAL = new boAccountJournal((IBusinessContext)base.Context, tran.StoreID);
+            JOURNAL = new boAccountJournal(base.Context, tran.StoreID);
             _bor = null;
             _list = new BindingList<borAccountJournal>();
             _indirect = decimal.Zero;

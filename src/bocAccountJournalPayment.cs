@@ -340,7 +340,7 @@ namespace MELDADEX.RMS.AR.BO
             {
                 // Rounded to the configured number of decimals with Math.Round's default to-even
                 // mode, e.g. 10.005 at 2 places gives 10.00.
-                Decimal val = Math.Round(value, (Int32)this.Collection.Journal.ParentJournal.CH.CoreSettings.General.Rounding.Amount);
+                Decimal val = Math.Round(value, this.Collection.Journal.ParentJournal.CH.CoreSettings.General.Rounding.Amount);
                 // Caps the line so the scheduled total cannot pass the journal amount. The test
                 // multiplies by Amount so it works for either sign. Example: Amount 100, total 70
                 // including this line's 20, new value 60 gives (100 - 50 - 60) * 100 < 0, so the

@@ -402,7 +402,7 @@ namespace MELDADEX.RMS.AR.BO
             if (closingDate.HasValue && REC.PostingDate < closingDate.Value)
                 REC.PostingDate = closingDate.Value;
             UpdateDueDate();
-            RegisterChange((string)null);
+            RegisterChange(null);
         }
 
         public String CustomerName
@@ -537,7 +537,7 @@ namespace MELDADEX.RMS.AR.BO
                 if (!value || CustomerID != AccountID)
                 {
                     customerSummary = value;
-                    NotifyChange((string)null);
+                    NotifyChange(null);
                 }
             }
         }
@@ -1272,11 +1272,11 @@ namespace MELDADEX.RMS.AR.BO
                         switch (terms.DateDueType)
                         {
                             case PaymentTermsDateDue.Invoice:
-                                return REC.PostingDate.Date.AddDays((double)((terms.GracePeriod > 0) ? (terms.GracePeriod - 1) : 0));
+                                return REC.PostingDate.Date.AddDays((terms.GracePeriod > 0) ? (terms.GracePeriod - 1) : 0);
                             case PaymentTermsDateDue.Statement:
                             {
                                 DateTime closingDate = ParentJournal.CH.Settings.AccountBilling.CalcClosingDate(REC.PostingDate, true);
-                                return closingDate.AddDays((double)((terms.GracePeriod > 0) ? (terms.GracePeriod - 1) : 0));
+                                return closingDate.AddDays((terms.GracePeriod > 0) ? (terms.GracePeriod - 1) : 0);
                             }
                         }
                     }
@@ -1305,7 +1305,7 @@ namespace MELDADEX.RMS.AR.BO
 
         public PaymentProfileType PaymentProfileType
         {
-            get { return (PaymentProfileType)(byte)PaymentProfile; }
+            get { return (PaymentProfileType)PaymentProfile; }
             set { PaymentProfile = (int)value; }
         }
 
