@@ -19,20 +19,17 @@ namespace MELDADEX.RMS.AR.BO
         public object Get(String key, String param)
         {
             int receiptnr = 0;
-            bool both = String.IsNullOrEmpty(param) || param == "O";
-            if (both) receiptnr = doRmsV3Helper.ReceiptNumberToOrderID(this.DefaultScope, key);
+            if (String.IsNullOrEmpty(param) || param == "O") receiptnr = doRmsV3Helper.ReceiptNumberToOrderID(this.DefaultScope, key);
             if (receiptnr == 0)
             {
-                bool transaction = String.IsNullOrEmpty(param) || param == "T";
-                if (transaction) receiptnr = doRmsV3Helper.ReceiptNumberToTransactionID(this.DefaultScope, key);
+                if (String.IsNullOrEmpty(param) || param == "T") receiptnr = doRmsV3Helper.ReceiptNumberToTransactionID(this.DefaultScope, key);
             }
             else
             {
                 // With an empty param, an order match is negated so callers can tell it from a
                 // transaction ID. For example, order 57 is returned as -57, while with "O" it
                 // stays 57.
-                bool neg = String.IsNullOrEmpty(param);
-                if (neg) receiptnr = -receiptnr;
+                if (String.IsNullOrEmpty(param)) receiptnr = -receiptnr;
             }
             return receiptnr;
         }

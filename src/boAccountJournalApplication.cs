@@ -238,9 +238,7 @@ namespace MELDADEX.RMS.AR.BO
 
                     // Fee entries may be applied even when they are posted after the journal date.
                     // Only the date part is compared.
-                    bool? flag = ( REC.PostingDate.Date > _parent.PostingDate.Date && REC.LedgerType != AccountLedgerType.Fee );
-
-                    if( flag == true )
+                    if( REC.PostingDate.Date > _parent.PostingDate.Date && REC.LedgerType != AccountLedgerType.Fee )
                         throw new ValidationException( ResAppText.ValueNotBefore( rhAccountJournal.Field.ApplicationDate, rhAccountLedger.TableName, rhAccountLedger.Field.PostingDate ) );
 
 
@@ -271,46 +269,32 @@ namespace MELDADEX.RMS.AR.BO
 
             set
             {
-                bool? flag = null;
-
                 if( REC.Positive == true )
                 {
-                    flag = ( value < 0 );
-
-                    if( flag == true )
+                    if( value < 0 )
                         throw new ValidationException( ResAppText.ValueMustPositive( rhAccountJournal.Field.AmountToApply ) );
 
 
-                    flag = ( value > REC.BalanceACY );
-
-                    if( flag == true )
+                    if( value > REC.BalanceACY )
                         value = REC.BalanceACY;
                 }
                 else
                 {
-                    flag = ( value > 0 );
-
-                    if( flag == true )
+                    if( value > 0 )
                         throw new ValidationException( ResAppText.ValueMustNegative( rhAccountJournal.Field.AmountToApply ) );
 
 
-                    flag = ( value < REC.BalanceACY );
-
-                    if( flag == true )
+                    if( value < REC.BalanceACY )
                         value = REC.BalanceACY;
                 }
 
 
-                flag = ( value.GetValueOrDefault() != 0 && REC.HoldReasonID != 0 );
-
-                if( flag == true )
+                if( value.GetValueOrDefault() != 0 && REC.HoldReasonID != 0 )
                     throw new ValidationException( ResArText.Text( "VAL_LEDGERE_HOLD" ) );
 
 
                 // This check makes no exception for fee entries.
-                flag = ( value.GetValueOrDefault() != 0 && REC.PostingDate.Date > _parent.PostingDate.Date );
-
-                if( flag == true )
+                if( value.GetValueOrDefault() != 0 && REC.PostingDate.Date > _parent.PostingDate.Date )
                     throw new ValidationException( ResAppText.ValueNotBefore( rhAccountJournal.Field.ApplicationDate, rhAccountLedger.TableName, rhAccountLedger.Field.PostingDate ) );
 
 

@@ -121,10 +121,8 @@ namespace MELDADEX.RMS.AR.BO {
         }
 
         public void Validate() {
-            bool changed;
             foreach (borAccountJournal bor in _list) {
-                changed = bor.Balance != decimal.Zero;
-                if (changed) {
+                if (bor.Balance != decimal.Zero) {
                     bor.Validate();
                 }
             }

@@ -1426,9 +1426,7 @@ namespace MELDADEX.RMS.AR.BO
             DateTime? accountClosingDate = AccountClosingDate;
             if (accountClosingDate.HasValue)
             {
-                DateTime postingDate = PostingDate;
-                accountClosingDate = AccountClosingDate;
-                if (postingDate < accountClosingDate.Value)
+                if (PostingDate < accountClosingDate.Value)
                     throw new ValidationException(ResAppText.ValueNotBefore(rhAccountJournal.Field.PostingDate, rhAccount.Field.ClosingDate));
             }
         }
