@@ -18,20 +18,20 @@ namespace MELDADEX.RMS.AR.BO
         /// </summary>
         public object Get(String key, String param)
         {
-            int receiptnr = 0;
-            if (String.IsNullOrEmpty(param) || param == "O") receiptnr = doRmsV3Helper.ReceiptNumberToOrderID(this.DefaultScope, key);
-            if (receiptnr == 0)
+            int id = 0;
+            if (String.IsNullOrEmpty(param) || param == "O") id = doRmsV3Helper.ReceiptNumberToOrderID(this.DefaultScope, key);
+            if (id == 0)
             {
-                if (String.IsNullOrEmpty(param) || param == "T") receiptnr = doRmsV3Helper.ReceiptNumberToTransactionID(this.DefaultScope, key);
+                if (String.IsNullOrEmpty(param) || param == "T") id = doRmsV3Helper.ReceiptNumberToTransactionID(this.DefaultScope, key);
             }
             else
             {
                 // With an empty param, an order match is negated so callers can tell it from a
                 // transaction ID. For example, order 57 is returned as -57, while with "O" it
                 // stays 57.
-                if (String.IsNullOrEmpty(param)) receiptnr = -receiptnr;
+                if (String.IsNullOrEmpty(param)) id = -id;
             }
-            return receiptnr;
+            return id;
         }
 
         public object Post(object rec, String key, String param)

@@ -89,7 +89,7 @@ namespace MELDADEX.RMS.AR.BO {
 
         public void Post(int id, AccountDocumentType doctype, int docid, string reference) {
             doaAccountJournal[] journal;
-            dorAccountJournalBatch bor;
+            dorAccountJournalBatch dor;
             doaAccountJournalBatch doa;
             List<doaAccountJournal> lst = new List<doaAccountJournal>();
             // The direct entry is validated and posted even at zero balance. List entries with a
@@ -108,13 +108,13 @@ namespace MELDADEX.RMS.AR.BO {
             // Nothing is posted when no entry qualifies.
             if (journal.Length > 0) {
                 // SET ORIGINAL DOCUMENT ID
-                bor = new dorAccountJournalBatch();
-                bor.ID = id;
-                bor.DocumentType = doctype;
-                bor.DocumentID = docid;
-                bor.ExtReference = reference;
+                dor = new dorAccountJournalBatch();
+                dor.ID = id;
+                dor.DocumentType = doctype;
+                dor.DocumentID = docid;
+                dor.ExtReference = reference;
                 // START POSTING
-                doa = new doaAccountJournalBatch(bor);
+                doa = new doaAccountJournalBatch(dor);
                 doa.Journal = journal;
                 base.BasePost(doa, "B", null);
             }
