@@ -24,9 +24,9 @@ namespace MELDADEX.RMS.AR.BO {
         public readonly boAccountJournal     JOURNAL;
         public readonly boAccountTransaction TRAN;
 
-        public boAccountJournalBatch(boAccountTransaction tran) : base((IBusinessContext)tran.Context) {
+        public boAccountJournalBatch(boAccountTransaction tran) : base(tran.Context) {
             TRAN = tran;
-            JOURNAL = new boAccountJournal((IBusinessContext)base.Context, tran.StoreID);
+            JOURNAL = new boAccountJournal(base.Context, tran.StoreID);
             _bor = null;
             _list = new BindingList<borAccountJournal>();
             _indirect = decimal.Zero;
@@ -89,7 +89,7 @@ namespace MELDADEX.RMS.AR.BO {
 
         public void Post(int id, AccountDocumentType doctype, int docid, string reference) {
             doaAccountJournal[] journal;
-            dorAccountJournalBatch bor;
+            dorAccountJournalBatch dor;
             doaAccountJournalBatch doa;
             List<doaAccountJournal> lst = new List<doaAccountJournal>();
             // The direct entry is validated and posted even at zero balance. List entries with a
@@ -108,23 +108,21 @@ namespace MELDADEX.RMS.AR.BO {
             // Nothing is posted when no entry qualifies.
             if (journal.Length > 0) {
                 // SET ORIGINAL DOCUMENT ID
-                bor = new dorAccountJournalBatch();
-                bor.ID = id;
-                bor.DocumentType = doctype;
-                bor.DocumentID = docid;
-                bor.ExtReference = reference;
+                dor = new dorAccountJournalBatch();
+                dor.ID = id;
+                dor.DocumentType = doctype;
+                dor.DocumentID = docid;
+                dor.ExtReference = reference;
                 // START POSTING
-                doa = new doaAccountJournalBatch(bor);
+                doa = new doaAccountJournalBatch(dor);
                 doa.Journal = journal;
                 base.BasePost(doa, "B", null);
             }
         }
 
         public void Validate() {
-            bool changed;
             foreach (borAccountJournal bor in _list) {
-                changed = bor.Balance != decimal.Zero;
-                if (changed) {
+                if (bor.Balance != decimal.Zero) {
                     bor.Validate();
                 }
             }
@@ -157,15 +155,15 @@ namespace MELDADEX.RMS.AR.BO {
             _indirect = _list.Select(x => x.Balance).Sum();
         }
 
-        internal decimal SumEQ(int acctid, int ibh) {
-            // The entry with sequence ibh is excluded, so a caller gets the total of the other
-            // entries on the same AccountID. SumNEQ matches on CustomerID instead.
-            decimal result = _list.Where(it => it.AccountID == acctid && it.IndirectID != ibh).Select(it => it.BalanceACY).Sum();
+        internal decimal SumAccountBalance(int accountID, int excludedID) {
+            // The entry with sequence excludedID is left out, so a caller gets the total of the other
+            // entries on the same AccountID. SumCustomerBalance matches on CustomerID instead.
+            decimal result = _list.Where(it => it.AccountID == accountID && it.IndirectID != excludedID).Select(it => it.BalanceACY).Sum();
             return result;
         }
 
-        internal decimal SumNEQ(int acctid, int ibh) {
-            decimal result = _list.Where(it => it.CustomerID == acctid && it.IndirectID != ibh).Select(it => it.BalanceACY).Sum();
+        internal decimal SumCustomerBalance(int customerID, int excludedID) {
+            decimal result = _list.Where(it => it.CustomerID == customerID && it.IndirectID != excludedID).Select(it => it.BalanceACY).Sum();
             return result;
         }
 
