@@ -94,9 +94,9 @@ namespace MELDADEX.RMS.AR.BO
 			_lomStatementType = new lomStatementType(delegate { return _parent.CH.Dictionary.StatementTypes; });
 		}
 
-		internal void dataClassApply(doaAccount a)
+		internal void dataClassApply(doaAccount doa)
 		{
-			this.RecordInit(a.REC);
+			this.RecordInit(doa.REC);
 		}
 
 		/// <summary>
@@ -140,7 +140,7 @@ namespace MELDADEX.RMS.AR.BO
 		/// <summary>
 		/// Gets BO.
 		/// </summary>
-		internal boAccount b_
+		internal boAccount Parent
 		{
 			get { return _parent; }
 		}
@@ -392,7 +392,7 @@ namespace MELDADEX.RMS.AR.BO
 				borAccount rec = null;
 				if (value != 0)
 				{
-					rec = this.b_.Get(value, borAccountViewMode.Base);
+					rec = this.Parent.Get(value, borAccountViewMode.Base);
 					if (rec == null) throw new ValidationException(ResAppText.ValueInvalid(rhAccount.TableName, rhSysRecord.Field.ID, value));
 				}
 				this.SetBillingAccount(rec);
@@ -406,13 +406,13 @@ namespace MELDADEX.RMS.AR.BO
 			// account.
 			set
 			{
-				borAccount b = null;
+				borAccount account = null;
 				if (!string.IsNullOrEmpty(value))
 				{
-					b = this.b_.Get(value, false, borAccountViewMode.Base);
-					if (b == null) throw new ValidationException(ResAppText.ValueInvalid(rhAccount.TableName, rhAccount.Field.Number, value));
+					account = this.Parent.Get(value, false, borAccountViewMode.Base);
+					if (account == null) throw new ValidationException(ResAppText.ValueInvalid(rhAccount.TableName, rhAccount.Field.Number, value));
 				}
-				this.SetBillingAccount(b);
+				this.SetBillingAccount(account);
 			}
 		}
 
@@ -477,25 +477,25 @@ namespace MELDADEX.RMS.AR.BO
 		/// and application method are always overwritten, so a group with a limit of 0 resets the
 		/// account's limit to 0.
 		/// </summary>
-		private void GroupApply(lorAccountGroup a)
+		private void GroupApply(lorAccountGroup group)
 		{
-			REC.GroupID = _lomAccountGroup.Load(a);
+			REC.GroupID = _lomAccountGroup.Load(group);
 
-			if (a != null)
+			if (group != null)
 			{
-				if (a.PayTermsID != 0) REC.PayTermsID = a.PayTermsID;
-				if (a.FinChargeID != 0) REC.FinChargeID = a.FinChargeID;
-				if (a.CurrencyID != 0) REC.CurrencyID = a.CurrencyID;
-				if (a.ManagerID != 0) REC.ManagerID = a.ManagerID;
-				if (a.CountryID != 0) REC.CountryID = a.CountryID;
-				if (a.RegionID != 0) REC.RegionID = a.RegionID;
-				if (a.LocationID != 0) REC.LocationID = a.LocationID;
-				if (a.StatementType != 0) REC.StatementType = a.StatementType;
-				REC.CreditLimit = a.CreditLimit;
+				if (group.PayTermsID != 0) REC.PayTermsID = group.PayTermsID;
+				if (group.FinChargeID != 0) REC.FinChargeID = group.FinChargeID;
+				if (group.CurrencyID != 0) REC.CurrencyID = group.CurrencyID;
+				if (group.ManagerID != 0) REC.ManagerID = group.ManagerID;
+				if (group.CountryID != 0) REC.CountryID = group.CountryID;
+				if (group.RegionID != 0) REC.RegionID = group.RegionID;
+				if (group.LocationID != 0) REC.LocationID = group.LocationID;
+				if (group.StatementType != 0) REC.StatementType = group.StatementType;
+				REC.CreditLimit = group.CreditLimit;
 				// A credit limit check other than None is allowed only for a subordinate account,
 				// the same rule the CreditLimitCheck setter enforces.
-				if (REC.BillingAccount != 0) REC.CreditLimitCheck = a.CreditLimitCheck;
-				REC.ApplicationMethod = a.ApplicationMethod;
+				if (REC.BillingAccount != 0) REC.CreditLimitCheck = group.CreditLimitCheck;
+				REC.ApplicationMethod = group.ApplicationMethod;
 				// Several IDs may have changed, so all lookups are rebuilt to keep codes and names
 				// in step.
 				this.RecordBuild();
@@ -522,9 +522,9 @@ namespace MELDADEX.RMS.AR.BO
 			get { return _lomAccountManager.GetName(REC.ManagerID); }
 		}
 
-		private void ManagerApply(lorAccountManager a)
+		private void ManagerApply(lorAccountManager manager)
 		{
-			REC.ManagerID = _lomAccountManager.Load(a);
+			REC.ManagerID = _lomAccountManager.Load(manager);
 			this.NotifyChanges(new string[] { "ManagerCode", "ManagerName" });
 			this.RegisterChange("ManagerID");
 		}
@@ -546,9 +546,9 @@ namespace MELDADEX.RMS.AR.BO
 			get { return _lomPaymentTerms.GetName(REC.PayTermsID); }
 		}
 
-		private void PayTermsApply(lorPaymentTerms a)
+		private void PayTermsApply(lorPaymentTerms terms)
 		{
-			REC.PayTermsID = _lomPaymentTerms.Load(a);
+			REC.PayTermsID = _lomPaymentTerms.Load(terms);
 			this.NotifyChanges(new string[] { "PayTermsCode", "PayTermsName" });
 			this.RegisterChange("PayTermsID");
 		}
@@ -570,9 +570,9 @@ namespace MELDADEX.RMS.AR.BO
 			get { return _lomFinanceCharge.GetName(REC.FinChargeID); }
 		}
 
-		private void FinChargeApply(lorFinanceCharge a)
+		private void FinChargeApply(lorFinanceCharge charge)
 		{
-			REC.FinChargeID = _lomFinanceCharge.Load(a);
+			REC.FinChargeID = _lomFinanceCharge.Load(charge);
 			this.NotifyChanges(new string[] { "FinChargeCode", "FinChargeName" });
 			this.RegisterChange("FinChargeID");
 		}
@@ -631,9 +631,9 @@ namespace MELDADEX.RMS.AR.BO
 			get { return _lomStatementType.GetName(REC.StatementType); }
 		}
 
-		private void StatementTypeApply(lorStatementType a)
+		private void StatementTypeApply(lorStatementType type)
 		{
-			REC.StatementType = _lomStatementType.Load(a);
+			REC.StatementType = _lomStatementType.Load(type);
 			this.NotifyChanges(new string[] { "StatementTypeCode", "StatementTypeName" });
 			this.RegisterChange("StatementType");
 		}
@@ -1200,11 +1200,11 @@ namespace MELDADEX.RMS.AR.BO
 			{
 				if (this.BillingAccount == 0)
 				{
-					this.GroupID = this.b_.CH.Settings.Account.AccountGroup;
+					this.GroupID = this.Parent.CH.Settings.Account.AccountGroup;
 				}
 				else
 				{
-					this.GroupID = this.b_.CH.Settings.Account.CustomerGroup;
+					this.GroupID = this.Parent.CH.Settings.Account.CustomerGroup;
 				}
 			}
 			else
