@@ -57,23 +57,23 @@ namespace MELDADEX.RMS.AR.BO
     public string GetFor(object ID) 
     {
       // The fixed -1 matches GetFor with a link type whose value is 1.
-      doaAccount and = (doaAccount)GetRecord(ParamEncoder.EncodeKey((dynamic)ID, -1), ScopeOf(borAccountViewMode.Full));
-      string Xtn;
+      doaAccount doa = (doaAccount)GetRecord(ParamEncoder.EncodeKey((dynamic)ID, -1), ScopeOf(borAccountViewMode.Full));
+      string result;
 
-      if (and==null)  
+      if (doa==null)  
       {
         // Failure is returned as text, not thrown. It cannot be mistaken for a result, since
         // Base64 output never contains spaces or colons.
-        Xtn = "error: account record does not exists";
+        result = "error: account record does not exists";
       }
       else
       {
         // Only one level is followed, because the parent's own BillingAccount is not checked.
-        if(and.REC.BillingAccount>0)   //if the account is a Sub Account, retrieve the Parent Account
-          and = (doaAccount)GetRecord(ParamEncoder.EncodeKey(and.REC.BillingAccount), ScopeOf(borAccountViewMode.Full));
-        Xtn = Convert.ToBase64String(ObjectEncoder.Serialize(and));
+        if(doa.REC.BillingAccount>0)   //if the account is a Sub Account, retrieve the Parent Account
+          doa = (doaAccount)GetRecord(ParamEncoder.EncodeKey(doa.REC.BillingAccount), ScopeOf(borAccountViewMode.Full));
+        result = Convert.ToBase64String(ObjectEncoder.Serialize(doa));
       }
-      return Xtn;
+      return result;
     }
 
     #endregion

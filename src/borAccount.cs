@@ -135,12 +135,12 @@ namespace MELDADEX.RMS.AR.BO
         public DateTime? CustomDate4   => REC.CustomDate4;
         public DateTime? CustomDate5   => REC.CustomDate5;
 
-        public bool ValidateJournal(AccountLedgerType lt, bool undo, bool error)
+        public bool ValidateJournal(AccountLedgerType ledgerType, bool undo, bool error)
         {
             // Only new invoices and credit memos need Normal status. Undoing them, or posting any
             // other ledger type, is refused only on Closed or Hold.
-            bool doit = ((lt == AccountLedgerType.Invoice) || (lt == AccountLedgerType.CreditMemo)) && !undo;
-            bool denied = doit ? (Status != AccountStatus.Normal) : ((Status == AccountStatus.Closed) || (Status == AccountStatus.Hold));
+            bool needsNormal = ((ledgerType == AccountLedgerType.Invoice) || (ledgerType == AccountLedgerType.CreditMemo)) && !undo;
+            bool denied = needsNormal ? (Status != AccountStatus.Normal) : ((Status == AccountStatus.Closed) || (Status == AccountStatus.Hold));
 
             // A denial throws when error is set; otherwise it is reported by returning false.
             if (denied && error)
