@@ -49,7 +49,7 @@ namespace MELDADEX.RMS.AR.BO
         public string               Name              => REC.Name;
         public string               ExtCode           => REC.ExtCode;
         public IContactName         DetailName        => REC.DetailName;
-        public string               FullName          => DetailName.GetText(0);
+        public string               FullName          => DetailName.GetText(ContactNameFormat.FirstLast);
         public string               JobTitle          => REC.JobTitle;
         public string               Company           => REC.Company;
         public AccountType          Type              => REC.Type;
