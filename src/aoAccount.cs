@@ -61,17 +61,17 @@ namespace MELDADEX.RMS.AR.BO
 			// positive value matches it loosely, and a negative value is the negated
 			// AccountLinkType (e.g. -2 gives link type 2) used to resolve the ID through an
 			// account link.
-			int? rtkey = ParamEncoder.EvaluateKey(key, out no);
+			int? keyKind = ParamEncoder.EvaluateKey(key, out no);
 
-			if (rtkey == null)
+			if (keyKind == null)
 				id = ParamEncoder.DecodeKey(no);
-			else if (rtkey == 0)
+			else if (keyKind == 0)
 				id = DefaultScope.FindRecordKeyExact("AR_Account", "ID", no, "Number");
-			else if (rtkey > 0)
+			else if (keyKind > 0)
 				id = DefaultScope.FindRecordKeyLoose("AR_Account", "ID", no, "Number");
 			else
 				id = DataAccess<doAccountLink>().GetID(DefaultScope, (dynamic)ParamEncoder.DecodeKeyIDOrSyncGuid(no),
-					ConvertExt.ObjectToEnum<AccountLinkType>(-rtkey));
+					ConvertExt.ObjectToEnum<AccountLinkType>(-keyKind));
 
 			// Zero means no match, so the account is not loaded.
 			if (id == 0) return null;
@@ -80,14 +80,14 @@ namespace MELDADEX.RMS.AR.BO
 			if (rec == null) return null;
 
 			//return the aggregate view
-			doaAccount arg = new doaAccount(rec);
+			doaAccount doa = new doaAccount(rec);
 
 			//calculate balance due
 			if (!string.IsNullOrEmpty(param) && param.Contains("F"))
 				rec.BalanceDue = DataAccess<doAccount>()
 					.CalcBalanceDue(DefaultScope, rec.ID, DateTime.MinValue, DateTime.Today, true);
 
-			return arg;
+			return doa;
 		}
 
 		/// <summary>
@@ -102,14 +102,14 @@ namespace MELDADEX.RMS.AR.BO
 			if (rec == null) throw new ArgumentNullException("record");
 
 			// Stays null on the delete path, so only a create returns the aggregate.
-			doaAccount arg = null;
+			doaAccount result = null;
 			// An empty key means create; any other key means delete, which needs rec to be a
 			// dorAccountBase. Commit is reached only if neither step throws.
 			using (SqlDatabaseScope db = BeginTran())
 			{
 				//create/delete
 				if (String.IsNullOrEmpty(key))
-					arg = Create(db, (doaAccount)rec); //create
+					result = Create(db, (doaAccount)rec); //create
 				else
 					Delete(db, (dorAccountBase)rec); //delete
 
@@ -117,7 +117,7 @@ namespace MELDADEX.RMS.AR.BO
 				db.Commit();
 			}
 
-			return arg;
+			return result;
 		}
 
 		#endregion
@@ -127,13 +127,13 @@ namespace MELDADEX.RMS.AR.BO
 		/// <summary>
 		/// Also used for records that are not Added. Param flags 1-3 choose which checks run.
 		/// </summary>
-		internal doaAccount Create(SqlDatabaseScope db, doaAccount A)
+		internal doaAccount Create(SqlDatabaseScope db, doaAccount doa)
 		{
-			if (A == null || A.REC == null)
+			if (doa == null || doa.REC == null)
 				throw new ArgumentNullException("record");
 
-			boAccount bm = new boAccount(Context);
-			dorAccount rec = A.REC;
+			boAccount bo = new boAccount(Context);
+			dorAccount rec = doa.REC;
 
 			//set values according protocol
 			bool isNumberRequired = (rec.RecState == DataRecState.Added && String.IsNullOrEmpty(rec.Number));
@@ -142,10 +142,10 @@ namespace MELDADEX.RMS.AR.BO
 			// and is rejected.
 			if (isNumberRequired)
 			{
-				int series = bm.CH.Settings.Account.NumberSeries;
+				int series = bo.CH.Settings.Account.NumberSeries;
 				if (rec.GroupID != 0) //apply series specified by group
 				{
-					lorAccountGroup group = bm.CH.Dictionary.AccountGroups[rec.GroupID];
+					lorAccountGroup group = bo.CH.Dictionary.AccountGroups[rec.GroupID];
 					if (group != null && group.NumberSeries != 0)
 						series = group.NumberSeries;
 				}
@@ -170,23 +170,23 @@ namespace MELDADEX.RMS.AR.BO
 			if (rec.GetParam(2) && rec.BillingAccount != 0)
 			{
 				//exists?
-				borAccount ba = bm.Get(rec.BillingAccount, borAccountViewMode.Base);
+				borAccount billing = bo.Get(rec.BillingAccount, borAccountViewMode.Base);
 				// The billing account must exist, must not be inactive, must not be billed itself
 				// and must share the currency.
-				if (ba == null) throw new ValidationException
+				if (billing == null) throw new ValidationException
 					(ResAppText.ValueInvalid(rhAccount.Field.BillingAccount, rhSysRecord.Field.ID, rec.BillingAccount));
 
 				//Not INACTIVE status?
-				if (ba.Status == AccountStatus.Inactive) throw new ValidationException
-					(ResAppText.ValueMustNot(rhAccount.Field.Status, ba.Status, rhAccount.TableName, rhAccount.Field.Number, ba.Number));
+				if (billing.Status == AccountStatus.Inactive) throw new ValidationException
+					(ResAppText.ValueMustNot(rhAccount.Field.Status, billing.Status, rhAccount.TableName, rhAccount.Field.Number, billing.Number));
 
 				//Account doesn't act like a biller?
-				else if (ba.BillingAccount != 0) throw new ValidationException
-					(ResAppText.ValueMust(rhAccount.Field.Role, AccountRole.Biller, rhAccount.TableName, rhAccount.Field.Number, ba.Number));
+				else if (billing.BillingAccount != 0) throw new ValidationException
+					(ResAppText.ValueMust(rhAccount.Field.Role, AccountRole.Biller, rhAccount.TableName, rhAccount.Field.Number, billing.Number));
 
 				//Currency mismatch?
-				else if (ba.CurrencyID != rec.CurrencyID) throw new ValidationException
-					(ResAppText.ValueInvalid(rhAccount.TableName, rhAccount.Field.Number, ba.Number,
+				else if (billing.CurrencyID != rec.CurrencyID) throw new ValidationException
+					(ResAppText.ValueInvalid(rhAccount.TableName, rhAccount.Field.Number, billing.Number,
 						ResArText.Text("VAL_ACCOUNT_CURRENCY")));
 
 				// Only for existing records: an account cannot bill itself, and an account that
@@ -194,8 +194,8 @@ namespace MELDADEX.RMS.AR.BO
 				if (rec.RecState != DataRecState.Added)
 				{
 					//Self-reference?
-					if (ba.ID == rec.ID) throw new ValidationException
-						(ResAppText.ValueInvalid(rhAccount.Field.BillingAccount, rhAccount.Field.Number, ba.Number,
+					if (billing.ID == rec.ID) throw new ValidationException
+						(ResAppText.ValueInvalid(rhAccount.Field.BillingAccount, rhAccount.Field.Number, billing.Number,
 							ResArText.Text("VAL_ACCOUNT_SREF")));
 
 					//Another biller exists?
@@ -223,36 +223,36 @@ namespace MELDADEX.RMS.AR.BO
 
 			// Also refused before writing: deactivating, or attaching a billing account, while
 			// open entries or an unverified last closing remain.
-			DataAccess<doAccount>().Update(db, A);
+			DataAccess<doAccount>().Update(db, doa);
 
-			return A;
+			return doa;
 		}
 
 		/// <summary>
 		/// Delete
 		/// </summary>
-		private void Delete(SqlDatabaseScope db, dorAccountBase A)
+		private void Delete(SqlDatabaseScope db, dorAccountBase rec)
 		{
 			//VALIDATE ASSOCIATION:
 
 			//* not used as BILING ACCOUNT?
-			var isFree = db.CheckTableRelation("AR_Account", null, A.ID, "BillingAccount");
+			var isFree = db.CheckTableRelation("AR_Account", null, rec.ID, "BillingAccount");
 			// Accounts used as a billing account are checked before open entries and closings.
-			if (!isFree) Helper.ErrorTableRelation(rhAccount.TableName, A.Number, rhAccount.TableName);
+			if (!isFree) Helper.ErrorTableRelation(rhAccount.TableName, rec.Number, rhAccount.TableName);
 
 			//ANALYSE VIABILITY:
 			//1) Open entries exists?
-			if (doAccount.CheckOpenEntries(db, A.ID))
-				throw new ValidationException(ResArText.Text("ERR_ACCOUNT_DELETE", A.Number)
+			if (doAccount.CheckOpenEntries(db, rec.ID))
+				throw new ValidationException(ResArText.Text("ERR_ACCOUNT_DELETE", rec.Number)
 					+ " " + ResArText.Text("ERR_ACCOUNT_REASON0"));
 
 			//2) LAST closing date must be VERIFIED
-			else if (doAccount.CheckClosingDate(db, A.ID))
-				throw new ValidationException(ResArText.Text("ERR_ACCOUNT_DELETE", A.Number)
+			else if (doAccount.CheckClosingDate(db, rec.ID))
+				throw new ValidationException(ResArText.Text("ERR_ACCOUNT_DELETE", rec.Number)
 					+ " " + ResArText.Text("ERR_ACCOUNT_REASON1"));
 
 			//ULTIMATE!
-			DataAccess<doAccount>().Delete(db, A);
+			DataAccess<doAccount>().Delete(db, rec);
 		}
 
 		#endregion
