@@ -15,16 +15,16 @@ namespace MELDADEX.RMS.AR.BO
 			string text = null;
 			// A null result means the text is a numeric key. 0 means an exact Name match and a
 			// positive value a loose one. A negative value leaves ID at 0.
-			int? _ID = MELDADEX.APP.BO.ParamEncoder.EvaluateKey(key, out text);
-			if (_ID == null)
+			int? keyKind = MELDADEX.APP.BO.ParamEncoder.EvaluateKey(key, out text);
+			if (keyKind == null)
 			{
 				ID = MELDADEX.APP.BO.ParamEncoder.DecodeKey(text);
 			}
-			else if (_ID.Value == 0)
+			else if (keyKind.Value == 0)
 			{
 				ID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(base.DefaultScope, "AR_AccountGroup", "ID", text, "Name");
 			}
-			else if (_ID.Value > 0)
+			else if (keyKind.Value > 0)
 			{
 				ID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(base.DefaultScope, "AR_AccountGroup", "ID", text, "Name");
 			}
@@ -40,13 +40,13 @@ namespace MELDADEX.RMS.AR.BO
 			if (rec == null) throw (new System.ArgumentNullException("record"));
 			MELDADEX.AR.DB.dorAccountGroup dor = (MELDADEX.AR.DB.dorAccountGroup) rec;
 
-			using (MELDADEX.APP.DB.SqlDatabaseScope s = base.BeginTran())
+			using (MELDADEX.APP.DB.SqlDatabaseScope db = base.BeginTran())
 			{
 				// An empty key writes the record and any other key deletes it. Both run in the
 				// same transaction.
-				if (string.IsNullOrEmpty(key))	this.Insert(s, dor);
-				else					this.Delete(s, dor);
-				s.Commit();
+				if (string.IsNullOrEmpty(key))	this.Insert(db, dor);
+				else					this.Delete(db, dor);
+				db.Commit();
 			}
 			// Changes are accepted only after the commit. If the commit throws, the record keeps
 			// its pending changes.
@@ -59,21 +59,21 @@ namespace MELDADEX.RMS.AR.BO
 			return dor;
 		}
 
-		private void Insert(MELDADEX.APP.DB.SqlDatabaseScope s, MELDADEX.AR.DB.dorAccountGroup dor)
+		private void Insert(MELDADEX.APP.DB.SqlDatabaseScope db, MELDADEX.AR.DB.dorAccountGroup dor)
 		{
 			// Parameter 1 asks for a Code uniqueness test before the write.
 			bool dup = dor.GetParam(1);
-			if (dup) MELDADEX.APP.DB.Helper.TestUniqueCode(s, "AR_AccountGroup", "Code", MELDADEX.APP.Common.rhSysLookup.Field.Code, dor.Code, dor.ID, null);
-			base.DataAccess<MELDADEX.AR.DB.doAccountGroup>().Update(s, dor);
+			if (dup) MELDADEX.APP.DB.Helper.TestUniqueCode(db, "AR_AccountGroup", "Code", MELDADEX.APP.Common.rhSysLookup.Field.Code, dor.Code, dor.ID, null);
+			base.DataAccess<MELDADEX.AR.DB.doAccountGroup>().Update(db, dor);
 		}
 
-		private void Delete(MELDADEX.APP.DB.SqlDatabaseScope s, MELDADEX.AR.DB.dorAccountGroup dor)
+		private void Delete(MELDADEX.APP.DB.SqlDatabaseScope db, MELDADEX.AR.DB.dorAccountGroup dor)
 		{
 			// Looks at AR_Account.GroupID for rows that use this group. A failed check goes to
 			// ErrorTableRelation before Delete runs.
-			bool rel = MELDADEX.APP.DB.Helper.CheckTableRelation(s, "AR_Account", null, dor.ID, new string[] { "GroupID" });
+			bool rel = MELDADEX.APP.DB.Helper.CheckTableRelation(db, "AR_Account", null, dor.ID, new string[] { "GroupID" });
 			if (!rel) MELDADEX.APP.DB.Helper.ErrorTableRelation(MELDADEX.AR.Common.rhAccountGroup.TableName, dor.Code, MELDADEX.AR.Common.rhAccount.TableName);
-			base.DataAccess<MELDADEX.AR.DB.doAccountGroup>().Delete(s, dor);
+			base.DataAccess<MELDADEX.AR.DB.doAccountGroup>().Delete(db, dor);
 		}
 	}
 
