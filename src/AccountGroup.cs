@@ -62,8 +62,7 @@ namespace MELDADEX.RMS.AR.BO
 		private void Insert(MELDADEX.APP.DB.SqlDatabaseScope db, MELDADEX.AR.DB.dorAccountGroup dor)
 		{
 			// Parameter 1 asks for a Code uniqueness test before the write.
-			bool dup = dor.GetParam(1);
-			if (dup) MELDADEX.APP.DB.Helper.TestUniqueCode(db, "AR_AccountGroup", "Code", MELDADEX.APP.Common.rhSysLookup.Field.Code, dor.Code, dor.ID, null);
+			if (dor.GetParam(1)) MELDADEX.APP.DB.Helper.TestUniqueCode(db, "AR_AccountGroup", "Code", MELDADEX.APP.Common.rhSysLookup.Field.Code, dor.Code, dor.ID, null);
 			base.DataAccess<MELDADEX.AR.DB.doAccountGroup>().Update(db, dor);
 		}
 
@@ -71,8 +70,8 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			// Looks at AR_Account.GroupID for rows that use this group. A failed check goes to
 			// ErrorTableRelation before Delete runs.
-			bool rel = MELDADEX.APP.DB.Helper.CheckTableRelation(db, "AR_Account", null, dor.ID, new string[] { "GroupID" });
-			if (!rel) MELDADEX.APP.DB.Helper.ErrorTableRelation(MELDADEX.AR.Common.rhAccountGroup.TableName, dor.Code, MELDADEX.AR.Common.rhAccount.TableName);
+			if (!MELDADEX.APP.DB.Helper.CheckTableRelation(db, "AR_Account", null, dor.ID, new string[] { "GroupID" }))
+				MELDADEX.APP.DB.Helper.ErrorTableRelation(MELDADEX.AR.Common.rhAccountGroup.TableName, dor.Code, MELDADEX.AR.Common.rhAccount.TableName);
 			base.DataAccess<MELDADEX.AR.DB.doAccountGroup>().Delete(db, dor);
 		}
 	}

@@ -146,7 +146,6 @@ namespace MELDADEX.RMS.AR.BO
         //---------------------------------------------------------------------
         int Add(dorAccountLinkExt rec)
         {
-            bool success;
             int result;
 
             // PostRecord returns null on failure. In that case 0 is returned and the cached list
@@ -154,8 +153,7 @@ namespace MELDADEX.RMS.AR.BO
             // from the temporary one.
             rec = PostRecord(rec);
 
-            success = (rec != null);
-            if (success)
+            if (rec != null)
             {
                 _list.Add(new borAccountLink(this, rec));
                 result = rec.ID;
