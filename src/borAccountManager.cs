@@ -13,14 +13,14 @@ namespace MELDADEX.RMS.AR.BO {
 	/// </summary>
 	public class borAccountManager : borBase<dorAccountManager>, IRecordDelete, IRecordUpdate, IRecordResync {
 
-		boAccountManagerList fk;
+		boAccountManagerList m_Parent;
 
 		internal borAccountManager(boAccountManagerList parent) {
 			if (parent == null) throw new ArgumentNullException("parent");
-			fk = parent;
-			dorAccountManager r = new dorAccountManager();
-			r.RecState = DataRecState.New;
-			RecordInit(r);
+			m_Parent = parent;
+			dorAccountManager rec = new dorAccountManager();
+			rec.RecState = DataRecState.New;
+			RecordInit(rec);
 		}
 
 		/// <summary>
@@ -29,7 +29,7 @@ namespace MELDADEX.RMS.AR.BO {
 		/// </summary>
 		internal borAccountManager(boAccountManagerList parent, dorAccountManager rec) {
 			if (parent == null) throw new ArgumentNullException("parent");
-			fk = parent;
+			m_Parent = parent;
 			if (rec == null) {
 				rec = new dorAccountManager();
 				rec.RecState = DataRecState.Clean;
@@ -37,7 +37,7 @@ namespace MELDADEX.RMS.AR.BO {
 			RecordInit(rec);
 		}
 
-		protected override IBindingList RecordList { get { return fk.List; } }
+		protected override IBindingList RecordList { get { return m_Parent.List; } }
 		public override int ID { get { return REC.ID; } }
 
 		public string Code {
@@ -110,15 +110,15 @@ namespace MELDADEX.RMS.AR.BO {
 		}
 
 		public void Update() {
-			fk.Update(this);
+			m_Parent.Update(this);
 		}
 
 		public void Delete() {
-			fk.Delete(this);
+			m_Parent.Delete(this);
 		}
 
 		public bool Resync() {
-			return fk.Resync(this);
+			return m_Parent.Resync(this);
 		}
 
 		/// <summary>

@@ -51,37 +51,37 @@ namespace MELDADEX.RMS.AR.BO {
 
 	public class lorAccountManager : lorBase {
 
-		loAccountManager fk;
-		dorAccountManager fl;
+		loAccountManager m_Parent;
+		dorAccountManager m_Manager;
 
 		internal lorAccountManager(loAccountManager parent, int id, string code) {
 			if (parent == null) throw new ArgumentNullException("parent");
-			fk = parent;
+			m_Parent = parent;
 
-			fl = new dorAccountManager();
-			fl.ID = id;
-			fl.Code = code;
-			fl.Inactive = !(id == 0); // Inactive is TRUE for all records except UNDEFINED
+			m_Manager = new dorAccountManager();
+			m_Manager.ID = id;
+			m_Manager.Code = code;
+			m_Manager.Inactive = !(id == 0); // Inactive is TRUE for all records except UNDEFINED
 		}
 
 		internal lorAccountManager(loAccountManager parent, dorAccountManager dor) {
 			if (parent == null) throw new ArgumentNullException("parent");
 			if (dor == null) throw new ArgumentNullException("record");
 
-			fk = parent;
-			fl = dor;
+			m_Parent = parent;
+			m_Manager = dor;
 		}
 
-		public override int ID { get { return fl.ID; } }
-		public override string Code { get { return fl.Code; } }
-		public override string Name { get { return fl.Name; } }
+		public override int ID { get { return m_Manager.ID; } }
+		public override string Code { get { return m_Manager.Code; } }
+		public override string Name { get { return m_Manager.Name; } }
 
-		public override bool Inactive { get { return fl.Inactive; } }
-		public string PhoneNumber { get { return fl.PhoneNumber; } }
-		public string MobileNumber { get { return fl.MobileNumber; } }
-		public string EMail { get { return fl.EMail; } }
+		public override bool Inactive { get { return m_Manager.Inactive; } }
+		public string PhoneNumber { get { return m_Manager.PhoneNumber; } }
+		public string MobileNumber { get { return m_Manager.MobileNumber; } }
+		public string EMail { get { return m_Manager.EMail; } }
 
-		public int? LoginID { get { return fl.LoginID; } }
+		public int? LoginID { get { return m_Manager.LoginID; } }
 	}
 
 
