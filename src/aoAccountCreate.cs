@@ -29,11 +29,11 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			if ( record == null || record.Account == null ) throw new ArgumentNullException( "record" );
 			aoAccount accounts = new aoAccount( Context );
-			doaAccount creAccount = accounts.Create( scope, record.Account );
+			doaAccount created = accounts.Create( scope, record.Account );
 			if ( record.Type == AccountLinkType.Customer && record.LinkID is Guid )
 				doRmsCustomer.InsertIfNotExistCustomer( scope, record.LinkID, record.StoreID, record.Account.REC );
-			DoLink( scope, record.LinkID, record.Type, creAccount.REC.ID, creAccount.REC.Number );
-			return creAccount;
+			DoLink( scope, record.LinkID, record.Type, created.REC.ID, created.REC.Number );
+			return created;
 		}
 
 		public void DoLink( SqlDatabaseScope scope, dynamic linkID, AccountLinkType linkType,  
@@ -45,12 +45,12 @@ namespace MELDADEX.RMS.AR.BO
 			if ( linkID is Guid && linkID == Guid.Empty ) return;
 			DataAccess<doAccountLink>().Insert( scope, linkID, linkType, id );
 			var ch = new ContextHelper( Context );
-			int custF = ch.Settings.Account.CustomField;
+			int customField = ch.Settings.Account.CustomField;
 			// The account number is written to a customer only when a custom field is configured
 			// (non-zero) and the link type is Customer.
-			if ( custF == 0 ) return;
+			if ( customField == 0 ) return;
 			if ( linkType != AccountLinkType.Customer ) return;
-			doRmsCustomer.LinkAccount( scope, linkID, number, custF );
+			doRmsCustomer.LinkAccount( scope, linkID, number, customField );
 		}
 	}
 }

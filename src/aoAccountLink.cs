@@ -17,8 +17,8 @@ namespace MELDADEX.RMS.AR.BO
     {
       var pk = ParamEncoder.DecodeKey(((rrTableQuery)query).BaseFilter);
 
-      SettingsRmsAr s = new SettingsRmsAr(base.Context);
-      bool optical = s.Integration.Optical;  
+      SettingsRmsAr settings = new SettingsRmsAr(base.Context);
+      bool optical = settings.Integration.Optical;  
 
       return base.DataAccess<doAccountLink>().GetList(base.DefaultScope,  pk, optical);
     }

@@ -85,8 +85,8 @@ namespace MELDADEX.RMS.AR.BO
             // The lookup key must match the one Link stores: the contact's ID, which for a store
             // customer follows the link key of the database type. The key is dynamic so GetFor
             // gets either an int or a Guid.
-            dynamic SGUID = contactLink.ID;
-            linkedAccount = ACCOUNT.GetFor(contactLink.LinkType, SGUID, borAccountViewMode.Base);
+            dynamic linkKey = contactLink.ID;
+            linkedAccount = ACCOUNT.GetFor(contactLink.LinkType, linkKey, borAccountViewMode.Base);
         }
 
         #endregion
