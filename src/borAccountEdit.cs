@@ -1084,59 +1084,59 @@ namespace MELDADEX.RMS.AR.BO
 		/// BillingAccount is applied before GroupID because GroupApply copies the group's credit
 		/// limit check only for a subordinate account.
 		/// </summary>
-		private void CopyEditRecord(recAccountUpdate a)
+		private void CopyEditRecord(recAccountUpdate update)
 		{
-			if (this.Number != a.Number) { this.Number = a.Number; }
-			if (this.Type != a.Type) { this.Type = a.Type; }
-			if (this.Status != a.Status) { this.Status = a.Status; }
+			if (this.Number != update.Number) { this.Number = update.Number; }
+			if (this.Type != update.Type) { this.Type = update.Type; }
+			if (this.Status != update.Status) { this.Status = update.Status; }
 
-			if (a.Title != this.DetailName.Title || a.FirstName != this.DetailName.First || a.MiddleName != this.DetailName.Middle || a.LastName != this.DetailName.Last || a.Suffix != this.DetailName.Suffix)
+			if (update.Title != this.DetailName.Title || update.FirstName != this.DetailName.First || update.MiddleName != this.DetailName.Middle || update.LastName != this.DetailName.Last || update.Suffix != this.DetailName.Suffix)
 			{
-				this.SetName(a.Title, a.FirstName, a.MiddleName, a.LastName, a.Suffix);
+				this.SetName(update.Title, update.FirstName, update.MiddleName, update.LastName, update.Suffix);
 			}
 
-			if (this.JobTitle != a.JobTitle) { this.JobTitle = a.JobTitle; }
-			if (this.Company != a.Company) { this.Company = a.Company; }
+			if (this.JobTitle != update.JobTitle) { this.JobTitle = update.JobTitle; }
+			if (this.Company != update.Company) { this.Company = update.Company; }
 
 			// An empty Name from the add-in keeps the name just derived from the person or company
 			// name.
-			if (!string.IsNullOrEmpty(a.Name) && this.Name != a.Name) { this.Name = a.Name; }
+			if (!string.IsNullOrEmpty(update.Name) && this.Name != update.Name) { this.Name = update.Name; }
 
-			if (this.AddressLine1 != a.Address1) { this.AddressLine1 = a.Address1; }
-			if (this.AddressLine2 != a.Address2) { this.AddressLine2 = a.Address2; }
-			if (this.AddressCity != a.City) { this.AddressCity = a.City; }
-			if (this.AddressState != a.State) { this.AddressState = a.State; }
-			if (this.AddressZip != a.Zip) { this.AddressZip = a.Zip; }
-			if (this.AddressCountry != a.Country) { this.AddressCountry = a.Country; }
-			if (this.AddressPhone != a.Phone) { this.AddressPhone = a.Phone; }
-			if (this.AddressMobile != a.Mobile) { this.AddressMobile = a.Mobile; }
-			if (this.AddressFax != a.Fax) { this.AddressFax = a.Fax; }
-			if (this.AddressEMail != a.EMail) { this.AddressEMail = a.EMail; }
-			if (this.AddressHomePage != a.HomePage) { this.AddressHomePage = a.HomePage; }
+			if (this.AddressLine1 != update.Address1) { this.AddressLine1 = update.Address1; }
+			if (this.AddressLine2 != update.Address2) { this.AddressLine2 = update.Address2; }
+			if (this.AddressCity != update.City) { this.AddressCity = update.City; }
+			if (this.AddressState != update.State) { this.AddressState = update.State; }
+			if (this.AddressZip != update.Zip) { this.AddressZip = update.Zip; }
+			if (this.AddressCountry != update.Country) { this.AddressCountry = update.Country; }
+			if (this.AddressPhone != update.Phone) { this.AddressPhone = update.Phone; }
+			if (this.AddressMobile != update.Mobile) { this.AddressMobile = update.Mobile; }
+			if (this.AddressFax != update.Fax) { this.AddressFax = update.Fax; }
+			if (this.AddressEMail != update.EMail) { this.AddressEMail = update.EMail; }
+			if (this.AddressHomePage != update.HomePage) { this.AddressHomePage = update.HomePage; }
 
-			if (this.CustomText1 != a.CustomText1) { this.CustomText1 = a.CustomText1; }
-			if (this.CustomText2 != a.CustomText2) { this.CustomText2 = a.CustomText2; }
-			if (this.CustomText3 != a.CustomText3) { this.CustomText3 = a.CustomText3; }
-			if (this.CustomText4 != a.CustomText4) { this.CustomText4 = a.CustomText4; }
-			if (this.CustomText5 != a.CustomText5) { this.CustomText5 = a.CustomText5; }
+			if (this.CustomText1 != update.CustomText1) { this.CustomText1 = update.CustomText1; }
+			if (this.CustomText2 != update.CustomText2) { this.CustomText2 = update.CustomText2; }
+			if (this.CustomText3 != update.CustomText3) { this.CustomText3 = update.CustomText3; }
+			if (this.CustomText4 != update.CustomText4) { this.CustomText4 = update.CustomText4; }
+			if (this.CustomText5 != update.CustomText5) { this.CustomText5 = update.CustomText5; }
 
-			if (this.CustomNumber1 != a.CustomNumber1) { this.CustomNumber1 = a.CustomNumber1; }
-			if (this.CustomNumber2 != a.CustomNumber2) { this.CustomNumber2 = a.CustomNumber2; }
-			if (this.CustomNumber3 != a.CustomNumber3) { this.CustomNumber3 = a.CustomNumber3; }
-			if (this.CustomNumber4 != a.CustomNumber4) { this.CustomNumber4 = a.CustomNumber4; }
-			if (this.CustomNumber5 != a.CustomNumber5) { this.CustomNumber5 = a.CustomNumber5; }
+			if (this.CustomNumber1 != update.CustomNumber1) { this.CustomNumber1 = update.CustomNumber1; }
+			if (this.CustomNumber2 != update.CustomNumber2) { this.CustomNumber2 = update.CustomNumber2; }
+			if (this.CustomNumber3 != update.CustomNumber3) { this.CustomNumber3 = update.CustomNumber3; }
+			if (this.CustomNumber4 != update.CustomNumber4) { this.CustomNumber4 = update.CustomNumber4; }
+			if (this.CustomNumber5 != update.CustomNumber5) { this.CustomNumber5 = update.CustomNumber5; }
 
-			if (this.CustomDate1 != a.CustomDate1) { this.CustomDate1 = a.CustomDate1; }
-			if (this.CustomDate2 != a.CustomDate2) { this.CustomDate2 = a.CustomDate2; }
-			if (this.CustomDate3 != a.CustomDate3) { this.CustomDate3 = a.CustomDate3; }
-			if (this.CustomDate4 != a.CustomDate4) { this.CustomDate4 = a.CustomDate4; }
-			if (this.CustomDate5 != a.CustomDate5) { this.CustomDate5 = a.CustomDate5; }
+			if (this.CustomDate1 != update.CustomDate1) { this.CustomDate1 = update.CustomDate1; }
+			if (this.CustomDate2 != update.CustomDate2) { this.CustomDate2 = update.CustomDate2; }
+			if (this.CustomDate3 != update.CustomDate3) { this.CustomDate3 = update.CustomDate3; }
+			if (this.CustomDate4 != update.CustomDate4) { this.CustomDate4 = update.CustomDate4; }
+			if (this.CustomDate5 != update.CustomDate5) { this.CustomDate5 = update.CustomDate5; }
 
 			// Zero clears the billing parent. Any other ID must resolve to an account, or a
 			// ValidationException is thrown.
-			if (this.BillingAccount != a.BillingAccount) { this.BillingAccount = a.BillingAccount; }
+			if (this.BillingAccount != update.BillingAccount) { this.BillingAccount = update.BillingAccount; }
 
-			if (this.GroupID != a.GroupID) { this.GroupID = a.GroupID; }
+			if (this.GroupID != update.GroupID) { this.GroupID = update.GroupID; }
 		}
 
 		/// <summary>
@@ -1145,58 +1145,58 @@ namespace MELDADEX.RMS.AR.BO
 		/// covers them. Type is set before SetName so an individual's Name is derived from the
 		/// detail name, and Company comes after it so a business takes its Name from the company.
 		/// </summary>
-		private void CopyCreateRecord(recAccountUpdate a)
+		private void CopyCreateRecord(recAccountUpdate update)
 		{
-			this.Number = a.Number;
+			this.Number = update.Number;
 
-			this.Type = a.Type;
+			this.Type = update.Type;
 
-			this.Status = a.Status;
+			this.Status = update.Status;
 
-			this.SetName(a.Title, a.FirstName, a.MiddleName, a.LastName, a.Suffix);
+			this.SetName(update.Title, update.FirstName, update.MiddleName, update.LastName, update.Suffix);
 
-			this.JobTitle = a.JobTitle;
-			this.Company = a.Company;
+			this.JobTitle = update.JobTitle;
+			this.Company = update.Company;
 
-			if (!string.IsNullOrEmpty(a.Name)) { this.Name = a.Name; }
+			if (!string.IsNullOrEmpty(update.Name)) { this.Name = update.Name; }
 
-			this.REC.Address.Address1 = a.Address1;
-			this.REC.Address.Address2 = a.Address2;
-			this.REC.Address.City = a.City;
-			this.REC.Address.State = a.State;
-			this.REC.Address.Zip = a.Zip;
-			this.REC.Address.Country = a.Country;
-			this.REC.Address.Phone = a.Phone;
-			this.REC.Address.Mobile = a.Mobile;
-			this.REC.Address.Fax = a.Fax;
-			this.REC.Address.EMail = a.EMail;
-			this.REC.Address.HomePage = a.HomePage;
+			this.REC.Address.Address1 = update.Address1;
+			this.REC.Address.Address2 = update.Address2;
+			this.REC.Address.City = update.City;
+			this.REC.Address.State = update.State;
+			this.REC.Address.Zip = update.Zip;
+			this.REC.Address.Country = update.Country;
+			this.REC.Address.Phone = update.Phone;
+			this.REC.Address.Mobile = update.Mobile;
+			this.REC.Address.Fax = update.Fax;
+			this.REC.Address.EMail = update.EMail;
+			this.REC.Address.HomePage = update.HomePage;
 
-			this.REC.CustomText1 = a.CustomText1;
-			this.REC.CustomText2 = a.CustomText2;
-			this.REC.CustomText3 = a.CustomText3;
-			this.REC.CustomText4 = a.CustomText4;
-			this.REC.CustomText5 = a.CustomText5;
+			this.REC.CustomText1 = update.CustomText1;
+			this.REC.CustomText2 = update.CustomText2;
+			this.REC.CustomText3 = update.CustomText3;
+			this.REC.CustomText4 = update.CustomText4;
+			this.REC.CustomText5 = update.CustomText5;
 
-			this.REC.CustomNumber1 = a.CustomNumber1;
-			this.REC.CustomNumber2 = a.CustomNumber2;
-			this.REC.CustomNumber3 = a.CustomNumber3;
-			this.REC.CustomNumber4 = a.CustomNumber4;
-			this.REC.CustomNumber5 = a.CustomNumber5;
+			this.REC.CustomNumber1 = update.CustomNumber1;
+			this.REC.CustomNumber2 = update.CustomNumber2;
+			this.REC.CustomNumber3 = update.CustomNumber3;
+			this.REC.CustomNumber4 = update.CustomNumber4;
+			this.REC.CustomNumber5 = update.CustomNumber5;
 
-			this.REC.CustomDate1 = a.CustomDate1;
-			this.REC.CustomDate2 = a.CustomDate2;
-			this.REC.CustomDate3 = a.CustomDate3;
-			this.REC.CustomDate4 = a.CustomDate4;
-			this.REC.CustomDate5 = a.CustomDate5;
+			this.REC.CustomDate1 = update.CustomDate1;
+			this.REC.CustomDate2 = update.CustomDate2;
+			this.REC.CustomDate3 = update.CustomDate3;
+			this.REC.CustomDate4 = update.CustomDate4;
+			this.REC.CustomDate5 = update.CustomDate5;
 
 			// The billing parent must be set before the default group is picked, because the
 			// default depends on it.
-			this.BillingAccount = a.BillingAccount;
+			this.BillingAccount = update.BillingAccount;
 
 			// Without a group from the add-in, a parent account gets the configured account group
 			// and a subordinate gets the configured customer group.
-			if (a.GroupID == 0)
+			if (update.GroupID == 0)
 			{
 				if (this.BillingAccount == 0)
 				{
@@ -1209,7 +1209,7 @@ namespace MELDADEX.RMS.AR.BO
 			}
 			else
 			{
-				this.GroupID = a.GroupID;
+				this.GroupID = update.GroupID;
 			}
 
 			this.RegisterChange(null);
