@@ -130,7 +130,7 @@ namespace MELDADEX.RMS.AR.BO
 
       if (doa == null || doa.REC == null) return false;
 
-      edit.dataClassApply(doa);
+      edit.Load(doa);
 
       return true;
     }

@@ -78,7 +78,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			this.LookupsInit();
 
-			this.dataClassApply(doa);
+			this.Load(doa);
 		}
 
 		/// <summary>
@@ -94,7 +94,7 @@ namespace MELDADEX.RMS.AR.BO
 			_lomStatementType = new lomStatementType(delegate { return _parent.CH.Dictionary.StatementTypes; });
 		}
 
-		internal void dataClassApply(doaAccount doa)
+		internal void Load(doaAccount doa)
 		{
 			this.RecordInit(doa.REC);
 		}
