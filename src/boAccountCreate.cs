@@ -405,7 +405,7 @@ namespace MELDADEX.RMS.AR.BO
 
             // The post result is loaded again in Base view mode, the same mode Init uses to look
             // up an existing link.
-            return ACCOUNT.CreateView((doaAccount)base.BasePost(rec, "L", (string)null), borAccountViewMode.Base);
+            return ACCOUNT.CreateView((doaAccount)base.BasePost(rec, "L", null), borAccountViewMode.Base);
         }
 
         public static int Find(int customerid)
