@@ -69,10 +69,10 @@ namespace MELDADEX.RMS.AR.BO
         {
             int ID = 0;
             string code;
-            int? evalue = ParamEncoder.EvaluateKey(key, out code);
-            if (!evalue.HasValue) ID = ParamEncoder.DecodeKey(code);
-            else if (evalue.Value == 0) ID = Helper.FindRecordKeyExact(DefaultScope, "AR_AccountManager", "ID", code, "Code");
-            else if (evalue.Value > 0) ID = Helper.FindRecordKeyLoose(DefaultScope, "AR_AccountManager", "ID", code, "Code");
+            int? keyKind = ParamEncoder.EvaluateKey(key, out code);
+            if (!keyKind.HasValue) ID = ParamEncoder.DecodeKey(code);
+            else if (keyKind.Value == 0) ID = Helper.FindRecordKeyExact(DefaultScope, "AR_AccountManager", "ID", code, "Code");
+            else if (keyKind.Value > 0) ID = Helper.FindRecordKeyLoose(DefaultScope, "AR_AccountManager", "ID", code, "Code");
             if (ID == 0)
                 return null;
             return DataAccess<doAccountManager>().Get(DefaultScope, ID);

@@ -41,10 +41,10 @@ namespace MELDADEX.RMS.AR.BO
         /// </summary>
         public borAccountManager Copy(int ID, borAccountManagerEditMode mode)
         {
-            borAccountManager bo = Edit(ID, mode);
-            if (bo != null)
-                bo.ResetKeepNew();
-            return bo;
+            borAccountManager rec = Edit(ID, mode);
+            if (rec != null)
+                rec.ResetKeepNew();
+            return rec;
         }
 
         public borAccountManager Edit(int ID, borAccountManagerEditMode mode)
