@@ -85,8 +85,8 @@ namespace MELDADEX.RMS.AR.BO
             // The lookup key must match the one Link stores: the contact's ID, which for a store
             // customer follows the link key of the database type. The key is dynamic so GetFor
             // gets either an int or a Guid.
-            dynamic SGUID = contactLink.ID;
-            linkedAccount = ACCOUNT.GetFor(contactLink.LinkType, SGUID, borAccountViewMode.Base);
+            dynamic linkKey = contactLink.ID;
+            linkedAccount = ACCOUNT.GetFor(contactLink.LinkType, linkKey, borAccountViewMode.Base);
         }
 
         #endregion
@@ -405,7 +405,7 @@ namespace MELDADEX.RMS.AR.BO
 
             // The post result is loaded again in Base view mode, the same mode Init uses to look
             // up an existing link.
-            return ACCOUNT.CreateView((doaAccount)base.BasePost(rec, "L", (string)null), borAccountViewMode.Base);
+            return ACCOUNT.CreateView((doaAccount)base.BasePost(rec, "L", null), borAccountViewMode.Base);
         }
 
         public static int Find(int customerid)
