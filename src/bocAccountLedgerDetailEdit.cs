@@ -22,14 +22,14 @@ namespace MELDADEX.RMS.AR.BO
 
         internal bocAccountLedgerDetailEdit(borAccountLedgerEdit parent, dorAccountLedgerDetail[] detail) : this(parent)
         {
-            this.a(detail);
+            this.Load(detail);
         }
 
         /// <summary>
         /// Takes the lines read or saved. A line already held keeps its object, so an ID read
         /// from it after a save is the saved ID.
         /// </summary>
-        internal void a(dorAccountLedgerDetail[] detail)
+        internal void Load(dorAccountLedgerDetail[] detail)
         {
             List<borAccountLedgerDetailEdit> held = new List<borAccountLedgerDetailEdit>(this);
             this.List.Clear();
@@ -46,7 +46,7 @@ namespace MELDADEX.RMS.AR.BO
         /// <summary>
         /// The records of all lines, for the save.
         /// </summary>
-        internal dorAccountLedgerDetail[] lp()
+        internal dorAccountLedgerDetail[] PackRecords()
         {
             return this.Pack(true);
         }
@@ -78,7 +78,7 @@ namespace MELDADEX.RMS.AR.BO
         /// An opening line on the entry's date: the main line is an invoice (a positive amount)
         /// or a payment; the other is the part of the balance beyond the amount.
         /// </summary>
-        internal void a(bool main, decimal amount, decimal amountLCY, decimal amountACY)
+        internal void AddOpening(bool main, decimal amount, decimal amountLCY, decimal amountACY)
         {
             AccountLedgerDetailType type = !main ? AccountLedgerDetailType.Initial
                 : amount > decimal.Zero ? AccountLedgerDetailType.Invoice : AccountLedgerDetailType.Payment;
@@ -89,7 +89,7 @@ namespace MELDADEX.RMS.AR.BO
         /// An application line: the amount applied on the entry (AppliedEntryID names the
         /// header's application line, 0 on the header itself).
         /// </summary>
-        internal borAccountLedgerDetailEdit a(DateTime postingDate, string description, decimal amount, decimal amountLCY, decimal amountACY, int appliedEntryID, decimal appliedAmount)
+        internal borAccountLedgerDetailEdit AddApplication(DateTime postingDate, string description, decimal amount, decimal amountLCY, decimal amountACY, int appliedEntryID, decimal appliedAmount)
         {
             borAccountLedgerDetailEdit d = this.Add(AccountLedgerDetailType.Application, postingDate, description, amount, amountLCY, amountACY);
             d.Record.AppliedEntryID = appliedEntryID;
@@ -100,7 +100,7 @@ namespace MELDADEX.RMS.AR.BO
         /// <summary>
         /// A closing line that carries a difference in the local currency of an application.
         /// </summary>
-        internal void a(DateTime postingDate, string description, decimal amountLCY, int appliedEntryID)
+        internal void AddClosing(DateTime postingDate, string description, decimal amountLCY, int appliedEntryID)
         {
             borAccountLedgerDetailEdit d = this.Add(AccountLedgerDetailType.Closing, postingDate, description, decimal.Zero, amountLCY, decimal.Zero);
             d.Record.AppliedEntryID = appliedEntryID;
@@ -110,18 +110,18 @@ namespace MELDADEX.RMS.AR.BO
         /// Unapplies a line: a reversing line is added, and the line is marked with it and the
         /// reason.
         /// </summary>
-        internal void a(borAccountLedgerDetailEdit detail, DateTime postingDate, string description, int reasonID)
+        internal void Unapply(borAccountLedgerDetailEdit detail, DateTime postingDate, string description, int reasonID)
         {
-            borAccountLedgerDetailEdit r = this.Add(detail.DetailType, postingDate, description, -detail.Amount, -detail.AmountLCY, -detail.AmountACY);
-            r.Record.UnapplyEntryID = detail.ID;
-            r.Record.UnapplyReasonID = reasonID;
-            detail.MarkUnapplied(r.Record, reasonID);
+            borAccountLedgerDetailEdit reversal = this.Add(detail.DetailType, postingDate, description, -detail.Amount, -detail.AmountLCY, -detail.AmountACY);
+            reversal.Record.UnapplyEntryID = detail.ID;
+            reversal.Record.UnapplyReasonID = reasonID;
+            detail.MarkUnapplied(reversal.Record, reasonID);
         }
 
         /// <summary>
         /// An undone line that takes out what is left of the entry's balance.
         /// </summary>
-        internal void a(DateTime postingDate, string description)
+        internal void AddUndone(DateTime postingDate, string description)
         {
             this.Add(AccountLedgerDetailType.Undone, postingDate, description, -this.parent.Balance, -this.parent.BalanceLCY, -this.parent.BalanceACY);
         }

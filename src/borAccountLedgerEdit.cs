@@ -63,13 +63,13 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			var v = dat.ObjectToClass<doaAccountLedger>();
 			base.RecordInit(v.REC);
-			_details.a(v.Detail);
+			_details.Load(v.Detail);
 		}
 
 		protected override object ObjectExtract(string key)
 		{
 			var v = new doaAccountLedger(RecordPack());
-			v.Detail = _details.lp();
+			v.Detail = _details.PackRecords();
 			return v;
 		}
 
@@ -345,7 +345,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			// A zero amount counts as not positive.
 			this.REC.Positive = amount > decimal.Zero;
-			this.Details.a(true, amount, amountLCY, amountACY);
+			this.Details.AddOpening(true, amount, amountLCY, amountACY);
 
 			this.CalculateTotals();
 		}
@@ -377,10 +377,10 @@ namespace MELDADEX.RMS.AR.BO
 			}
 
 			this.REC.Positive = amount > decimal.Zero;
-			this.Details.a(true, amount, amountLCY, amountACY);
+			this.Details.AddOpening(true, amount, amountLCY, amountACY);
 
 			bool b3 = x != decimal.Zero || b2 != decimal.Zero || c2 != decimal.Zero;
-			if (b3) this.Details.a(false, x, b2, c2);
+			if (b3) this.Details.AddOpening(false, x, b2, c2);
 
 			this.CalculateTotals();
 		}
@@ -409,7 +409,7 @@ namespace MELDADEX.RMS.AR.BO
 				}
 			}
 
-			borAccountLedgerDetailEdit tho = this.Details.a(postingDate, description, amount, amountLCY, amountACY, 0, decimal.Zero);
+			borAccountLedgerDetailEdit tho = this.Details.AddApplication(postingDate, description, amount, amountLCY, amountACY, 0, decimal.Zero);
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
@@ -443,9 +443,9 @@ namespace MELDADEX.RMS.AR.BO
 				}
 			}
 
-			this.Details.a(postingDate, description, aBase, bBase, amountACY, entryID, amount);
+			this.Details.AddApplication(postingDate, description, aBase, bBase, amountACY, entryID, amount);
 
-			if (cBase != decimal.Zero) this.Details.a(postingDate, description, cBase, entryID);
+			if (cBase != decimal.Zero) this.Details.AddClosing(postingDate, description, cBase, entryID);
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
@@ -462,7 +462,7 @@ namespace MELDADEX.RMS.AR.BO
 			// A detail is unapplied only once. A missing or already unapplied detail is skipped,
 			// but totals are still recalculated and saved.
 			bool c = d != null && d.UnapplyEntryID == 0;
-			if (c) this.Details.a(d, postingDate, description, entryID);
+			if (c) this.Details.Unapply(d, postingDate, description, entryID);
 
 			this.CalculateTotals();
 
@@ -488,7 +488,7 @@ namespace MELDADEX.RMS.AR.BO
 			List<borAccountLedgerDetailEdit> theDetails = this.Details.Where(d => d.AppliedEntryID == appliedEntryID && d.UnapplyEntryID == 0).ToList();
 			foreach (borAccountLedgerDetailEdit d in theDetails)
 			{
-				this.Details.a(d, postingDate, description, entryID);
+				this.Details.Unapply(d, postingDate, description, entryID);
 			}
 
 			this.CalculateTotals();
@@ -520,7 +520,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			this.UndoReasonID = undoReasonID;
 
-			this.Details.a(postingDate, description);
+			this.Details.AddUndone(postingDate, description);
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
