@@ -107,7 +107,7 @@ namespace MELDADEX.RMS.AR.BO
             doaAccountLedger doa = (doaAccountLedger)this.GetRecord(ParamEncoder.EncodeKey(bor.ID), this.GetEditMode(bor.Mode));
             if (doa == null || doa.REC == null)
                 return false;
-            bor.a(doa);
+            bor.Load(doa);
             return true;
         }
 

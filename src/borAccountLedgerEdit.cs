@@ -50,10 +50,10 @@ namespace MELDADEX.RMS.AR.BO
 			_mode = mode;
 			_parent = parent;
 
-			this.a(doa);
+			this.Load(doa);
 		}
 
-		internal void a(doaAccountLedger doa)
+		internal void Load(doaAccountLedger doa)
 		{
 			base.RecordInit(doa.REC);
 			_details = new bocAccountLedgerDetailEdit(this, doa.Detail);
@@ -262,7 +262,7 @@ namespace MELDADEX.RMS.AR.BO
 			throw new ValidationException(ResArText.Text("VAL_LEDGERE_OPEN"));
 		}
 
-		internal void ln()
+		internal void CheckBalanceRounded()
 		{
 			// BalanceACY must already equal its rounded value by the parent's rounding.
 			if (this._parent.RoundAmount(this.REC.BalanceACY) == this.REC.BalanceACY) return;
