@@ -85,17 +85,17 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			// Drops a cached reason code when its ID was cleared or changed, so the next read
 			// loads the code for the current ID.
-			bool c = this._reasonCode != null
+			bool reasonChanged = this._reasonCode != null
 				&& (this.REC.ReasonID == 0 || this.REC.ReasonID != this._reasonCode.ID);
-			if (c) this._reasonCode = null;
+			if (reasonChanged) this._reasonCode = null;
 
-			bool c2 = this._holdReasonCode != null
+			bool holdReasonChanged = this._holdReasonCode != null
 				&& (this.REC.HoldReasonID == 0 || this.REC.HoldReasonID != this._holdReasonCode.ID);
-			if (c2) this._holdReasonCode = null;
+			if (holdReasonChanged) this._holdReasonCode = null;
 
-			bool c3 = this._undoReasonCode != null
+			bool undoReasonChanged = this._undoReasonCode != null
 				&& (this.REC.UndoReasonID == 0 || this.REC.UndoReasonID != this._undoReasonCode.ID);
-			if (c3) this._undoReasonCode = null;
+			if (undoReasonChanged) this._undoReasonCode = null;
 		}
 
 		public override int ID { get { return this.REC.ID; } }
@@ -367,20 +367,20 @@ namespace MELDADEX.RMS.AR.BO
 
 			// The part of the total left after this amount becomes a second detail. For example, a
 			// total of 100 with an amount of 60 books 60 and then 40.
-			decimal x = totalAmount - amount;
-			decimal b2 = totalAmountLCY - amountLCY;
-			decimal c2 = totalAmountACY - amountACY;
-			if (c2 == decimal.Zero)
+			decimal restAmount = totalAmount - amount;
+			decimal restAmountLCY = totalAmountLCY - amountLCY;
+			decimal restAmountACY = totalAmountACY - amountACY;
+			if (restAmountACY == decimal.Zero)
 			{
-				if (x != decimal.Zero) { throw new ValidationException(ResAppText.ValueMust("Amount", 0, rhAccountLedger.TableName, "ID", this.REC.ID)); }
-				if (b2 != decimal.Zero) { throw new ValidationException(ResAppText.ValueMust("AmountLCY", 0, rhAccountLedger.TableName, "ID", this.REC.ID)); }
+				if (restAmount != decimal.Zero) { throw new ValidationException(ResAppText.ValueMust("Amount", 0, rhAccountLedger.TableName, "ID", this.REC.ID)); }
+				if (restAmountLCY != decimal.Zero) { throw new ValidationException(ResAppText.ValueMust("AmountLCY", 0, rhAccountLedger.TableName, "ID", this.REC.ID)); }
 			}
 
 			this.REC.Positive = amount > decimal.Zero;
 			this.Details.AddOpening(true, amount, amountLCY, amountACY);
 
-			bool b3 = x != decimal.Zero || b2 != decimal.Zero || c2 != decimal.Zero;
-			if (b3) this.Details.AddOpening(false, x, b2, c2);
+			bool b3 = restAmount != decimal.Zero || restAmountLCY != decimal.Zero || restAmountACY != decimal.Zero;
+			if (b3) this.Details.AddOpening(false, restAmount, restAmountLCY, restAmountACY);
 
 			this.CalculateTotals();
 		}
@@ -409,12 +409,12 @@ namespace MELDADEX.RMS.AR.BO
 				}
 			}
 
-			borAccountLedgerDetailEdit tho = this.Details.AddApplication(postingDate, description, amount, amountLCY, amountACY, 0, decimal.Zero);
+			borAccountLedgerDetailEdit applicationLine = this.Details.AddApplication(postingDate, description, amount, amountLCY, amountACY, 0, decimal.Zero);
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
 
-			return tho.ID;
+			return applicationLine.ID;
 		}
 
 		internal void UpdateApplication(borAccountLedgerEdit source,
@@ -427,25 +427,25 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			this.CheckOpen();
 
-			decimal aBase = amount;
-			decimal bBase = amountLCY;
-			decimal cBase = 0;
+			decimal lineAmount = amount;
+			decimal lineAmountLCY = amountLCY;
+			decimal closingAmountLCY = 0;
 			bool c2 = this.REC.Balance + amountACY == decimal.Zero;
 			if (c2)
 			{
-				if (aBase != (-this.REC.Balance))
+				if (lineAmount != (-this.REC.Balance))
 				{
 					throw new ValidationException(ResAppText.ValueMust("Amount", 0, rhAccountLedger.TableName, "ID", this.REC.ID));
 				}
-				if ((bBase + cBase) != (-this.REC.BalanceLCY))
+				if ((lineAmountLCY + closingAmountLCY) != (-this.REC.BalanceLCY))
 				{
 					throw new ValidationException(ResAppText.ValueMust("AmountLCY", 0, rhAccountLedger.TableName, "ID", this.REC.ID));
 				}
 			}
 
-			this.Details.AddApplication(postingDate, description, aBase, bBase, amountACY, entryID, amount);
+			this.Details.AddApplication(postingDate, description, lineAmount, lineAmountLCY, amountACY, entryID, amount);
 
-			if (cBase != decimal.Zero) this.Details.AddClosing(postingDate, description, cBase, entryID);
+			if (closingAmountLCY != decimal.Zero) this.Details.AddClosing(postingDate, description, closingAmountLCY, entryID);
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
