@@ -379,8 +379,7 @@ namespace MELDADEX.RMS.AR.BO
 			this.REC.Positive = amount > decimal.Zero;
 			this.Details.AddOpening(true, amount, amountLCY, amountACY);
 
-			bool b3 = restAmount != decimal.Zero || restAmountLCY != decimal.Zero || restAmountACY != decimal.Zero;
-			if (b3) this.Details.AddOpening(false, restAmount, restAmountLCY, restAmountACY);
+			if (restAmount != decimal.Zero || restAmountLCY != decimal.Zero || restAmountACY != decimal.Zero) this.Details.AddOpening(false, restAmount, restAmountLCY, restAmountACY);
 
 			this.CalculateTotals();
 		}
@@ -396,8 +395,7 @@ namespace MELDADEX.RMS.AR.BO
 			// When this movement brings Balance to zero, Amount and AmountLCY must also cancel the
 			// balances exactly. For example, with a balance of 150, amountACY -150 requires amount
 			// -150.
-			bool b2 = this.REC.Balance + amountACY == decimal.Zero;
-			if (b2)
+			if (this.REC.Balance + amountACY == decimal.Zero)
 			{
 				if (amount != (-this.REC.Balance))
 				{
@@ -430,8 +428,7 @@ namespace MELDADEX.RMS.AR.BO
 			decimal lineAmount = amount;
 			decimal lineAmountLCY = amountLCY;
 			decimal closingAmountLCY = 0;
-			bool c2 = this.REC.Balance + amountACY == decimal.Zero;
-			if (c2)
+			if (this.REC.Balance + amountACY == decimal.Zero)
 			{
 				if (lineAmount != (-this.REC.Balance))
 				{
@@ -461,8 +458,7 @@ namespace MELDADEX.RMS.AR.BO
 			borAccountLedgerDetailEdit d = this.Details.Get(detailID);
 			// A detail is unapplied only once. A missing or already unapplied detail is skipped,
 			// but totals are still recalculated and saved.
-			bool c = d != null && d.UnapplyEntryID == 0;
-			if (c) this.Details.Unapply(d, postingDate, description, entryID);
+			if (d != null && d.UnapplyEntryID == 0) this.Details.Unapply(d, postingDate, description, entryID);
 
 			this.CalculateTotals();
 
@@ -470,9 +466,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			// Returns how much BalanceACY dropped. For example, 40 before and 100 after an unapply
 			// returns -60, and it returns 0 when nothing was unapplied.
-			decimal u = oldBalanceACY - this.REC.BalanceACY;
-
-			return u;
+			return oldBalanceACY - this.REC.BalanceACY;
 		}
 
 		internal decimal ApplyJournalToLedger(borAccountLedgerEdit source,
@@ -495,9 +489,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			this._parent.UpdateRecord(this);
 
-			decimal u = oldBalanceACY - this.REC.BalanceACY;
-
-			return u;
+			return oldBalanceACY - this.REC.BalanceACY;
 		}
 
 		public void TestUndo()
@@ -571,8 +563,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			// SetHoldReason runs CheckOpen, so the hold is cleared before ClosingDate is assigned;
 			// once ClosingDate is set, no hold change is accepted.
-			bool z = this.REC.BalanceACY == decimal.Zero;	// paid
-			if (z)
+			if (this.REC.BalanceACY == decimal.Zero)	// paid
 			{
 				this.SetHoldReason(null);
 				this.REC.ClosingDate = ClosingDate;
