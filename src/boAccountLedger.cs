@@ -137,7 +137,7 @@ namespace MELDADEX.RMS.AR.BO
         {
             // Same rounding as payment amounts: configured decimals, to-even on midpoints, e.g.
             // 2.345 at 2 places gives 2.34.
-            return Math.Round(amount, (Int32)this.CH.CoreSettings.General.Rounding.Amount);
+            return Math.Round(amount, this.CH.CoreSettings.General.Rounding.Amount);
         }
     }
 
