@@ -446,14 +446,14 @@ namespace MELDADEX.RMS.AR.BO
 
 				w.LogCreatePosted();
 				w.AuditEntryID = le.AuditEntryID;
-				totalApplied += w.ApplyJournalToLedger(
+				totalApplied += w.UnapplyAppliedDetails(
 					le, date, rx.Reference, rx.UnapplyEntryID, rx.UndoReasonID
 				);
 			}
 
 			// The header's unapplied amount must equal the negated sum unapplied from the entries,
 			// or the whole unapply is rejected.
-			if( le.ApplyLedgerToJournal(
+			if( le.UnapplyDetail(
 				date, rx.Reference, rx.UnapplyEntryID, rx.UndoReasonID
 			) != -totalApplied )
 				throw new ValidationException( ResArText.Text(

@@ -448,17 +448,17 @@ namespace MELDADEX.RMS.AR.BO
 			this._parent.UpdateRecord(this);
 		}
 
-		internal decimal ApplyLedgerToJournal(DateTime postingDate,
+		internal decimal UnapplyDetail(DateTime postingDate,
 			string description,
 			int detailID,
-			int entryID)
+			int reasonID)
 		{
 			decimal oldBalanceACY = this.REC.BalanceACY;
 
 			borAccountLedgerDetailEdit d = this.Details.Get(detailID);
 			// A detail is unapplied only once. A missing or already unapplied detail is skipped,
 			// but totals are still recalculated and saved.
-			if (d != null && d.UnapplyEntryID == 0) this.Details.Unapply(d, postingDate, description, entryID);
+			if (d != null && d.UnapplyEntryID == 0) this.Details.Unapply(d, postingDate, description, reasonID);
 
 			this.CalculateTotals();
 
@@ -469,11 +469,11 @@ namespace MELDADEX.RMS.AR.BO
 			return oldBalanceACY - this.REC.BalanceACY;
 		}
 
-		internal decimal ApplyJournalToLedger(borAccountLedgerEdit source,
+		internal decimal UnapplyAppliedDetails(borAccountLedgerEdit source,
 			DateTime postingDate,
 			string description,
 			int appliedEntryID,
-			int entryID)
+			int reasonID)
 		{
 			decimal oldBalanceACY = this.REC.BalanceACY;
 
@@ -482,7 +482,7 @@ namespace MELDADEX.RMS.AR.BO
 			List<borAccountLedgerDetailEdit> theDetails = this.Details.Where(d => d.AppliedEntryID == appliedEntryID && d.UnapplyEntryID == 0).ToList();
 			foreach (borAccountLedgerDetailEdit d in theDetails)
 			{
-				this.Details.Unapply(d, postingDate, description, entryID);
+				this.Details.Unapply(d, postingDate, description, reasonID);
 			}
 
 			this.CalculateTotals();
