@@ -252,7 +252,7 @@ namespace MELDADEX.RMS.AR.BO
 		)
 		{
 			//  1. get maximum amount for this ledger in LCY and ACY
-			decimal rmnLCY = e.Balance;
+			decimal rmnAmount = e.Balance;
 			// These running figures start at the header's balances and shrink with each
 			// application.
 			decimal pndLCY = e.BalanceLCY;
@@ -272,7 +272,7 @@ namespace MELDADEX.RMS.AR.BO
 						borAccountLedgerEdit o = w.Edit( c.ID );
 						// Manual amounts are rounded first and then capped. A null ledger is
 						// skipped by the check in the applying Put.
-						if( Put( e, ref rmnLCY, ref pndLCY, ref pndACY, o, w.RoundAmount( c.Amount ), pd, rf ) )
+						if( Put( e, ref rmnAmount, ref pndLCY, ref pndACY, o, w.RoundAmount( c.Amount ), pd, rf ) )
 							n++;
 					}
 				}
@@ -297,7 +297,7 @@ namespace MELDADEX.RMS.AR.BO
 					{
 						//  2.1. edit reference ledger
 						borAccountLedgerEdit o = w.Edit( seq[i] );
-						if( Put( e, ref rmnLCY, ref pndLCY, ref pndACY, o, null, pd, rf ) )
+						if( Put( e, ref rmnAmount, ref pndLCY, ref pndACY, o, null, pd, rf ) )
 							n++;
 					}
 				}
@@ -309,7 +309,7 @@ namespace MELDADEX.RMS.AR.BO
 			if( n > 0 )
 			{
 				int applicationID = e.ApplyLedgerToJournal(
-					pd, rf, ( rmnLCY - e.Balance ),
+					pd, rf, ( rmnAmount - e.Balance ),
 					(pndLCY - e.BalanceLCY),
 					(pndACY - e.BalanceACY)
 				);
@@ -319,7 +319,7 @@ namespace MELDADEX.RMS.AR.BO
 
 		private static bool Put(
 			borAccountLedgerEdit s,		// ledger to apply
-			ref decimal rmnLCY,			// remaining balance
+			ref decimal rmnAmount,		// remaining balance
 			ref decimal pndLCY,			// still to apply
 			ref decimal pndACY,			// still to apply in ACY
 			borAccountLedgerEdit e,		// ledger to apply on
@@ -345,7 +345,7 @@ namespace MELDADEX.RMS.AR.BO
 					// everything still left, so no rounding residue stays behind in LCY.
 					if( pndACY == a ) // last one
 					{
-						p1 = rmnLCY;
+						p1 = rmnAmount;
 						p2 = pndLCY;
 					}
 					else
@@ -357,7 +357,7 @@ namespace MELDADEX.RMS.AR.BO
 					//  2.3. apply entries
 					e.UpdateApplication( s, pdt, rfc, p1, p2, a, -s.ID );
 
-					rmnLCY = ( rmnLCY - p1 );
+					rmnAmount = ( rmnAmount - p1 );
 					pndLCY = ( pndLCY - p2 );
 					pndACY = ( pndACY - a );
 					return true;
