@@ -50,10 +50,10 @@ namespace MELDADEX.RMS.AR.BO
 			_mode = mode;
 			_parent = parent;
 
-			this.a(doa);
+			this.Load(doa);
 		}
 
-		internal void a(doaAccountLedger doa)
+		internal void Load(doaAccountLedger doa)
 		{
 			base.RecordInit(doa.REC);
 			_details = new bocAccountLedgerDetailEdit(this, doa.Detail);
@@ -63,13 +63,13 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			var v = dat.ObjectToClass<doaAccountLedger>();
 			base.RecordInit(v.REC);
-			_details.a(v.Detail);
+			_details.Load(v.Detail);
 		}
 
 		protected override object ObjectExtract(string key)
 		{
 			var v = new doaAccountLedger(RecordPack());
-			v.Detail = _details.lp();
+			v.Detail = _details.PackRecords();
 			return v;
 		}
 
@@ -85,17 +85,17 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			// Drops a cached reason code when its ID was cleared or changed, so the next read
 			// loads the code for the current ID.
-			bool c = this._reasonCode != null
+			bool reasonChanged = this._reasonCode != null
 				&& (this.REC.ReasonID == 0 || this.REC.ReasonID != this._reasonCode.ID);
-			if (c) this._reasonCode = null;
+			if (reasonChanged) this._reasonCode = null;
 
-			bool c2 = this._holdReasonCode != null
+			bool holdReasonChanged = this._holdReasonCode != null
 				&& (this.REC.HoldReasonID == 0 || this.REC.HoldReasonID != this._holdReasonCode.ID);
-			if (c2) this._holdReasonCode = null;
+			if (holdReasonChanged) this._holdReasonCode = null;
 
-			bool c3 = this._undoReasonCode != null
+			bool undoReasonChanged = this._undoReasonCode != null
 				&& (this.REC.UndoReasonID == 0 || this.REC.UndoReasonID != this._undoReasonCode.ID);
-			if (c3) this._undoReasonCode = null;
+			if (undoReasonChanged) this._undoReasonCode = null;
 		}
 
 		public override int ID { get { return this.REC.ID; } }
@@ -262,7 +262,7 @@ namespace MELDADEX.RMS.AR.BO
 			throw new ValidationException(ResArText.Text("VAL_LEDGERE_OPEN"));
 		}
 
-		internal void ln()
+		internal void CheckBalanceRounded()
 		{
 			// BalanceACY must already equal its rounded value by the parent's rounding.
 			if (this._parent.RoundAmount(this.REC.BalanceACY) == this.REC.BalanceACY) return;
@@ -345,7 +345,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			// A zero amount counts as not positive.
 			this.REC.Positive = amount > decimal.Zero;
-			this.Details.a(true, amount, amountLCY, amountACY);
+			this.Details.AddOpening(true, amount, amountLCY, amountACY);
 
 			this.CalculateTotals();
 		}
@@ -367,20 +367,19 @@ namespace MELDADEX.RMS.AR.BO
 
 			// The part of the total left after this amount becomes a second detail. For example, a
 			// total of 100 with an amount of 60 books 60 and then 40.
-			decimal x = totalAmount - amount;
-			decimal b2 = totalAmountLCY - amountLCY;
-			decimal c2 = totalAmountACY - amountACY;
-			if (c2 == decimal.Zero)
+			decimal restAmount = totalAmount - amount;
+			decimal restAmountLCY = totalAmountLCY - amountLCY;
+			decimal restAmountACY = totalAmountACY - amountACY;
+			if (restAmountACY == decimal.Zero)
 			{
-				if (x != decimal.Zero) { throw new ValidationException(ResAppText.ValueMust("Amount", 0, rhAccountLedger.TableName, "ID", this.REC.ID)); }
-				if (b2 != decimal.Zero) { throw new ValidationException(ResAppText.ValueMust("AmountLCY", 0, rhAccountLedger.TableName, "ID", this.REC.ID)); }
+				if (restAmount != decimal.Zero) { throw new ValidationException(ResAppText.ValueMust("Amount", 0, rhAccountLedger.TableName, "ID", this.REC.ID)); }
+				if (restAmountLCY != decimal.Zero) { throw new ValidationException(ResAppText.ValueMust("AmountLCY", 0, rhAccountLedger.TableName, "ID", this.REC.ID)); }
 			}
 
 			this.REC.Positive = amount > decimal.Zero;
-			this.Details.a(true, amount, amountLCY, amountACY);
+			this.Details.AddOpening(true, amount, amountLCY, amountACY);
 
-			bool b3 = x != decimal.Zero || b2 != decimal.Zero || c2 != decimal.Zero;
-			if (b3) this.Details.a(false, x, b2, c2);
+			if (restAmount != decimal.Zero || restAmountLCY != decimal.Zero || restAmountACY != decimal.Zero) this.Details.AddOpening(false, restAmount, restAmountLCY, restAmountACY);
 
 			this.CalculateTotals();
 		}
@@ -396,8 +395,7 @@ namespace MELDADEX.RMS.AR.BO
 			// When this movement brings Balance to zero, Amount and AmountLCY must also cancel the
 			// balances exactly. For example, with a balance of 150, amountACY -150 requires amount
 			// -150.
-			bool b2 = this.REC.Balance + amountACY == decimal.Zero;
-			if (b2)
+			if (this.REC.Balance + amountACY == decimal.Zero)
 			{
 				if (amount != (-this.REC.Balance))
 				{
@@ -409,12 +407,12 @@ namespace MELDADEX.RMS.AR.BO
 				}
 			}
 
-			borAccountLedgerDetailEdit tho = this.Details.a(postingDate, description, amount, amountLCY, amountACY, 0, decimal.Zero);
+			borAccountLedgerDetailEdit applicationLine = this.Details.AddApplication(postingDate, description, amount, amountLCY, amountACY, 0, decimal.Zero);
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
 
-			return tho.ID;
+			return applicationLine.ID;
 		}
 
 		internal void UpdateApplication(borAccountLedgerEdit source,
@@ -427,42 +425,40 @@ namespace MELDADEX.RMS.AR.BO
 		{
 			this.CheckOpen();
 
-			decimal aBase = amount;
-			decimal bBase = amountLCY;
-			decimal cBase = 0;
-			bool c2 = this.REC.Balance + amountACY == decimal.Zero;
-			if (c2)
+			decimal lineAmount = amount;
+			decimal lineAmountLCY = amountLCY;
+			decimal closingAmountLCY = 0;
+			if (this.REC.Balance + amountACY == decimal.Zero)
 			{
-				if (aBase != (-this.REC.Balance))
+				if (lineAmount != (-this.REC.Balance))
 				{
 					throw new ValidationException(ResAppText.ValueMust("Amount", 0, rhAccountLedger.TableName, "ID", this.REC.ID));
 				}
-				if ((bBase + cBase) != (-this.REC.BalanceLCY))
+				if ((lineAmountLCY + closingAmountLCY) != (-this.REC.BalanceLCY))
 				{
 					throw new ValidationException(ResAppText.ValueMust("AmountLCY", 0, rhAccountLedger.TableName, "ID", this.REC.ID));
 				}
 			}
 
-			this.Details.a(postingDate, description, aBase, bBase, amountACY, entryID, amount);
+			this.Details.AddApplication(postingDate, description, lineAmount, lineAmountLCY, amountACY, entryID, amount);
 
-			if (cBase != decimal.Zero) this.Details.a(postingDate, description, cBase, entryID);
+			if (closingAmountLCY != decimal.Zero) this.Details.AddClosing(postingDate, description, closingAmountLCY, entryID);
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
 		}
 
-		internal decimal ApplyLedgerToJournal(DateTime postingDate,
+		internal decimal UnapplyDetail(DateTime postingDate,
 			string description,
 			int detailID,
-			int entryID)
+			int reasonID)
 		{
 			decimal oldBalanceACY = this.REC.BalanceACY;
 
 			borAccountLedgerDetailEdit d = this.Details.Get(detailID);
 			// A detail is unapplied only once. A missing or already unapplied detail is skipped,
 			// but totals are still recalculated and saved.
-			bool c = d != null && d.UnapplyEntryID == 0;
-			if (c) this.Details.a(d, postingDate, description, entryID);
+			if (d != null && d.UnapplyEntryID == 0) this.Details.Unapply(d, postingDate, description, reasonID);
 
 			this.CalculateTotals();
 
@@ -470,16 +466,14 @@ namespace MELDADEX.RMS.AR.BO
 
 			// Returns how much BalanceACY dropped. For example, 40 before and 100 after an unapply
 			// returns -60, and it returns 0 when nothing was unapplied.
-			decimal u = oldBalanceACY - this.REC.BalanceACY;
-
-			return u;
+			return oldBalanceACY - this.REC.BalanceACY;
 		}
 
-		internal decimal ApplyJournalToLedger(borAccountLedgerEdit source,
+		internal decimal UnapplyAppliedDetails(borAccountLedgerEdit source,
 			DateTime postingDate,
 			string description,
 			int appliedEntryID,
-			int entryID)
+			int reasonID)
 		{
 			decimal oldBalanceACY = this.REC.BalanceACY;
 
@@ -488,16 +482,14 @@ namespace MELDADEX.RMS.AR.BO
 			List<borAccountLedgerDetailEdit> theDetails = this.Details.Where(d => d.AppliedEntryID == appliedEntryID && d.UnapplyEntryID == 0).ToList();
 			foreach (borAccountLedgerDetailEdit d in theDetails)
 			{
-				this.Details.a(d, postingDate, description, entryID);
+				this.Details.Unapply(d, postingDate, description, reasonID);
 			}
 
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
 
-			decimal u = oldBalanceACY - this.REC.BalanceACY;
-
-			return u;
+			return oldBalanceACY - this.REC.BalanceACY;
 		}
 
 		public void TestUndo()
@@ -520,7 +512,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			this.UndoReasonID = undoReasonID;
 
-			this.Details.a(postingDate, description);
+			this.Details.AddUndone(postingDate, description);
 			this.CalculateTotals();
 
 			this._parent.UpdateRecord(this);
@@ -571,8 +563,7 @@ namespace MELDADEX.RMS.AR.BO
 
 			// SetHoldReason runs CheckOpen, so the hold is cleared before ClosingDate is assigned;
 			// once ClosingDate is set, no hold change is accepted.
-			bool z = this.REC.BalanceACY == decimal.Zero;	// paid
-			if (z)
+			if (this.REC.BalanceACY == decimal.Zero)	// paid
 			{
 				this.SetHoldReason(null);
 				this.REC.ClosingDate = ClosingDate;
