@@ -93,9 +93,9 @@ namespace MELDADEX.AR.Common
 		{
 			switch (reportId)
 			{
-				case 101104010: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_CUSTSTATEMENT"));
-				case 101104020: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_ACCBALANCE"));
-				case 101104021: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_ACCAGING"));
+				case MELDADEX.RMS.AR.BO.roCustomerStatement.REPORT_ID: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_CUSTSTATEMENT"));
+				case MELDADEX.RMS.AR.BO.roAccountBalance.REPORT_ID: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_ACCBALANCE"));
+				case MELDADEX.RMS.AR.BO.roAccountAging.REPORT_ID: return new MELDADEX.APP.BO.ReportDescriptor(reportId, ResArText.Text("REP_ACCAGING"));
 			}
 			return null;
 		}
