@@ -172,7 +172,7 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			Guid guid = Guid.NewGuid();
 			bo.Link(bo.EditAccount(a.ID), guid, 1, AccountLinkType.Customer);
 			links.Load(0);
-			Assert.Equal(new object[] { 112, guid.ToString() }, links.Select(l => (object)l.LinkID));
+			Assert.Equal(new object[] { 112, guid.ToString() }, links.Select(l => l.LinkID));
 		}
 
 		[Fact]

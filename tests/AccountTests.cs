@@ -254,9 +254,9 @@ namespace MELDADEX.RMS.AR.BO.Tests
 			borAccountEdit child = this.Make("G2", "Kid", parent.ID);
 			this.Sql("INSERT INTO AR_AccountLink (AccountID, LinkID, Type) VALUES (@id, '5', 1)", new SqlParamValue("@id", child.ID));
 
-			doaAccount doa = (doaAccount)ObjectEncoder.Deserialize(Convert.FromBase64String(this.accounts.GetFor((object)5)));
+			doaAccount doa = (doaAccount)ObjectEncoder.Deserialize(Convert.FromBase64String(this.accounts.GetFor(5)));
 			Assert.Equal(new object[] { parent.ID, "G1", "Payer" }, new object[] { doa.REC.ID, doa.REC.Number, doa.REC.DetailName.Last });
-			Assert.StartsWith("error", this.accounts.GetFor((object)6));
+			Assert.StartsWith("error", this.accounts.GetFor(6));
 		}
 
 		[Fact]

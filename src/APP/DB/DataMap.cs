@@ -83,7 +83,7 @@ namespace MELDADEX.APP.DB
 			if (t == typeof(Guid)) return Guid.Parse(v.ToString());
 			if (t == typeof(DateTime)) return v is DateTime ? v : DateTime.Parse(v.ToString(), inv);
 			if (t == typeof(bool)) return v is string ? v.ToString() == "1" || String.Equals(v.ToString(), "true", StringComparison.OrdinalIgnoreCase) : Convert.ToInt64(v, inv) != 0;
-			if (t == typeof(object)) return v is long ? (object)Convert.ToInt32(v) : v;
+			if (t == typeof(object)) return v is long ? Convert.ToInt32(v) : v;
 			if (t == typeof(decimal) && v is double) return Convert.ToDecimal((double)v);
 			return Convert.ChangeType(v, t, inv);
 		}
