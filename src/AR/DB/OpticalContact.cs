@@ -41,7 +41,7 @@ namespace MELDADEX.AR.DB
 	public class doOpticalContact
 	{
 		/// <summary>
-		/// The contacts (key 0) or the contact of ID key, in account number order.
+		/// The contacts (id 0) or the contact of ID id, in account number order.
 		/// </summary>
 		public static object Select(SqlDatabaseScope scope, rrTableQuery query, int id, string param)
 		{

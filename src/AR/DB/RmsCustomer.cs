@@ -38,7 +38,7 @@ namespace MELDADEX.AR.DB
 		}
 
 		/// <summary>
-		/// Writes the account number into the customer's custom text field n (1..5).
+		/// Writes the account number into the customer's custom text field customField (1..5).
 		/// </summary>
 		public static void LinkAccount(SqlDatabaseScope scope, object customerKey, string number, int customField)
 		{
