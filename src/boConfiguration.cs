@@ -19,24 +19,24 @@ namespace MELDADEX.RMS.AR.BO {
 	
 
 		readonly public ContextHelper CH;
-		datAccountSettings fm;
-		MELDADEX.AR.BO.datAccountBillingSettings fn;
-		datAccountPosIntegration fo;
-		recAccountPosIntegration fp;
-		lomAccountGroup fq;
-		lomAccountGroup fr;
-		lomNumberSeries fs;
-		lomStatementType ft;
+		datAccountSettings settings;
+		MELDADEX.AR.BO.datAccountBillingSettings billing;
+		datAccountPosIntegration posIntegration;
+		recAccountPosIntegration posInstalled;
+		lomAccountGroup accountGroups;
+		lomAccountGroup customerGroups;
+		lomNumberSeries numberSeries;
+		lomStatementType statementTypes;
 
 		
 		public boConfiguration(IBusinessContext ctx) : base(ctx) {
 			CH = new ContextHelper(Context);
 			// The account and customer group resolvers read the same dictionary. Each is built in
 			// Load from its own stored ID.
-			fq = new lomAccountGroup(delegate() { return CH.Dictionary.AccountGroups; });
-			fr = new lomAccountGroup(delegate() { return CH.Dictionary.AccountGroups; });
-			ft = new lomStatementType(delegate() { return CH.Dictionary.StatementTypes; });
-			fs = new lomNumberSeries(delegate() { return CH.CoreDictionary.NumberSeries; });
+			accountGroups = new lomAccountGroup(delegate() { return CH.Dictionary.AccountGroups; });
+			customerGroups = new lomAccountGroup(delegate() { return CH.Dictionary.AccountGroups; });
+			statementTypes = new lomStatementType(delegate() { return CH.Dictionary.StatementTypes; });
+			numberSeries = new lomNumberSeries(delegate() { return CH.CoreDictionary.NumberSeries; });
 		}
 
 		public override bool AccessOK(AccessTokenType access) {
@@ -51,29 +51,29 @@ namespace MELDADEX.RMS.AR.BO {
 			recSysAppData rec;
 
 			// load settings
-			fm = new datAccountSettings();
+			settings = new datAccountSettings();
 			rec = GetAppData(101100001);
 			// When no app data is stored, the settings keep the defaults of a new object.
-			if (rec != null) fm.Decode(rec.Text);
+			if (rec != null) settings.Decode(rec.Text);
 			// Resolvers are built after decoding so they start from the stored IDs.
-			fq.Build(fm.AccountGroup);
-			fr.Build(fm.CustomerGroup);
-			ft.Build(fm.StatementType);
-			fs.Build(fm.NumberSeries);
+			accountGroups.Build(settings.AccountGroup);
+			customerGroups.Build(settings.CustomerGroup);
+			statementTypes.Build(settings.StatementType);
+			numberSeries.Build(settings.NumberSeries);
 
 			// load settings for billing...
-			fn = new datAccountBillingSettings();
+			billing = new datAccountBillingSettings();
 			rec = GetAppData(101100002);
-			if (rec != null) fn.Decode(rec.Text);
+			if (rec != null) billing.Decode(rec.Text);
 
 			// account POS integration...
-			fo = new datAccountPosIntegration();
+			posIntegration = new datAccountPosIntegration();
 			rec = GetAppData(101110005);
-			if (rec != null) fo.Decode(rec.Text);
+			if (rec != null) posIntegration.Decode(rec.Text);
 			
 			// The installed state is fetched once per instance; later Loads keep the first value.
 			// OpticalInstalled needs Load to have run.
-			if (fp == null) fp = AccountPosIntegration.Get(base.Context);
+			if (posInstalled == null) posInstalled = AccountPosIntegration.Get(base.Context);
 
 			// Clears the change flags so freshly loaded values are not written back by Save.
 			AcceptChanges();
@@ -85,7 +85,7 @@ namespace MELDADEX.RMS.AR.BO {
 
 			// --Account General Settings--
 			if (GetDataStatus(0)) {
-				rec = new recSysAppData(fm.Encode());
+				rec = new recSysAppData(settings.Encode());
 				SetAppData(101100001, rec);
 				// The context storage entry for this code is reset right after each write, so
 				// later reads pick up the new block.
@@ -93,13 +93,13 @@ namespace MELDADEX.RMS.AR.BO {
 			}
 
 			if (GetDataStatus(1)) {
-				rec = new recSysAppData(fn.Encode());
+				rec = new recSysAppData(billing.Encode());
 				SetAppData(101100002, rec);
 				base.Context.Storage.Reset(101100002);				
 			}
 
 			if (GetDataStatus(3)) {
-				rec = new recSysAppData(fo.Encode());
+				rec = new recSysAppData(posIntegration.Encode());
 				SetAppData(101110005, rec);
 				base.Context.Storage.Reset(101110005);				
 			}
@@ -119,21 +119,21 @@ namespace MELDADEX.RMS.AR.BO {
 		// ------------------------------------------------------------ data properties
 
 		public int AccountGroupID {
-			get { return fm.AccountGroup; }
+			get { return settings.AccountGroup; }
 			// Setters go through Resolve: zero or blank clears the group, and an unknown value
 			// throws before any change is registered.
-			set { SetAccountGroup(fq.Resolve(value)); }
+			set { SetAccountGroup(accountGroups.Resolve(value)); }
 		}
 
 		public string AccountGroupCode {
-			get { return fq.GetCode(fm.AccountGroup); }
-			set { SetAccountGroup(fq.Resolve(value)); }
+			get { return accountGroups.GetCode(settings.AccountGroup); }
+			set { SetAccountGroup(accountGroups.Resolve(value)); }
 		}
 
-		public string AccountGroupName { get { return fq.GetName(fm.AccountGroup); } }
+		public string AccountGroupName { get { return accountGroups.GetName(settings.AccountGroup); } }
 
 		private void SetAccountGroup(lorAccountGroup value) {
-			fm.AccountGroup = fq.Load(value);
+			settings.AccountGroup = accountGroups.Load(value);
 			RegisterChange(0, "AccountGroupID");
 		}
 		
@@ -141,88 +141,88 @@ namespace MELDADEX.RMS.AR.BO {
 		
 		
 		public int CustomerGroupID {
-			get { return fm.CustomerGroup; }
-			set { SetCustomerGroup(fr.Resolve(value)); }
+			get { return settings.CustomerGroup; }
+			set { SetCustomerGroup(customerGroups.Resolve(value)); }
 		}
 
 		public string CustomerGroupCode {
-			get { return fr.GetCode(fm.CustomerGroup); }
-			set { SetCustomerGroup(fr.Resolve(value)); }
+			get { return customerGroups.GetCode(settings.CustomerGroup); }
+			set { SetCustomerGroup(customerGroups.Resolve(value)); }
 		}
 
-		public string CustomerGroupName { get { return fr.GetName(fm.CustomerGroup); } }
+		public string CustomerGroupName { get { return customerGroups.GetName(settings.CustomerGroup); } }
 
 		private void SetCustomerGroup(lorAccountGroup value) {
-			fm.CustomerGroup = fr.Load(value);
+			settings.CustomerGroup = customerGroups.Load(value);
 			RegisterChange(0, "CustomerGroupID");
 		}
 		
 		// -- Number Series Properties --
 		public int NumberSeries {
-			get { return fm.NumberSeries; }
-			set { SetNumberSeries(fs.Resolve(value)); }
+			get { return settings.NumberSeries; }
+			set { SetNumberSeries(numberSeries.Resolve(value)); }
 		}
 
 		public string NumberSeriesCode {
-			get { return fs.GetCode(fm.NumberSeries); }
-			set { SetNumberSeries(fs.Resolve(value)); }
+			get { return numberSeries.GetCode(settings.NumberSeries); }
+			set { SetNumberSeries(numberSeries.Resolve(value)); }
 		}
 
-		public string NumberSeriesName { get { return fs.GetName(fm.NumberSeries); } }
+		public string NumberSeriesName { get { return numberSeries.GetName(settings.NumberSeries); } }
 
 		private void SetNumberSeries(lorNumberSeries value) {
-			fm.NumberSeries = fs.Load(value);
+			settings.NumberSeries = numberSeries.Load(value);
 			RegisterChange(0, "NumberSeries");
 		}
 		
 		public int StatementType {
-			get { return fm.StatementType; }
-			set { SetStatementType(ft.Resolve(value)); }
+			get { return settings.StatementType; }
+			set { SetStatementType(statementTypes.Resolve(value)); }
 		}
 
 		public string StatementTypeCode {
-			get { return ft.GetCode(fm.StatementType); }
-			set { SetStatementType(ft.Resolve(value)); }
+			get { return statementTypes.GetCode(settings.StatementType); }
+			set { SetStatementType(statementTypes.Resolve(value)); }
 		}
 
-		public string StatementTypeName { get { return ft.GetName(fm.StatementType); } }
+		public string StatementTypeName { get { return statementTypes.GetName(settings.StatementType); } }
 
 		private void SetStatementType(lorStatementType value) {
-			fm.StatementType = ft.Load(value);
+			settings.StatementType = statementTypes.Load(value);
 			RegisterChange(0, "StatementType");
 		}
 		
 		public bool UseRmsNumber {
-			get { return fm.UseRmsNumber; }
-			set { fm.UseRmsNumber = value; RegisterChange(0, "UseRmsNumber"); }
+			get { return settings.UseRmsNumber; }
+			set { settings.UseRmsNumber = value; RegisterChange(0, "UseRmsNumber"); }
 		}
 
 		public int CustomField {
-			get { return fm.CustomField; }
+			get { return settings.CustomField; }
 			set {
 				// Allowed range is 0 to 5 inclusive. For example, 6 or -1 throws and leaves the
 				// stored value unchanged.
 				if (value < 0 || value > 5) throw new ValidationException(ResAppText.ValueInvalid());
-				fm.CustomField = value; RegisterChange(0, "CustomField");
+				settings.CustomField = value; RegisterChange(0, "CustomField");
 			}
 		}
 
 		// -billing closing day-
 		public int ClosingDayOfMonth {
-			get { return fn.ClosingDayOfMonth; }
+			get { return billing.ClosingDayOfMonth; }
 			// Group 1 marks the billing block for Save.
-			set { fn.ClosingDayOfMonth = value; RegisterChange(1, "ClosingDayOfMonth"); }
+			set { billing.ClosingDayOfMonth = value; RegisterChange(1, "ClosingDayOfMonth"); }
 		}
 
 		#region POS integration
 
 		public bool OpticalIntegration {
-			get { return fo.Optical; }
+			get { return posIntegration.Optical; }
 			// Group 3 marks the POS integration block for Save.
-			set { fo.Optical = value; RegisterChange(3, "OpticalIntegration"); }
+			set { posIntegration.Optical = value; RegisterChange(3, "OpticalIntegration"); }
 		}
 
-		public bool OpticalInstalled { get { return fp.Optical; } }
+		public bool OpticalInstalled { get { return posInstalled.Optical; } }
 
 		#endregion
 
