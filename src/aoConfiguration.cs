@@ -22,7 +22,7 @@ namespace MELDADEX.RMS.AR.BO {
 
 			// Only key 101110005 is answered; any other key returns null.
 			switch (code) {
-				case 101110005: return BuildAccountPosIntegration(scope);
+				case AccountPosIntegration.KEY: return BuildAccountPosIntegration(scope);
 			}
 
 			return null;

@@ -52,7 +52,7 @@ namespace MELDADEX.RMS.AR.BO {
 
 			// load settings
 			settings = new datAccountSettings();
-			rec = GetAppData(101100001);
+			rec = GetAppData(AccountSettings.KEY);
 			// When no app data is stored, the settings keep the defaults of a new object.
 			if (rec != null) settings.Decode(rec.Text);
 			// Resolvers are built after decoding so they start from the stored IDs.
@@ -63,12 +63,12 @@ namespace MELDADEX.RMS.AR.BO {
 
 			// load settings for billing...
 			billing = new datAccountBillingSettings();
-			rec = GetAppData(101100002);
+			rec = GetAppData(AccountBillingSettings.KEY);
 			if (rec != null) billing.Decode(rec.Text);
 
 			// account POS integration...
 			posIntegration = new datAccountPosIntegration();
-			rec = GetAppData(101110005);
+			rec = GetAppData(AccountPosIntegration.KEY);
 			if (rec != null) posIntegration.Decode(rec.Text);
 			
 			// The installed state is fetched once per instance; later Loads keep the first value.
@@ -86,22 +86,22 @@ namespace MELDADEX.RMS.AR.BO {
 			// --Account General Settings--
 			if (GetDataStatus(0)) {
 				rec = new recSysAppData(settings.Encode());
-				SetAppData(101100001, rec);
+				SetAppData(AccountSettings.KEY, rec);
 				// The context storage entry for this code is reset right after each write, so
 				// later reads pick up the new block.
-				base.Context.Storage.Reset(101100001);
+				base.Context.Storage.Reset(AccountSettings.KEY);
 			}
 
 			if (GetDataStatus(1)) {
 				rec = new recSysAppData(billing.Encode());
-				SetAppData(101100002, rec);
-				base.Context.Storage.Reset(101100002);				
+				SetAppData(AccountBillingSettings.KEY, rec);
+				base.Context.Storage.Reset(AccountBillingSettings.KEY);				
 			}
 
 			if (GetDataStatus(3)) {
 				rec = new recSysAppData(posIntegration.Encode());
-				SetAppData(101110005, rec);
-				base.Context.Storage.Reset(101110005);				
+				SetAppData(AccountPosIntegration.KEY, rec);
+				base.Context.Storage.Reset(AccountPosIntegration.KEY);				
 			}
 
 			AcceptChanges();

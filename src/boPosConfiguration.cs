@@ -87,7 +87,7 @@ namespace MELDADEX.RMS.AR.BO
             // A missing record leaves default settings instead of an error, so the object can be
             // used before anything has been saved.
             settings = new datAccountPosSettings();
-            rec = this.ReadRecord(101110003);
+            rec = this.ReadRecord(AccountPosSettings.KEY);
             if (rec != null)
                 settings.Decode(rec.Text);
 
@@ -97,7 +97,7 @@ namespace MELDADEX.RMS.AR.BO
             paymentItem = settings.PaymenItem == 0 ? null : borItem.Get(Context, settings.PaymenItem, borItemViewMode.Base);
 
             posVariables = new datAccountPosVariable();
-            rec = this.ReadRecord(101110004);
+            rec = this.ReadRecord(AccountPosVariable.KEY);
             if (rec != null)
                 posVariables.Decode(rec.Text);
 
@@ -118,16 +118,16 @@ namespace MELDADEX.RMS.AR.BO
             if (base.GetDataStatus(0))
             { // save settings
                 rec = new recSysAppData(settings.Encode());
-                this.WriteRecord(101110003, rec);
+                this.WriteRecord(AccountPosSettings.KEY, rec);
                 // Resets storage for the key just written so it does not keep the previous text.
-                base.Context.Storage.Reset(101110003);
+                base.Context.Storage.Reset(AccountPosSettings.KEY);
             }
 
             if (base.GetDataStatus(1))
             { // save posVariables
                 rec = new recSysAppData(posVariables.Encode());
-                this.WriteRecord(101110004, rec);
-                base.Context.Storage.Reset(101110004);
+                this.WriteRecord(AccountPosVariable.KEY, rec);
+                base.Context.Storage.Reset(AccountPosVariable.KEY);
             }
 
             AcceptChanges();
