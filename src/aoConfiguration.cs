@@ -28,11 +28,11 @@ namespace MELDADEX.RMS.AR.BO {
 			return null;
 		}
 
-		private recAccountPosIntegration BuildAccountPosIntegration(SqlDatabaseScope cm) {
+		private recAccountPosIntegration BuildAccountPosIntegration(SqlDatabaseScope scope) {
 			recAccountPosIntegration rec = new recAccountPosIntegration();
 			// Optical is true when the RROPT_Configuration table exists; its contents are not
 			// read.
-			rec.Optical = Helper.TableExists(cm, "RROPT_Configuration");
+			rec.Optical = Helper.TableExists(scope, "RROPT_Configuration");
 
 			return rec;
 		}
