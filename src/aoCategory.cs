@@ -38,7 +38,7 @@ namespace MELDADEX.RMS.AR.BO
         {
             int id;
             dorCategory rec;
-            doaCategory a = null;
+            doaCategory doa = null;
             int? v;
 
             SqlDatabaseScope scope = DefaultScope;
@@ -60,10 +60,10 @@ namespace MELDADEX.RMS.AR.BO
             if (id > 0)
             {
                 rec = DataAccess<doCategory>().Get(scope, id);
-                a = (rec != null ? new doaCategory(rec) : null);
+                doa = (rec != null ? new doaCategory(rec) : null);
             }
 
-            return (a);
+            return (doa);
         }
 
         #endregion
@@ -85,7 +85,7 @@ namespace MELDADEX.RMS.AR.BO
                 if (string.IsNullOrEmpty(key))
                     result = Add(scope, (doaCategory)rec);
                 else
-                    Update(scope, (dorCategoryBase)rec);
+                    Delete(scope, (dorCategoryBase)rec);
                 scope.Commit();
             }
 
@@ -96,26 +96,26 @@ namespace MELDADEX.RMS.AR.BO
         #region Transaction Methods
 
         //---------------------------------------------------------------------
-        internal doaCategory Add(SqlDatabaseScope scope, doaCategory A)
+        internal doaCategory Add(SqlDatabaseScope scope, doaCategory doa)
         {
             boCategory bo; dorCategory rec;
 
-            if ((A == null) || (A.REC == null)) throw new ArgumentNullException("record");
+            if ((doa == null) || (doa.REC == null)) throw new ArgumentNullException("record");
             bo = new boCategory(Context);
 
-            rec = A.REC;
+            rec = doa.REC;
             // A blank name is refused only for records in the Add state.
             if ((rec.RecState == DataRecState.Add) && (string.IsNullOrEmpty(rec.Name))) throw new MELDADEX.APP.Core.ValidationException(ResAppText.ValueNotBlank(rhCategory.Field.Name));
             // The uniqueness check on Name runs only when the record's TestUniqueName option is
             // set.
             if (rec.GetParam((int)boOptions.TestUniqueName))
                 Helper.TestUniqueCode(scope, "Category", "Name", R.Name, rec.Name, rec.ID);
-            DataAccess<doCategory>().Update(scope, A);
+            DataAccess<doCategory>().Update(scope, doa);
 
-            return (A);
+            return (doa);
         }
         //---------------------------------------------------------------------
-        void Update(SqlDatabaseScope scope, dorCategoryBase A) { DataAccess<doCategory>().Delete(scope, A); }
+        void Delete(SqlDatabaseScope scope, dorCategoryBase rec) { DataAccess<doCategory>().Delete(scope, rec); }
 
         #endregion
 
