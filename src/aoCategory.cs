@@ -98,10 +98,9 @@ namespace MELDADEX.RMS.AR.BO
         //---------------------------------------------------------------------
         internal doaCategory Add(SqlDatabaseScope scope, doaCategory doa)
         {
-            boCategory bo; dorCategory rec;
+            dorCategory rec;
 
             if ((doa == null) || (doa.REC == null)) throw new ArgumentNullException("record");
-            bo = new boCategory(Context);
 
             rec = doa.REC;
             // A blank name is refused only for records in the Add state.

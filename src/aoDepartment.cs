@@ -83,7 +83,6 @@ namespace MELDADEX.RMS.AR.BO
         internal doaDepartment Insert(SqlDatabaseScope scope, doaDepartment doa)
         {
             if (doa == null || doa.REC == null) throw new ArgumentNullException("record");
-            boDepartment bo = new boDepartment(base.Context);
 
             dorDepartment rec = doa.REC;
 

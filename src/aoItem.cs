@@ -79,8 +79,6 @@ namespace MELDADEX.RMS.AR.BO
     if (doa == null || doa.REC == null)
       throw new ArgumentNullException("record");
 
-    boItem bo = new boItem(Context);
-
     dorItem inc = doa.REC;
     // A new item with a blank lookup code fails with a validation error before anything is
     // written.
