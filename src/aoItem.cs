@@ -82,21 +82,17 @@ namespace MELDADEX.RMS.AR.BO
     dorItem inc = doa.REC;
     // A new item with a blank lookup code fails with a validation error before anything is
     // written.
-    bool Issue = ((inc.RecState == DataRecState.New) &&
-                  String.IsNullOrEmpty(inc.ItemLookupCode));
-
-    if (Issue)
+    if ((inc.RecState == DataRecState.New) &&
+        String.IsNullOrEmpty(inc.ItemLookupCode))
     {
-        bool Unique = String.IsNullOrEmpty(inc.ItemLookupCode);
-        if (Unique)
+        if (String.IsNullOrEmpty(inc.ItemLookupCode))
             throw new ValidationException(ResAppText.ValueNotBlank(rhItem.Field.ItemLookupCode));
 
         inc.SetParam(1);
     }
 
     // Lookup code uniqueness is checked only when parameter 1 is set on the record.
-    bool Auto = inc.GetParam(1);
-    if (Auto)
+    if (inc.GetParam(1))
         Helper.TestUniqueCode(scope, "Item", "ItemLookupCode", rhItem.Field.ItemLookupCode,
                               inc.ItemLookupCode, inc.ID, null);
 
