@@ -70,7 +70,7 @@ namespace MELDADEX.RMS.AR.BO
         {
             // Reloads with the item's own view mode so the record keeps the same shape. If the
             // record is gone, the method returns false and the item is left as it was.
-            doaCategory doa = (doaCategory)base.GetRecord(ParamEncoder.EncodeKey(item.ID), CreateViewKey(item.c_));
+            doaCategory doa = (doaCategory)base.GetRecord(ParamEncoder.EncodeKey(item.ID), CreateViewKey(item.ViewMode));
             if (doa == null || doa.REC == null) return false;
             item.RecordInit(doa);
             return true;

@@ -34,7 +34,7 @@ namespace MELDADEX.RMS.AR.BO
         internal void RecordInit(doaCategory doa) => RecordInit(doa.REC);
 
         // properties
-        internal borCategoryViewMode c_ { get { return viewMode; } }
+        internal borCategoryViewMode ViewMode { get { return viewMode; } }
 
         // property HQID - Inherited dor field (int)
         public int HQID { get { return this.REC.HQID; } }

@@ -83,7 +83,7 @@ namespace MELDADEX.RMS.AR.BO
 
         // properties
         public borCategoryEditMode Mode { get { return editMode; } }
-        internal boCategory d_ { get { return owner; } }
+        internal boCategory Owner { get { return owner; } }
 
         public override bool HasChanges()
         {
