@@ -18,7 +18,7 @@ namespace MELDADEX.RMS.AR.BO
         public object Select(object query, object rec, string key, string param) => doDepartmentList.Get(base.DefaultScope, (rrTableQuery)query, ParamEncoder.DecodeKey(key), param);
         public object Get(string key, string param)
         {
-            int tmpID, ID;
+            int ID;
             string ky = null;
 
             dorDepartment rec;
@@ -35,20 +35,17 @@ namespace MELDADEX.RMS.AR.BO
                 if (decid == null) ID = ParamEncoder.DecodeKey(ky);
                 else if (decid == 0)
                 {
-                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(scope, "Department", "ID", ky, "Name");
-                    ID = tmpID;
+                    ID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(scope, "Department", "ID", ky, "Name");
                 }
                 else if (decid > 0)
                 {
-                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(scope, "Department", "ID", ky, "Name");
-                    ID = tmpID;
+                    ID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(scope, "Department", "ID", ky, "Name");
                 }
                 else
                 {
                     // The link look-up decodes ky as an ID and passes the mode negated as the link
                     // type.
-                    tmpID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
-                    ID = tmpID;
+                    ID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
                 }
 
                 // An ID of 0 means nothing matched, and the method returns null instead of
