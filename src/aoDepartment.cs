@@ -31,13 +31,13 @@ namespace MELDADEX.RMS.AR.BO
                 // EvaluateKey splits the key into ky and a mode. Null means ky holds an encoded
                 // ID. Zero means an exact Name match, positive a loose Name match, and negative
                 // an account link whose type is the negated mode.
-                int? decid = ParamEncoder.EvaluateKey(key, out ky);
-                if (decid == null) ID = ParamEncoder.DecodeKey(ky);
-                else if (decid == 0)
+                int? mode = ParamEncoder.EvaluateKey(key, out ky);
+                if (mode == null) ID = ParamEncoder.DecodeKey(ky);
+                else if (mode == 0)
                 {
                     ID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(scope, "Department", "ID", ky, "Name");
                 }
-                else if (decid > 0)
+                else if (mode > 0)
                 {
                     ID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(scope, "Department", "ID", ky, "Name");
                 }
@@ -45,7 +45,7 @@ namespace MELDADEX.RMS.AR.BO
                 {
                     // The link look-up decodes ky as an ID and passes the mode negated as the link
                     // type.
-                    ID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
+                    ID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-mode.Value));
                 }
 
                 // An ID of 0 means nothing matched, and the method returns null instead of
