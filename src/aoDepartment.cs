@@ -88,7 +88,7 @@ namespace MELDADEX.RMS.AR.BO
                 throw new ValidationException(ResAppText.ValueNotBlank(rhDepartment.Field.Name));
             // The uniqueness test runs only when parameter 1 is set. The record's own ID is passed
             // with the Name.
-            if (rec.GetParam(1))
+            if (rec.GetParam((int)boOptions.TestUniqueName))
                 MELDADEX.APP.DB.Helper.TestUniqueCode(scope, "Department", "Name", rhDepartment.Field.Name, rec.Name, rec.ID);
 
             base.DataAccess<doDepartment>().Update(scope, doa);

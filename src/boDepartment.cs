@@ -359,7 +359,7 @@ namespace MELDADEX.RMS.AR.BO
     public string Name
     {
       get { return REC.Name; }
-      set { REC.Name = value; RegisterChange(1, "Name"); }
+      set { REC.Name = value; RegisterChange((int)boOptions.TestUniqueName, "Name"); }
     }
 
     public string Code

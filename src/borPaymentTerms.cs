@@ -68,7 +68,7 @@ namespace MELDADEX.RMS.AR.BO
             {
                 REC.Code = value;
                 // Code alone is registered with the extra leading argument 1.
-                RegisterChange(1, "Code");
+                RegisterChange(dorPaymentTerms.CheckUniqueCode_ParamNo, "Code");
             }
         }
 
