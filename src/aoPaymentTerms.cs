@@ -102,12 +102,12 @@ namespace MELDADEX.RMS.AR.BO
             int? evalue = ParamEncoder.EvaluateKey(key, out code);
             if (!evalue.HasValue)
                 ID = ParamEncoder.DecodeKey(code);
-            else if (evalue.Value == 0) ID = (int)Helper.FindRecordKeyExact(DefaultScope, "AR_PaymentTerms", "ID", code, "Code");
-            else if (evalue.Value >  0) ID = (int)Helper.FindRecordKeyLoose(DefaultScope, "AR_PaymentTerms", "ID", code, "Code");
+            else if (evalue.Value == 0) ID = Helper.FindRecordKeyExact(DefaultScope, "AR_PaymentTerms", "ID", code, "Code");
+            else if (evalue.Value >  0) ID = Helper.FindRecordKeyLoose(DefaultScope, "AR_PaymentTerms", "ID", code, "Code");
             if (ID == 0)
                 return null;
 
-            dorPaymentTerms rec = (dorPaymentTerms)DataAccess<doPaymentTerms>().Get(DefaultScope, ID);
+            dorPaymentTerms rec = DataAccess<doPaymentTerms>().Get(DefaultScope, ID);
             return rec;
         }
     }

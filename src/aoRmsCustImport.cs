@@ -93,7 +93,7 @@ namespace MELDADEX.RMS.AR.BO {
             baseID = ApplicationSession.Configuration.StoreID;
             // The opening balance is booked under the configured store ID, not a store taken from
             // the record.
-            boa = new boAccountJournal((IBusinessContext)base.Context, baseID);
+            boa = new boAccountJournal(base.Context, baseID);
             book = boa.Init();
             book.CustomerID = dor.AccountID;
             book.PostingDate = dtx.Value;
