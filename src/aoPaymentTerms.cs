@@ -41,12 +41,12 @@ namespace MELDADEX.RMS.AR.BO
                 throw new ArgumentNullException("record");
 
             dorPaymentTerms dor = (dorPaymentTerms)rec;
-            using (SqlDatabaseScope cursor = BeginTran())
+            using (SqlDatabaseScope scope = BeginTran())
             {
                 if (String.IsNullOrEmpty(key))
-                        Insert(cursor, dor);
-                else  Delete(cursor, dor);
-                cursor.Commit();                
+                        Insert(scope, dor);
+                else  Delete(scope, dor);
+                scope.Commit();                
             }
             dor.AcceptChanges();
             
@@ -57,37 +57,37 @@ namespace MELDADEX.RMS.AR.BO
             return dor;
         }        
         
-        private void Insert(SqlDatabaseScope cursor,
-                            dorPaymentTerms tor)
+        private void Insert(SqlDatabaseScope scope,
+                            dorPaymentTerms dor)
         {
             // The unique-code check runs only when the record carries this parameter flag. It uses
             // the same transaction as the write that follows.
-            if (tor.GetParam(dorPaymentTerms.CheckUniqueCode_ParamNo))
-                Helper.TestUniqueCode(cursor, 
+            if (dor.GetParam(dorPaymentTerms.CheckUniqueCode_ParamNo))
+                Helper.TestUniqueCode(scope, 
                                       "AR_PaymentTerms", 
                                       "Code", 
                                       rhSysLookup.Field.Code, 
-                                      tor.Code, 
-                                      tor.ID,
+                                      dor.Code, 
+                                      dor.ID,
                                       null);
 
-            DataAccess<doPaymentTerms>().Update(cursor, tor);
+            DataAccess<doPaymentTerms>().Update(scope, dor);
         }
     
-        private void Delete(SqlDatabaseScope cursor, 
-                            dorPaymentTerms tor)
+        private void Delete(SqlDatabaseScope scope, 
+                            dorPaymentTerms dor)
         {
             // Looks for AR_Account rows that reference this ID through PayTermsID, inside the
             // delete's transaction. A false result goes to ErrorTableRelation before the delete is
             // reached.
-            bool FK_constraint = Helper.CheckTableRelation(cursor, 
+            bool FK_constraint = Helper.CheckTableRelation(scope, 
                                                            "AR_Account", 
-                                                           null, tor.ID,
+                                                           null, dor.ID,
                                                            "PayTermsID");
             if (!FK_constraint)
-                Helper.ErrorTableRelation(rhPaymentTerms.TableName, tor.Code, rhAccount.TableName);
+                Helper.ErrorTableRelation(rhPaymentTerms.TableName, dor.Code, rhAccount.TableName);
 
-            DataAccess<doPaymentTerms>().Delete(cursor, tor);
+            DataAccess<doPaymentTerms>().Delete(scope, dor);
         }
         
         /// <summary>
