@@ -30,17 +30,17 @@ namespace MELDADEX.RMS.AR.BO
                 throw new ArgumentNullException("record");
             dor = (dorStatementType)rec;
 
-            using (SqlDatabaseScope cmd = base.BeginTran())
+            using (SqlDatabaseScope scope = base.BeginTran())
             {
                 // An empty or null key means update; any non-empty key deletes the record.
                 if (String.IsNullOrEmpty(key))
-                    this.UpdateRecord(cmd, dor);
+                    this.UpdateRecord(scope, dor);
                 else
-                    this.DeleteRecord(cmd, dor);
+                    this.DeleteRecord(scope, dor);
 
                 // If the update or delete throws, Commit is never reached and the scope is
                 // disposed without committing.
-                cmd.Commit();
+                scope.Commit();
             }
 
             // Changes are accepted only after a successful commit.
