@@ -64,15 +64,12 @@ namespace MELDADEX.RMS.AR.BO
 
         private void DeleteRecord(SqlDatabaseScope scope, dorStatementType dor)
         {
-            Boolean c;
             // Usage by accounts is checked before usage by account groups. Both checks run inside
             // the delete transaction, before the row is removed.
-            Boolean b = !Helper.CheckTableRelation(scope, "AR_Account", null, dor.ID, "StatementType");
-            if (b)
+            if (!Helper.CheckTableRelation(scope, "AR_Account", null, dor.ID, "StatementType"))
                 Helper.ErrorTableRelation(rhStatementType.TableName, dor.Code, rhAccount.TableName);
 
-            c = !Helper.CheckTableRelation(scope, "AR_AccountGroup", null, dor.ID, "StatementType");
-            if (c)
+            if (!Helper.CheckTableRelation(scope, "AR_AccountGroup", null, dor.ID, "StatementType"))
                 Helper.ErrorTableRelation(rhStatementType.TableName, dor.Code, rhAccountGroup.TableName);
 
             base.DataAccess<doStatementType>().Delete(scope, dor);
