@@ -21,7 +21,7 @@ namespace MELDADEX.RMS.AR.BO
         /// <summary>
         /// Datasets keyed and ordered by their ID, so Datasets returns them in ascending ID order.
         /// </summary>
-        internal readonly SortedList<int, IStatementDataset> cu;
+        internal readonly SortedList<int, IStatementDataset> datasets;
 
         /// <summary>
         /// Instantiates this business-object instance for the application context.
@@ -30,7 +30,7 @@ namespace MELDADEX.RMS.AR.BO
         public boStatementTypeList(IBusinessContext ctx) : base(ctx)
         {
             CH = new ContextHelper(base.Context);
-            cu = new SortedList<int, IStatementDataset>();
+            datasets = new SortedList<int, IStatementDataset>();
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace MELDADEX.RMS.AR.BO
         /// </summary>
         public IEnumerable<IStatementDataset> Datasets
         {
-            get { return cu.Values.AsEnumerable(); }
+            get { return datasets.Values.AsEnumerable(); }
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace MELDADEX.RMS.AR.BO
             IStatementDataset a;
 
             // Always clears first, so a null list leaves no datasets loaded.
-            cu.Clear();
+            datasets.Clear();
 
             if (list == null)
                 return;
@@ -95,7 +95,7 @@ namespace MELDADEX.RMS.AR.BO
             {
                 a = al[i];
                 // A later dataset with an ID already present replaces the earlier one.
-                cu[a.ID] = a;
+                datasets[a.ID] = a;
             }
         }
 

@@ -144,7 +144,7 @@ namespace MELDADEX.RMS.AR.BO
         public IStatementDataset GetDataset()
         {
             IStatementDataset entity;
-            owner.cu.TryGetValue(this.REC.DataSet, out entity);
+            owner.datasets.TryGetValue(this.REC.DataSet, out entity);
 
             return entity;
         }
