@@ -81,8 +81,7 @@ namespace MELDADEX.RMS.AR.BO
 
         public void LoadDataset(IStatementDataset[] list)
         {
-            IStatementDataset[] al;
-            IStatementDataset a;
+            IStatementDataset dataset;
 
             // Always clears first, so a null list leaves no datasets loaded.
             datasets.Clear();
@@ -90,12 +89,11 @@ namespace MELDADEX.RMS.AR.BO
             if (list == null)
                 return;
 
-            al = list;
-            for (int i = 0; i < al.Length; i++)
+            for (int i = 0; i < list.Length; i++)
             {
-                a = al[i];
+                dataset = list[i];
                 // A later dataset with an ID already present replaces the earlier one.
-                datasets[a.ID] = a;
+                datasets[dataset.ID] = dataset;
             }
         }
 
