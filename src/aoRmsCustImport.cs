@@ -35,8 +35,7 @@ namespace MELDADEX.RMS.AR.BO {
             // Both paths share one database scope, and Commit is reached only when the chosen path
             // finishes without throwing.
             using (SqlDatabaseScope sdc = base.BeginTran(true)) {
-                bool validate = param == "B";
-                if (validate) {
+                if (param == "B") {
                     PostBalanceOnly(sdc, dor);
                 }
                 else { 
