@@ -83,19 +83,19 @@ namespace MELDADEX.RMS.AR.BO {
             boAccountJournal boa;
             borAccountJournal book;
             int baseID;
-            DateTime? dtx;
+            DateTime? postingDate;
             // A zero balance posts nothing and leaves the receivables and the customer balance
             // untouched.
             if (dor.AccountBalance == decimal.Zero) return;
-            dtx = dor.PostingDate;
-            if (dtx == null) throw new ValidationException(ResAppText.ValueNotBlank(rhAccountJournal.TableName, rhAccountJournal.Field.PostingDate));
+            postingDate = dor.PostingDate;
+            if (postingDate == null) throw new ValidationException(ResAppText.ValueNotBlank(rhAccountJournal.TableName, rhAccountJournal.Field.PostingDate));
             baseID = ApplicationSession.Configuration.StoreID;
             // The opening balance is booked under the configured store ID, not a store taken from
             // the record.
             boa = new boAccountJournal(base.Context, baseID);
             book = boa.Init();
             book.CustomerID = dor.AccountID;
-            book.PostingDate = dtx.Value;
+            book.PostingDate = postingDate.Value;
             book.Amount = dor.AccountBalance;
             book.Reference = dor.Reference;
             book.Description = dor.Description;
@@ -109,8 +109,8 @@ namespace MELDADEX.RMS.AR.BO {
                     new SqlParamValue("@ID", dor.ID));
                 // A null list returns early, so CloseBalance is not called.
                 if (list == null) return;
-                doAccountReceivable dox = DataAccess<doAccountReceivable>();
-                doAccountReceivableHistory dox1 = DataAccess<doAccountReceivableHistory>();
+                doAccountReceivable receivables = DataAccess<doAccountReceivable>();
+                doAccountReceivableHistory histories = DataAccess<doAccountReceivableHistory>();
                 foreach (dorAccountReceivable it in list) {
                     dorAccountReceivableHistory row = new dorAccountReceivableHistory();
                     row.StoreID = it.StoreID;
@@ -118,16 +118,16 @@ namespace MELDADEX.RMS.AR.BO {
                     row.Amount = -(it.Balance);
                     if (String.IsNullOrEmpty(dor.Reference)) row.Comment = dor.Description;
                     else row.Comment = dor.Reference;
-                    row.Date = (DateTime)dtx;
+                    row.Date = (DateTime)postingDate;
                     row.HistoryType = AccountReceivableHistoryType.Adjust;
-                    dox1.Insert(sdc, row);
+                    histories.Insert(sdc, row);
                     it.Balance = decimal.Zero;
-                    dox.Modify(sdc, it);
+                    receivables.Modify(sdc, it);
                 }
             }
             baseID = dor.ID;
             if (AppSettings.Database.DatabaseType == global::MELDADEX.APP.Core.Shared.Contracts.DatabaseType.SqlServer) baseID = dor.AutoID;
-            global::MELDADEX.AR.DB.doRmsCustomer.CloseBalance(sdc, baseID, (DateTime)dtx);
+            global::MELDADEX.AR.DB.doRmsCustomer.CloseBalance(sdc, baseID, (DateTime)postingDate);
         }
     }
 
