@@ -44,9 +44,9 @@ namespace MELDADEX.RMS.AR.BO
         /// </summary>
         public borOpticalContact Get ( int ID )
         {
-            doaOpticalContact t = ( doaOpticalContact )GetRecord( ParamEncoder.EncodeKey( ID ) );
+            doaOpticalContact doa = ( doaOpticalContact )GetRecord( ParamEncoder.EncodeKey( ID ) );
 
-            return ( t == null || t.REC == null ? null : new borOpticalContact( this, t ) );
+            return ( doa == null || doa.REC == null ? null : new borOpticalContact( this, doa ) );
         }
     }
     public class boOpticalContacts :
