@@ -22,22 +22,22 @@ namespace MELDADEX.RMS.AR.BO
         public object Get(string key, string param)
         {
             int id;
-            string ec;
-            int? i;
+            string code;
+            int? mode;
 
             id = 0;
 
             // With no value the key is decoded as a numeric ID. Zero means an exact Code match and
             // a positive value a loose Code match. A negative value leaves id at 0, so the result
             // is null.
-            i = ParamEncoder.EvaluateKey(key, out ec);
-            if (!i.HasValue)
-                id = ParamEncoder.DecodeKey(ec);
+            mode = ParamEncoder.EvaluateKey(key, out code);
+            if (!mode.HasValue)
+                id = ParamEncoder.DecodeKey(code);
             else
-                if (i == 0)
-                    id = APP.DB.Helper.FindRecordKeyExact(base.DefaultScope, "ItemTax", "ID", ec, "Code");
-                else if (i > 0)
-                    id = (id == 0 ? APP.DB.Helper.FindRecordKeyLoose(base.DefaultScope, "ItemTax", "ID", ec, "Code") : id);
+                if (mode == 0)
+                    id = APP.DB.Helper.FindRecordKeyExact(base.DefaultScope, "ItemTax", "ID", code, "Code");
+                else if (mode > 0)
+                    id = (id == 0 ? APP.DB.Helper.FindRecordKeyLoose(base.DefaultScope, "ItemTax", "ID", code, "Code") : id);
 
             dorItemTax dor = (id == 0 ? null : base.DataAccess<doItemTax>().Get(base.DefaultScope, id));
             // Returns null when nothing matched; otherwise the record is wrapped in doaItemTax.

@@ -78,22 +78,22 @@ namespace MELDADEX.RMS.AR.BO
         object IActionGet.Get(string key, string param)
         {
             int id;
-            string ec;
-            int? i;
+            string code;
+            int? mode;
 
             id = 0;
 
             // The key follows the same rules as item tax: no value gives a numeric ID, zero an
             // exact match and a positive value a loose match.
-            i = ParamEncoder.EvaluateKey(key, out ec);
-            if (!i.HasValue)
-                id = ParamEncoder.DecodeKey(ec);
-            else if (i == 0)
-                id = Helper.FindRecordKeyExact(base.DefaultScope, "AR_StatementType", "ID", ec, "Code");
-            else if (i > 0)
+            mode = ParamEncoder.EvaluateKey(key, out code);
+            if (!mode.HasValue)
+                id = ParamEncoder.DecodeKey(code);
+            else if (mode == 0)
+                id = Helper.FindRecordKeyExact(base.DefaultScope, "AR_StatementType", "ID", code, "Code");
+            else if (mode > 0)
             {
                 if (id == 0)
-                    id = Helper.FindRecordKeyLoose(base.DefaultScope, "AR_StatementType", "ID", ec, "Code");
+                    id = Helper.FindRecordKeyLoose(base.DefaultScope, "AR_StatementType", "ID", code, "Code");
             }
 
             dorStatementType dor = (id == 0 ? null : base.DataAccess<doStatementType>().Get(base.DefaultScope, id));
