@@ -132,28 +132,22 @@ namespace MELDADEX.RMS.AR.BO
 
         private string GetModeCode(borStatementTypeViewMode mode)
         {
-            string ret;
-            string c = "V";
+            string code = "V";
 
             if (mode == borStatementTypeViewMode.Full)
-                c += "F";
+                code += "F";
 
-            ret = c;
-
-            return ret;
+            return code;
         }
 
         private string GetModeCode(borStatementTypeEditMode mode)
         {
-            string ret;
-            string c = "E";
+            string code = "E";
 
             if (mode == borStatementTypeEditMode.Full)
-                c += "F";
+                code += "F";
 
-            ret = c;
-
-            return ret;
+            return code;
         }
     }
 }
