@@ -22,17 +22,17 @@ namespace MELDADEX.RMS.AR.BO {
 
 			// Only key 101110005 is answered; any other key returns null.
 			switch (code) {
-				case 101110005: return BuildAccountPosIntegration(scope);
+				case AccountPosIntegration.KEY: return BuildAccountPosIntegration(scope);
 			}
 
 			return null;
 		}
 
-		private recAccountPosIntegration BuildAccountPosIntegration(SqlDatabaseScope cm) {
+		private recAccountPosIntegration BuildAccountPosIntegration(SqlDatabaseScope scope) {
 			recAccountPosIntegration rec = new recAccountPosIntegration();
 			// Optical is true when the RROPT_Configuration table exists; its contents are not
 			// read.
-			rec.Optical = Helper.TableExists(cm, "RROPT_Configuration");
+			rec.Optical = Helper.TableExists(scope, "RROPT_Configuration");
 
 			return rec;
 		}

@@ -18,7 +18,7 @@ namespace MELDADEX.RMS.AR.BO
         public object Select(object query, object rec, string key, string param) => doDepartmentList.Get(base.DefaultScope, (rrTableQuery)query, ParamEncoder.DecodeKey(key), param);
         public object Get(string key, string param)
         {
-            int tmpID, ID;
+            int ID;
             string ky = null;
 
             dorDepartment rec;
@@ -31,24 +31,21 @@ namespace MELDADEX.RMS.AR.BO
                 // EvaluateKey splits the key into ky and a mode. Null means ky holds an encoded
                 // ID. Zero means an exact Name match, positive a loose Name match, and negative
                 // an account link whose type is the negated mode.
-                int? decid = ParamEncoder.EvaluateKey(key, out ky);
-                if (decid == null) ID = ParamEncoder.DecodeKey(ky);
-                else if (decid == 0)
+                int? mode = ParamEncoder.EvaluateKey(key, out ky);
+                if (mode == null) ID = ParamEncoder.DecodeKey(ky);
+                else if (mode == 0)
                 {
-                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(scope, "Department", "ID", ky, "Name");
-                    ID = tmpID;
+                    ID = MELDADEX.APP.DB.Helper.FindRecordKeyExact(scope, "Department", "ID", ky, "Name");
                 }
-                else if (decid > 0)
+                else if (mode > 0)
                 {
-                    tmpID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(scope, "Department", "ID", ky, "Name");
-                    ID = tmpID;
+                    ID = MELDADEX.APP.DB.Helper.FindRecordKeyLoose(scope, "Department", "ID", ky, "Name");
                 }
                 else
                 {
                     // The link look-up decodes ky as an ID and passes the mode negated as the link
                     // type.
-                    tmpID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-decid.Value));
-                    ID = tmpID;
+                    ID = base.DataAccess<doAccountLink>().GetID(scope, ParamEncoder.DecodeKey(ky), (AccountLinkType)(-mode.Value));
                 }
 
                 // An ID of 0 means nothing matched, and the method returns null instead of
@@ -83,7 +80,6 @@ namespace MELDADEX.RMS.AR.BO
         internal doaDepartment Insert(SqlDatabaseScope scope, doaDepartment doa)
         {
             if (doa == null || doa.REC == null) throw new ArgumentNullException("record");
-            boDepartment bo = new boDepartment(base.Context);
 
             dorDepartment rec = doa.REC;
 
@@ -92,7 +88,7 @@ namespace MELDADEX.RMS.AR.BO
                 throw new ValidationException(ResAppText.ValueNotBlank(rhDepartment.Field.Name));
             // The uniqueness test runs only when parameter 1 is set. The record's own ID is passed
             // with the Name.
-            if (rec.GetParam(1))
+            if (rec.GetParam((int)boOptions.TestUniqueName))
                 MELDADEX.APP.DB.Helper.TestUniqueCode(scope, "Department", "Name", rhDepartment.Field.Name, rec.Name, rec.ID);
 
             base.DataAccess<doDepartment>().Update(scope, doa);

@@ -30,17 +30,17 @@ namespace MELDADEX.RMS.AR.BO
                 throw new ArgumentNullException("record");
             dor = (dorStatementType)rec;
 
-            using (SqlDatabaseScope cmd = base.BeginTran())
+            using (SqlDatabaseScope scope = base.BeginTran())
             {
                 // An empty or null key means update; any non-empty key deletes the record.
                 if (String.IsNullOrEmpty(key))
-                    this.UpdateRecord(cmd, dor);
+                    this.UpdateRecord(scope, dor);
                 else
-                    this.DeleteRecord(cmd, dor);
+                    this.DeleteRecord(scope, dor);
 
                 // If the update or delete throws, Commit is never reached and the scope is
                 // disposed without committing.
-                cmd.Commit();
+                scope.Commit();
             }
 
             // Changes are accepted only after a successful commit.
@@ -64,15 +64,12 @@ namespace MELDADEX.RMS.AR.BO
 
         private void DeleteRecord(SqlDatabaseScope scope, dorStatementType dor)
         {
-            Boolean c;
             // Usage by accounts is checked before usage by account groups. Both checks run inside
             // the delete transaction, before the row is removed.
-            Boolean b = !Helper.CheckTableRelation(scope, "AR_Account", null, dor.ID, "StatementType");
-            if (b)
+            if (!Helper.CheckTableRelation(scope, "AR_Account", null, dor.ID, "StatementType"))
                 Helper.ErrorTableRelation(rhStatementType.TableName, dor.Code, rhAccount.TableName);
 
-            c = !Helper.CheckTableRelation(scope, "AR_AccountGroup", null, dor.ID, "StatementType");
-            if (c)
+            if (!Helper.CheckTableRelation(scope, "AR_AccountGroup", null, dor.ID, "StatementType"))
                 Helper.ErrorTableRelation(rhStatementType.TableName, dor.Code, rhAccountGroup.TableName);
 
             base.DataAccess<doStatementType>().Delete(scope, dor);
@@ -81,22 +78,22 @@ namespace MELDADEX.RMS.AR.BO
         object IActionGet.Get(string key, string param)
         {
             int id;
-            string ec;
-            int? i;
+            string code;
+            int? mode;
 
             id = 0;
 
             // The key follows the same rules as item tax: no value gives a numeric ID, zero an
             // exact match and a positive value a loose match.
-            i = ParamEncoder.EvaluateKey(key, out ec);
-            if (!i.HasValue)
-                id = ParamEncoder.DecodeKey(ec);
-            else if (i == 0)
-                id = Helper.FindRecordKeyExact(base.DefaultScope, "AR_StatementType", "ID", ec, "Code");
-            else if (i > 0)
+            mode = ParamEncoder.EvaluateKey(key, out code);
+            if (!mode.HasValue)
+                id = ParamEncoder.DecodeKey(code);
+            else if (mode == 0)
+                id = Helper.FindRecordKeyExact(base.DefaultScope, "AR_StatementType", "ID", code, "Code");
+            else if (mode > 0)
             {
                 if (id == 0)
-                    id = Helper.FindRecordKeyLoose(base.DefaultScope, "AR_StatementType", "ID", ec, "Code");
+                    id = Helper.FindRecordKeyLoose(base.DefaultScope, "AR_StatementType", "ID", code, "Code");
             }
 
             dorStatementType dor = (id == 0 ? null : base.DataAccess<doStatementType>().Get(base.DefaultScope, id));

@@ -21,7 +21,7 @@ namespace MELDADEX.RMS.AR.BO
         /// <summary>
         /// Datasets keyed and ordered by their ID, so Datasets returns them in ascending ID order.
         /// </summary>
-        internal readonly SortedList<int, IStatementDataset> cu;
+        internal readonly SortedList<int, IStatementDataset> datasets;
 
         /// <summary>
         /// Instantiates this business-object instance for the application context.
@@ -30,7 +30,7 @@ namespace MELDADEX.RMS.AR.BO
         public boStatementTypeList(IBusinessContext ctx) : base(ctx)
         {
             CH = new ContextHelper(base.Context);
-            cu = new SortedList<int, IStatementDataset>();
+            datasets = new SortedList<int, IStatementDataset>();
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace MELDADEX.RMS.AR.BO
         /// </summary>
         public IEnumerable<IStatementDataset> Datasets
         {
-            get { return cu.Values.AsEnumerable(); }
+            get { return datasets.Values.AsEnumerable(); }
         }
 
         /// <summary>
@@ -81,21 +81,19 @@ namespace MELDADEX.RMS.AR.BO
 
         public void LoadDataset(IStatementDataset[] list)
         {
-            IStatementDataset[] al;
-            IStatementDataset a;
+            IStatementDataset dataset;
 
             // Always clears first, so a null list leaves no datasets loaded.
-            cu.Clear();
+            datasets.Clear();
 
             if (list == null)
                 return;
 
-            al = list;
-            for (int i = 0; i < al.Length; i++)
+            for (int i = 0; i < list.Length; i++)
             {
-                a = al[i];
+                dataset = list[i];
                 // A later dataset with an ID already present replaces the earlier one.
-                cu[a.ID] = a;
+                datasets[dataset.ID] = dataset;
             }
         }
 
@@ -134,28 +132,22 @@ namespace MELDADEX.RMS.AR.BO
 
         private string GetModeCode(borStatementTypeViewMode mode)
         {
-            string ret;
-            string c = "V";
+            string code = "V";
 
             if (mode == borStatementTypeViewMode.Full)
-                c += "F";
+                code += "F";
 
-            ret = c;
-
-            return ret;
+            return code;
         }
 
         private string GetModeCode(borStatementTypeEditMode mode)
         {
-            string ret;
-            string c = "E";
+            string code = "E";
 
             if (mode == borStatementTypeEditMode.Full)
-                c += "F";
+                code += "F";
 
-            ret = c;
-
-            return ret;
+            return code;
         }
     }
 }
